@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using ObjectGuardLib;
+using MiveRel.ClusterService.Common;
+using MiveRel.ClusterService.DAL.Model;
+using MiveRel.DTO;
+using MiveRel.Utils.Log;
+
+namespace MiveRel.ClusterService.DAL.Mappers
+{
+    public abstract class DalMapper<T, TU> : MapperBase where TU : sw_revisions_base where T : DtoBase
+    {
+        public abstract sw_revisions_base MapToEntityObject(DtoBase dataObject);
+
+        public abstract DtoBase MapToDataObject(sw_revisions_base entityObject);
+
+        public virtual int Count
+        {
+            get
+            {
+                var context = ClusterDAL.Instance.OpenDALContext();
+                using (ScopeGuard scopeGuard = new ScopeGuard())
+                {
+                    scopeGuard.Add(ObjectGuardFactory<int>.Make(() =>
+                    {
+                        ClusterDAL.Instance.CloseDALContext(false);
+                        return 0;
+                    }));
+                    
+                    return context.sw_revisions_base.OfType<TU>().Count();
+                }
+            }
+        }
+
+        public virtual void AddOrUpdate(T entityData, bool bUpdate)
+        {
+            AddOrUpdate(entityData, bUpdate, MapToEntityObject, MapToDataObject);
+        }
+
+        /// <summary>
+        /// Adds new entity into Cluster storage.
+        /// </summary>
+        /// <param name="entityData">Data object for operation</param>
+        public virtual void Add(T entityData)
+        {
+            AddOrUpdate(entityData, false);
+        }
+
+        /// <summary>
+        /// Updates existing entity in Cluster storage.
+        /// </summary>
+        /// <param name="entityData">Data object for operation</param>
+        public virtual void Update(T entityData)
+        {
+            AddOrUpdate(entityData, true);
+        }
+
+        /// <summary>
+        /// Removes entity from Cluster storage.
+        /// </summary>
+        /// <param name="entityDataUid">Id of data object for operation</param>
+        public virtual void Remove(string entityDataUid)
+        {
+            DtoBase dataObject;
+            dataObject = (DtoBase) SelectByUid(entityDataUid);
+            Remove(dataObject);
+        }
+
+        public virtual List<T> SelectAll()
+        {
+            List<T> list = new List<T>();
+            var context = ClusterDAL.Instance.OpenDALContext();
+
+            using (ScopeGuard scopeGuard = new ScopeGuard())
+            {
+                scopeGuard.Add(ObjectGuardFactory<int>.Make(() =>
+                {
+                    ClusterDAL.Instance.CloseDALContext(false);
+                    return 0;
+                }));
+
+                List<long> removedObjects = RemovedObjects();
+                context.sw_revisions_base.OfType<TU>()
+                    .GroupBy(revision => revision.Object.Id)
+                    .Select(group => group.OrderByDescending(revision => revision.Id).FirstOrDefault())
+                    .Where(revision => !removedObjects.Contains(revision.Object.Id))
+                    .ToList()
+                    .ForEach(entityObject => list.Add((T) MapToDataObject(entityObject)));
+            }
+
+            return list;
+        }
+
+        /// <summary>
+        /// Returns a data storage object by ID.
+        /// </summary>
+        public virtual T SelectByUid(string id)
+        {
+            var context = ClusterDAL.Instance.OpenDALContext();
+
+            using (ScopeGuard scopeGuard = new ScopeGuard())
+            {
+                scopeGuard.Add(ObjectGuardFactory<int>.Make(() =>
+                {
+                    ClusterDAL.Instance.CloseDALContext(false);
+                    return 0;
+                }));
+
+                List<long> removedObjects = RemovedObjects();
+                sw_objects swObject = context.sw_objects
+                        .Where(entityObject => !removedObjects.Contains(entityObject.Id))
+                        .Where(entityObject => entityObject.Guid.Equals(id))
+                        .FirstOrDefault();
+
+                if (swObject == null)
+                    return default(T);
+
+                sw_revisions_base lastReadRevision = swObject.Revisions
+                    .OrderByDescending(entityObject => entityObject.Id)
+                    .FirstOrDefault(); 
+
+                return (T)MapToDataObject(lastReadRevision);
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace MiveRel.ClusterService.Plugins.VASA.Requests
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="queryDefaultProfileForStorageContainer", WrapperNamespace="http://com.vmware.vim.vasa/2.0/xsd", IsWrapped=true)]
+    public class queryDefaultProfileForStorageContainerRequest
+    {
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://com.vmware.vim.vasa/2.0/xsd")]
+        [System.Xml.Serialization.XmlElementAttribute("containerId")]
+        public string containerId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://com.vmware.vim.vasa/2.0/xsd")]
+        [System.Xml.Serialization.XmlElementAttribute("entityType", IsNullable=true)]
+        public string[] entityType;
+
+        public queryDefaultProfileForStorageContainerRequest()
+        {
+        }
+
+        public queryDefaultProfileForStorageContainerRequest(string containerId, string[] entityType = null)
+        {
+            this.containerId = containerId;
+            this.entityType = entityType;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace MiveRel.DTO.Server
+{
+    /// <summary>
+    /// Zero is the SCSI target, so an unset field reads as that kind.
+    /// </summary>
+    public enum EProtocolEndpointType
+    {
+        ScsiTarget = 0,
+        ScsiProxyLu = 1,
+    }
+}

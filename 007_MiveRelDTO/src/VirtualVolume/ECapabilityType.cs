@@ -1,0 +1,20 @@
+namespace MiveRel.DTO.VirtualVolume
+{
+    /// <summary>
+    /// Explicit numeric values are the serialized form, so renumbering an existing member changes
+    /// its meaning on the wire; zero marks an unset kind.
+    /// </summary>
+    public enum ECapabilityType
+    {
+        Undefined = 0,
+        SpaceEfficiency = 1,
+        DriveType = 2,
+        Snapshots = 3,
+        L1Cache = 4,
+        L2Cache = 5,
+        AsyncReplication = 6,
+        SyncReplication = 7,
+        Replication = 8,
+        Deduplication = 9,
+    }
+}

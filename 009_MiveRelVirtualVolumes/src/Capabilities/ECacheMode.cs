@@ -1,0 +1,12 @@
+namespace MiveRel.VirtualVolumes.Capabilities
+{
+    /// <summary>
+    /// None is 0, so a default value means no caching.
+    /// </summary>
+    public enum ECacheMode
+    {
+        None = 0,
+        WriteThrough = 1,
+        WriteBack = 2
+    }
+}

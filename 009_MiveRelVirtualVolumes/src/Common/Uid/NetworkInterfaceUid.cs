@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace MiveRel.VirtualVolumes.Common.Uid
+{
+	class NetworkInterfaceUid : ObjectUid
+	{
+		private const char UidDelemiter = ':';
+
+		private readonly IPEndPoint _ipInterface;
+
+		private NetworkInterfaceUid()
+		{
+		}
+
+		public NetworkInterfaceUid(string ipAddress, int portNumber)
+		{
+			_ipInterface = new IPEndPoint(IPAddress.Parse(ipAddress), portNumber);
+		}
+
+		public NetworkInterfaceUid(IPAddress ipAddress, int portNumber)
+		{
+			_ipInterface = new IPEndPoint(ipAddress, portNumber);
+		}
+
+		public NetworkInterfaceUid(string netInterfaceuid)
+		{
+			_ipInterface = ParseUid(netInterfaceuid);
+		}
+
+		public override string ToString()
+		{
+			// Builds the same "address:port" text the string constructor parses.
+			var builder = new StringBuilder(_ipInterface.Address.ToString());
+			builder.Append(UidDelemiter);
+			builder.Append(_ipInterface.Port);
+			return builder.ToString();
+		}
+
+		private static IPEndPoint ParseUid(string netInterfaceUid)
+		{
+			if (string.IsNullOrEmpty(netInterfaceUid))
+				throw new ArgumentNullException("netInterfaceUid");
+
+			var parts = netInterfaceUid.Split(UidDelemiter);
+			if (parts.Length != 2)
+				throw new InvalidDataException("Network interface uid has invalid format");
+
+			// Bad address or port text throws FormatException; ports outside the IPEndPoint range
+			// throw ArgumentOutOfRangeException.
+			return new IPEndPoint(IPAddress.Parse(parts[0]), int.Parse(parts[1]));
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace MiveRel.VirtualVolumes.Services
+{
+	/// <summary>
+	/// Global load balancer.
+	/// </summary>
+	public class LoadBalancer
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace MiveRel.VirtualVolumes.Services
+{
+	/// <summary>
+	/// Global provider monitor.
+	/// </summary>
+	public class PerformanceMonitor
+	{
+	}
+}
