@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MiveRel.ClusterService.Common.PersistStorage;
 using MiveRel.ClusterService.DAL.Mappers;
-using MiveRel.ClusterService.DAL.Model.sw_objects;
+using static MiveRel.ClusterService.DAL.Model.sw_objects;
 using MiveRel.DTO;
 using MiveRel.DTO.VirtualVolume;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using MiveRel.ClusterService.DAL.Model.sw_revisions_base;
+using static MiveRel.ClusterService.DAL.Model.sw_revisions_base;
 using MiveRel.DTO;
 
 namespace MiveRel.ClusterService.DAL

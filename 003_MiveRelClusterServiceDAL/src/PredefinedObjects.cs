@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using MiveRel.DTO;
 using MiveRel.DTO.VirtualVolume;
-using MiveRel.DTO.VirtualVolume.CapabilityConstants;
+using static MiveRel.DTO.VirtualVolume.CapabilityConstants;
 
 namespace MiveRel.ClusterService.DAL
 {

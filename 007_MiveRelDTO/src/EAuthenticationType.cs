@@ -8,6 +8,8 @@ namespace MiveRel.DTO
         None = 0,
         Chap = 1,
         MutualChap = 2,
-        Basic = 3
+        Basic = 3,
+        OneWayChap = Chap,
+        BuiltInVmwareChap = 4
     }
 }

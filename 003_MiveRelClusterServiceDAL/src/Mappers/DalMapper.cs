@@ -94,6 +94,15 @@ namespace MiveRel.ClusterService.DAL.Mappers
         }
 
         /// <summary>
+        /// Returns the live objects whose Uid satisfies the filter.
+        /// </summary>
+        public virtual List<T2> SelectByConstraint<T2>(Expression<Func<string, bool>> filter) where T2 : T
+        {
+            Func<string, bool> match = filter.Compile();
+            return SelectAll().Where(entry => match(entry.Uid)).Cast<T2>().ToList();
+        }
+
+        /// <summary>
         /// Returns a data storage object by ID.
         /// </summary>
         public virtual T SelectByUid(string id)

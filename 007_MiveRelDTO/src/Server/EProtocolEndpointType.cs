@@ -7,5 +7,9 @@ namespace MiveRel.DTO.Server
     {
         ScsiTarget = 0,
         ScsiProxyLu = 1,
+        IScsi = ScsiTarget,
+        iSCSI = ScsiTarget,
+        ProxyLu = ScsiProxyLu,
+        VirtualVolumes = ScsiProxyLu,
     }
 }

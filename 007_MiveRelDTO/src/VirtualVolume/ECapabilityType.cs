@@ -16,5 +16,16 @@ namespace MiveRel.DTO.VirtualVolume
         SyncReplication = 7,
         Replication = 8,
         Deduplication = 9,
+        ReplicationPreferSingleDomain = 10,
+
+        // Other names of the kinds above, used by the predefined profiles and the capability code.
+        eSpaceEfficiency = SpaceEfficiency,
+        eImageHosting = Snapshots,
+        eReplication = Replication,
+        CacheL1 = L1Cache,
+        CacheL2 = L2Cache,
+        PerformanceRead = L1Cache,
+        PerformanceReadRedundant = L2Cache,
+        SynchronousReplication = SyncReplication,
     }
 }

@@ -6,6 +6,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
     public enum ECacheMode
     {
         None = 0,
+        Disabled = None,
         WriteThrough = 1,
         WriteBack = 2
     }

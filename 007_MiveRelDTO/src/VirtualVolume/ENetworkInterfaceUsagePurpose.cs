@@ -3,7 +3,7 @@ using System;
 namespace MiveRel.DTO.VirtualVolume
 {
     [Flags]
-    public enum ENetworkInterfacePurpose
+    public enum ENetworkInterfaceUsagePurpose
     {
         Undefined = 0x00,
         SyncChannel = 0x01,
@@ -13,5 +13,12 @@ namespace MiveRel.DTO.VirtualVolume
         /// true.
         /// </summary>
         DataChannel = 0x03,
+        Control = 0x04,
+        Synchronization = 0x08,
+        /// <summary>
+        /// An interface profile made without a purpose serves both control and synchronization.
+        /// </summary>
+        Default = Control | Synchronization,
+        SecondaryInterface = 0x10,
     }
 }

@@ -4,17 +4,22 @@ using System.Linq;
 
 namespace MiveRel.DTO
 {
-    public class SwStatus
+    public class DtoStatus
     {
         public enum EStatus
         {
             Success,
+            Ok = Success,
+            OK = Success,
             GeneralError,
+            Fail,
+            Error,
             Pending,
             SwClusterTaskException,
             InvalidParameter,
             MiveRelVvError,
             EntityAlreadyExists,
+            VASA_BIND_TO_INWALID_MAC,
         }
 
         //
@@ -61,11 +66,11 @@ namespace MiveRel.DTO
         }
 
 
-        public SwStatus(EStatus status = EStatus.Success)
+        public DtoStatus(EStatus status = EStatus.Success)
         {
             _status = status;
         }
-        public SwStatus(EStatus status, string message)
+        public DtoStatus(EStatus status, string message)
         {
             _status = status;
             _message = message;
@@ -86,7 +91,7 @@ namespace MiveRel.DTO
         }
 
 
-        public static string FormatStatusMessage(SwStatus status)
+        public static string FormatStatusMessage(DtoStatus status)
         {
             // For this status ExceptionValue must be set, or reading its Message throws.
             if (status.Status == EStatus.SwClusterTaskException)

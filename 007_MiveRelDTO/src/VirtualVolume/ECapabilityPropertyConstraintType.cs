@@ -1,4 +1,4 @@
-namespace MiveRel.VirtualVolumes.Capabilities.Properties.Types
+namespace MiveRel.DTO.VirtualVolume
 {
     /// <summary>
     /// None is the zero value, so an unset field means no constraint.
@@ -6,7 +6,9 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties.Types
     public enum ECapabilityPropertyConstraintType
     {
         None,
+        Undefined = None,
         DiscretSet,
+        DiscreteSet = DiscretSet,
         Range,
         Set
     }

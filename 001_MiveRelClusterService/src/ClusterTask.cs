@@ -3,13 +3,13 @@ using System.Threading;
 using MiveRel.DTO;
 
 namespace MiveRel.ClusterService {
-  public class SwClusterTask : IDisposable {
+  public class ClusterTask : IDisposable {
     // Actual task function
-    private Func<SwStatus> TaskFunction;
+    private Func<DtoStatus> TaskFunction;
 
     #region Protected fields
 
-    protected SwStatus status = null;
+    protected DtoStatus status = null;
     protected Exception exception = null;
     protected AutoResetEvent completedEvent;
 
@@ -27,7 +27,7 @@ namespace MiveRel.ClusterService {
 
     #region Public methods
 
-    public SwClusterTask(Func<SwStatus> taskFunction, AutoResetEvent completedEvent = null){
+    public ClusterTask(Func<DtoStatus> taskFunction, AutoResetEvent completedEvent = null){
       TaskFunction = taskFunction;
       this.completedEvent = new AutoResetEvent(false);
     }
@@ -48,23 +48,23 @@ namespace MiveRel.ClusterService {
     /// </summary>
     /// <param name="millisecondsTimeout">Timeout to wait for. -1 for infinite.</param>
     /// <returns></returns>
-    public SwStatus GetStatus(int millisecondsTimeout = 0){
-      // The default timeout of 0 only polls; when the task is not finished, a new eSwTaskTimedOut
+    public DtoStatus GetStatus(int millisecondsTimeout = -1){
+      // The default timeout of -1 waits until the task is finished; after a timeout a new Pending
       // status is returned rather than null.
       if (completedEvent.WaitOne(millisecondsTimeout)){
-        // A status of success becomes eGeneralException, while a failure code the task set is
+        // A status of success becomes SwClusterTaskException, while a failure code the task set is
         // kept, with the exception attached.
         if (exception != null) {
           //If status wasn't set by the task due to exception
-          if (status == null) status = new SwStatus(SwStatus.EStatus.eSuccess);
+          if (status == null) status = new DtoStatus(DtoStatus.EStatus.Success);
           //If status was set to success, but we got exception
-          if (status.Success()) status.Status = SwStatus.EStatus.eGeneralException;
+          if (status.Success()) status.Status = DtoStatus.EStatus.SwClusterTaskException;
           //If exception is not set in status yet
           if (status.ExceptionValue == null) status.ExceptionValue = exception;
         }
         return status;
       }
-      return new SwStatus(SwStatus.EStatus.eSwTaskTimedOut);
+      return new DtoStatus(DtoStatus.EStatus.Pending);
     }
 
     public void Dispose(){
