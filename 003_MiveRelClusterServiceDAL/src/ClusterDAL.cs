@@ -131,14 +131,9 @@ namespace MiveRel.ClusterService.DAL
 		public static string ConstructDatabaseFilename()
 		{
 			String baseDir = AppDomain.CurrentDomain.BaseDirectory;
-			// Assumes a non-empty base directory. An empty string would throw when indexing
-			// Length-1. The trailing backslash is added only when it is missing, so the result is
-			// always "<base>\DALContext.sdf".
-			if (baseDir[baseDir.Length-1] != '\\')
-			{
-				baseDir += '\\';
-			}
-			return (String.Format("{0}DALContext.sdf", baseDir));
+			// The file the connection string names as |DataDirectory|DALContext.sdf: DataDirectory
+			// is not set, so it stands for the base directory.
+			return (Path.Combine(baseDir, "DALContext.sdf"));
 		}
 
 		/// <summary>
@@ -374,8 +369,8 @@ namespace MiveRel.ClusterService.DAL
 					DtoBase dataObject = null;
 
 					// The checks are independent ifs, not else-ifs, so if a revision matched more
-					// than one entity type the last match would win. A revision that matches none
-					// yields null and is left out of the dump.
+					// than one entity type the last match would win. A Remove revision has no data
+					// of its own: it carries an object of its type with only the Uid set.
 					if (dalRevision is sw_clusters_revisions)
 					{
 						dataObject = Clusters.MapToDataObject(dalRevision);
@@ -407,6 +402,10 @@ namespace MiveRel.ClusterService.DAL
 					if (dalRevision is sw_storage_node_profiles_revisions)
 					{
 						dataObject = StorageNodeProfiles.MapToDataObject(dalRevision);
+					}
+					if (dalRevision.OperationType == sw_revisions_base.EOperationType.Remove)
+					{
+						dataObject = Objects.MapToDataObject(dalRevision);
 					}
 
 					if (dataObject != null)
@@ -542,5 +541,19 @@ namespace MiveRel.ClusterService.DAL
 
 	class DalDbInitializer : CreateDatabaseIfNotExists<DALContext>
 	{
+		/// <summary>
+		/// The SQLite provider creates no tables, so the schema script (Schema.sql) is run on a
+		/// database that has no sw_objects table.
+		/// </summary>
+		public override void InitializeDatabase(DALContext context)
+		{
+			if (context.Database.SqlQuery<long>("SELECT count(*) FROM sqlite_master WHERE type = 'table' AND name = 'sw_objects'").Single() == 0)
+			{
+				using (StreamReader schema = new StreamReader(typeof(DalDbInitializer).Assembly.GetManifestResourceStream("MiveRel.ClusterService.DAL.Schema.sql")))
+				{
+					context.Database.ExecuteSqlCommand(schema.ReadToEnd());
+				}
+			}
+		}
 	}
 }

@@ -132,11 +132,13 @@ namespace MiveRel.ClusterService.DAL.Mappers {
 
                 removedObjects = context.sw_revisions_base.Where(entityObject => entityObject.OperationType == sw_revisions_base.EOperationType.Remove).Select(entityObject => entityObject.Object.Guid).ToList();
 
-                // Drops rows whose metadata object or bound object has a Remove revision.
+                // Keeps each metadata object's latest revision only, and drops rows whose metadata
+                // object or bound object has a Remove revision.
                 var result = context.sw_revisions_base.OfType<sw_metadata_revisions>().OrderByDescending(entityObject => entityObject.Id).Where(
                     entityObject =>
                     (wildcardConstraints.Contains(entityObject.Name) ||
                      constraintStrings.Contains(entityObject.Name + entityObject.Value)) &&
+                    !context.sw_revisions_base.Any(later => later.Object.Id == entityObject.Object.Id && later.Id > entityObject.Id) &&
                     !removedObjects.Contains(entityObject.Object.Guid) && !removedObjects.Contains(entityObject.BindedObjectUid));
 
                 if (!result.Any()) {

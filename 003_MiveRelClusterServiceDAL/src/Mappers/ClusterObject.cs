@@ -15,10 +15,14 @@ namespace MiveRel.ClusterService.DAL.Mappers {
             return new sw_nodes_revisions();
         }
 
+        /// <summary>
+        /// Returns an object of the stored object's own type with only its Uid set, so callers can
+        /// learn the type from it.
+        /// </summary>
         public override DtoBase MapToDataObject(sw_revisions_base entityObject) {
-            return new DtoBase {
-                Uid = entityObject.Object.Guid,
-            };
+            DtoBase dataObject = (DtoBase) System.Activator.CreateInstance(ClusterDAL.ParseObjectTypeReverese(entityObject.Object.ObjectType) ?? typeof(DtoBase));
+            dataObject.Uid = entityObject.Object.Guid;
+            return dataObject;
         }
 
         #endregion

@@ -82,7 +82,8 @@ namespace MiveRel.ClusterService.DAL.Mappers
                 }));
 
                 List<long> removedObjects = RemovedObjects();
-                context.sw_revisions_base.OfType<TU>()
+                // Grouped in memory: the latest revision per group is an APPLY in SQL, which SQLite lacks.
+                context.sw_revisions_base.OfType<TU>().AsEnumerable()
                     .GroupBy(revision => revision.Object.Id)
                     .Select(group => group.OrderByDescending(revision => revision.Id).FirstOrDefault())
                     .Where(revision => !removedObjects.Contains(revision.Object.Id))

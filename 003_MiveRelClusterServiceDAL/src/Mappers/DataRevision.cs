@@ -64,6 +64,10 @@ namespace MiveRel.ClusterService.DAL.Mappers
                     newRevision = ClusterDAL.Instance.StorageNodeProfiles.MapToEntityObject(dataRevision.ObjectData);
                 }
 
+                // A Remove revision keeps no data of its own.
+                if (dataRevision.OperationType == sw_revisions_base.EOperationType.Remove)
+                    newRevision = new sw_revisions_base();
+
                 if (newRevision == null)
                     throw new ArgumentException(string.Format("Invalid type of ObjectData in supplied revision found (\"{0}\").", dataRevision.ObjectData.GetType().Name), "dataRevision");
 
