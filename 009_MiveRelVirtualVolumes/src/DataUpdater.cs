@@ -1,6 +1,7 @@
 using System;
 using System.Net.NetworkInformation;
 using System.Timers;
+using MiveRel.ClusterService;
 using MiveRel.ClusterService.Common;
 using MiveRel.Utils.Log;
 

@@ -515,7 +515,7 @@ namespace MiveRel.VirtualVolumes
             CapabilityReplication capWithMaxWays = null;
             foreach (var capProfile in DatastoreProfiles)
             {
-                foreach (var capability in capProfile.Capabilities)
+                foreach (ICapability capability in capProfile.Capabilities)
                 {
                     if (capability.CapabilityType != ECapabilityType.Replication &&
                         capability.CapabilityType != ECapabilityType.SynchronousReplication &&

@@ -3,7 +3,7 @@ using System;
 namespace MiveRel.VirtualVolumes
 {
     /// <summary>
-    /// Flags enum, so members can be combined with bitwise OR; LoadAll is 3, the first two flags
+    /// Flags enum, so members can be combined with bitwise OR; LoadAll is 7, the three flags
     /// together.
     /// </summary>
     [Flags]
@@ -12,7 +12,7 @@ namespace MiveRel.VirtualVolumes
         NoLoad = 0,
         LoadAllNetworkInterfaces = 1,
         LoadAllProtocolEndpoints = 2,
-        LoadAllStorageSpaces = 3,
-        LoadAll = 3
+        LoadAllStorageSpaces = 4,
+        LoadAll = 7
     }
 }

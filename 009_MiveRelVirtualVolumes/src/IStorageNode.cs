@@ -7,7 +7,6 @@ using MiveRel.VirtualVolumes.Common;
 using MiveRel.VirtualVolumes.Common.Parameters;
 using MiveRel.VirtualVolumes.Common.PersistStorage;
 using MiveRel.VirtualVolumes.Common.Uid;
-using MiveRel.VirtualVolumes.Datastore;
 using MiveRel.VirtualVolumes.Security.Authentication;
 using MiveRel.VirtualVolumes.Server;
 

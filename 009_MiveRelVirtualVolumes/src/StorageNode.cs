@@ -16,10 +16,8 @@ using MiveRel.VirtualVolumes.Common.PersistStorage;
 using MiveRel.VirtualVolumes.Common.Uid;
 using MiveRel.VirtualVolumes.Security.Authentication;
 using MiveRel.VirtualVolumes.Server;
-using MiveRel.VirtualVolumes.Server.Component;
 using MiveRel.VirtualVolumes.Services;
 using MiveRelXLib;
-using DiscoveryManager = MiveRel.VirtualVolumes.Server.Component.DiscoveryManager;
 
 #endregion
 
@@ -171,6 +169,7 @@ namespace MiveRel.VirtualVolumes
             // Throws if the uid was never assigned, i.e. before Initialize or LoadState.
             dto.Uid               = _uid.ToString();
             dto.IpAddress         = _server.IP;
+            dto.HostName          = _storageService.HostName;
             dto.Name              = _name;
             dto.Description       = _description;
             dto.PortNumber        = _server.Port;
@@ -403,7 +402,7 @@ namespace MiveRel.VirtualVolumes
             return _networkInterfaces.GetDataInterfaces();
         }
 
-        public INetworkInterface GetNetworkInterface(NetworkInterfaceUid networkInterfaceUid)
+        public Server.INetworkInterface GetNetworkInterface(NetworkInterfaceUid networkInterfaceUid)
         {
             return
                 _networkInterfaces.FirstOrDefault(netInterface => netInterface.Uid.Equals(networkInterfaceUid));
@@ -600,11 +599,8 @@ namespace MiveRel.VirtualVolumes
                     }
                 }
 
-                // Storage spaces are created once and then appended to on each rescan, so pools
-                // already present are added again each time; network interfaces, by contrast, are
-                // rebuilt from scratch.
-                if (_storageSpaces == null)
-                    _storageSpaces = new StorageSpaces();
+                // Storage spaces and network interfaces are rebuilt from scratch on each rescan.
+                _storageSpaces = new StorageSpaces();
 
                 if (_server.StoragePools != null && _server.StoragePools.Count > 0)
                 {
@@ -656,7 +652,7 @@ namespace MiveRel.VirtualVolumes
             server.AuthentificationInfo.Login = authSettings.Login;
             server.AuthentificationInfo.Password = authSettings.Password;
 
-            AuthenticationDataType authDaType = authSettings.AuthenticationType;
+            EAuthenticationType authDaType = authSettings.AuthenticationType;
         }
 
 

@@ -11,6 +11,7 @@ using MiveRel.VirtualVolumes.Server;
 using MiveRel.ClusterService.Common.PersistStorage;
 using MiveRel.DTO;
 using MiveRel.Utils.Log;
+using MiveRel.VirtualVolumes.Utils;
 
 namespace MiveRel.VirtualVolumes
 {
@@ -175,17 +176,32 @@ namespace MiveRel.VirtualVolumes
                                                             protocolEndpointUid));
             }
 
-            if (_storageNode.ProtocolEndpoints.GetProtocolEndpoint(protocolEndpointUid) == null)
+            IProtocolEndpoint nodeProtocolEndpoint = _storageNode.ProtocolEndpoints.GetProtocolEndpoint(protocolEndpointUid);
+            if (nodeProtocolEndpoint == null)
             {
                 throw new ArgumentException(
                     string.Format("Protocol endpoint with uid({0}) does not referred to the storage node with uid({1}).",
                                         protocolEndpointUid, _storageNode.Uid));
             }
+
+            _protocolEndpoints.Add(nodeProtocolEndpoint);
+
+            OnProfileChanged();
         }
 
         public void RemoveProtocolEndpoint(string targetIqn)
         {
             ObjectUid protocolEndpointUid = new TargetUid(targetIqn);
+
+            IProtocolEndpoint protocolEndpoint = _protocolEndpoints.GetProtocolEndpoint(protocolEndpointUid);
+            if (protocolEndpoint == null)
+            {
+                throw new VVolObjectNotFoundException(protocolEndpointUid);
+            }
+
+            _protocolEndpoints.Remove(protocolEndpoint);
+
+            OnProfileChanged();
         }
 
         public IStorageSpaces StorageSpaces { get { return _storageSpaces; } }
@@ -194,12 +210,43 @@ namespace MiveRel.VirtualVolumes
 
         public INetworkInterfaceProfiles NetworkInterfaces { get { return _networkInterfaceProfiles; } }
 
+        /// <summary>
+        /// The node's interface with this address joins the profile with the default usage.
+        /// </summary>
         public void AddNetworkInterfaceProfile(string IpAddress)
         {
+            if (!NetUtils.IsIpAddressValid(IpAddress))
+            {
+                throw new ArgumentException(string.Format("Invalid IP address({0}) passed", IpAddress), "IpAddress");
+            }
+
+            if (_networkInterfaceProfiles.Any(profile => profile.Interface.IPAddress == IpAddress))
+            {
+                throw new ArgumentException(string.Format("Network interface with address({0}) is already exists.", IpAddress));
+            }
+
+            INetworkInterface nodeInterface = _storageNode.NetworkInterfaces.Cast<INetworkInterface>()
+                .FirstOrDefault(netInterface => netInterface.IPAddress == IpAddress);
+            if (nodeInterface == null)
+            {
+                throw new ArgumentException(
+                    string.Format("Network interface with address({0}) does not referred to the storage node with uid({1}).",
+                                        IpAddress, _storageNode.Uid));
+            }
+
+            AddNetworkInterface(nodeInterface, ENetworkInterfaceUsagePurpose.Default);
+
+            OnProfileChanged();
         }
 
         public void RemoveNetworkInterfaceProfile(string IpAddress)
         {
+            if (_networkInterfaceProfiles.RemoveAll(profile => profile.Interface.IPAddress == IpAddress) == 0)
+            {
+                throw new VVolObjectNotFoundException(string.Format("Network interface with address({0}) not found", IpAddress));
+            }
+
+            OnProfileChanged();
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MiveRel.ClusterService.Common.PersistStorage;
 using MiveRel.DTO;
-using MiveRel.DTO.Server.Responses;
 using MiveRel.DTO.VirtualVolume;
 using MiveRel.VirtualVolumes.Capabilities;
 using MiveRel.VirtualVolumes.Common;
@@ -10,7 +9,6 @@ using MiveRel.VirtualVolumes.Common.Parameters;
 using MiveRel.VirtualVolumes.Common.PersistStorage;
 using MiveRel.VirtualVolumes.Common.Uid;
 using MiveRel.VirtualVolumes.Server;
-using MiveRelService;
 
 namespace MiveRel.VirtualVolumes
 {

@@ -10,7 +10,6 @@ using MiveRel.VirtualVolumes.Common.PersistStorage;
 using MiveRel.VirtualVolumes.Common.Uid;
 using MiveRel.VirtualVolumes.Security.Authentication;
 using MiveRel.VirtualVolumes.Server;
-using IStorageNodeCredentials = MiveRel.VirtualVolumes.Security.Authentication.IStorageNodeCredentials;
 
 namespace MiveRel.VirtualVolumes
 {

@@ -1,4 +1,3 @@
-using MiveRel.VirtualVolumes.Common.ParameterValues;
 using System.Collections.Generic;
 using System.Linq;
 using MiveRel.VirtualVolumes.Common.Uid;
@@ -50,7 +49,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
 
 		public virtual DtoCapability GetDtoObject()
 		{
-			return new DtoCapability { Uid = this._uid.ToString(), CapabilityConstraints = this.GetDtoCapabilityConstraints() };
+			return new DtoCapability { Uid = this._uid.ToString(), CapabilityType = this.CapabilityType, CapabilityConstraints = this.GetDtoCapabilityConstraints() };
 		}
 
 		/// <summary>
@@ -173,10 +172,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
 					return new CapabilitySnapshots(constraintValues);
 				case MiveRel.DTO.VirtualVolume.ECapabilityType.SpaceEfficiency:
 					return new CapabilitySpaceEfficiency(constraintValues);
-				case MiveRel.DTO.VirtualVolume.ECapabilityType.SyncReplication:
+				case MiveRel.DTO.VirtualVolume.ECapabilityType.Replication:
 					return new CapabilitySyncReplication(constraintValues);
 				default:
-					// Plain Replication has no case here and falls into this exception.
 					throw new System.NotSupportedException(string.Format("Capability type {0} not supported", type.ToString()));
 			}
 		}

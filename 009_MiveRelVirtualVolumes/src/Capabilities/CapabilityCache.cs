@@ -12,7 +12,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
 		/// <summary>
 		/// Passes the uid and type through unchanged; the L1 and L2 subclasses choose them.
 		/// </summary>
-		protected CapabilityCache(string uid, MiveRel.DTO.VirtualVolume.ECapabilityType type, List<Constraints.CapabilityConstraint> propValues)
+		protected CapabilityCache(string uid, MiveRel.DTO.VirtualVolume.ECapabilityType type, List<Constraints.CapabilityConstraint> propValues = null)
 			: base(uid, type, propValues)
 		{
 

@@ -96,7 +96,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                                 "asyncReplicationWaysCount", 
                                 "Specifies Replication ways count", 
                                 false, false, AsyncReplicationDefaultWaysCount, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     RangeType.CreateNumberRangeInstance(ReplicationMinWaysCount, ReplicationMinWaysCount)
                                 })     
@@ -116,7 +116,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                                 "syncReplicationWaysCount", 
                                 "Specifies Replication ways count", 
                                 false, false, ReplicationDefaultWaysCount, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     RangeType.CreateNumberRangeInstance(ReplicationDefaultWaysCount, ReplicationMaxWaysCount)
                                 })     
@@ -133,7 +133,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                             new CapabilityPropertyDescriptor<ECacheMode>(new CapabilityUid("cacheL1Mode"),
                                 "cacheL1Mode", "Specifies mode of cache",
                                 false, false, L1CacheModeDefValue, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     DiscreteSetType.CreateDiscreteSetEnumInstance(ECacheMode.None)
                                 }),
@@ -141,7 +141,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                                 "cacheL1SizeMB",
                                 "Specifies size of cache",
                                 false, false, L1CacheSizeDefValue, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     RangeType.CreateNumberRangeInstance(L1CacheSizeMinValue,L1CacheSizeMaxValue)
                                 })
@@ -158,7 +158,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                             new CapabilityPropertyDescriptor<ECacheMode>(new CapabilityUid("cacheL2Mode"),
                                 "cacheL2Mode", "Specifies mode of cache",
                                 false, false, L2CacheModeDefValue, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     DiscreteSetType.CreateDiscreteSetEnumInstance(ECacheMode.None)
                                 }),
@@ -166,7 +166,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                                 "cacheL2SizeMB",
                                 "Specifies size of cache",
                                 false, false, L2CacheSizeDefValue, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                                 {
                                     RangeType.CreateNumberRangeInstance(L2CacheSizeMinValue,L2CacheSizeMaxValue)
                                 })
@@ -201,7 +201,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                             "driveType", 
                             "Specifies a type of drive that hosts a datastore", 
                             false, false, DriveTypeDefValue, DefaultHint,
-                            new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>()
+                            new List<Properties.Types.ICapabilityPropertyConstraint>()
                             {
                                 SetType.CreateSetEnumInstance(DriveTypeDefValue)
                             })
@@ -236,7 +236,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
                                 "spaceEfficiency",
                                 "Determines volume provision type", 
                                 false, false, SpaceEfficiencyDefValue, DefaultHint,
-                                new List<Capabilities.Properties.Types.ICapabilityPropertyConstraint>
+                                new List<Properties.Types.ICapabilityPropertyConstraint>
                             {
                                 DiscreteSetType.CreateDiscreteSetEnumInstance(DTO.VirtualVolume.CapabilityConstants.ESpaceEfficiency.ThinProvisioning)
                             })

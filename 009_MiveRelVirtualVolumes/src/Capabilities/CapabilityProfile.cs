@@ -203,6 +203,8 @@ namespace MiveRel.VirtualVolumes.Capabilities
             Capability capability = Capability.CreateInstance(capabilityUid, propertyValues);
             // Throws ArgumentException if the new capability conflicts with one already present.
             this.Capabilities.AddCapability(capability);
+
+            OnProfileChanged();
         }
 
         public void RemoveCapability(string capabilityUid)
@@ -211,6 +213,8 @@ namespace MiveRel.VirtualVolumes.Capabilities
 
             // The descriptor supplies the type; only the first capability of that type is removed.
             this.Capabilities.RemoveCapability(capabilityTypeToRemove.CapabilityType);
+
+            OnProfileChanged();
         }
         #endregion
 
@@ -241,9 +245,20 @@ namespace MiveRel.VirtualVolumes.Capabilities
             return this._isInternal;
         }
 
+		/// <summary>
+		/// Drops every capability of the profile.
+		/// </summary>
 		public void Delete()
 		{
-			throw new NotImplementedException();
+			Clear();
 		}
+
+        /// <summary>
+        /// The changed profile is saved at once, as a new one is when it is created.
+        /// </summary>
+        private void OnProfileChanged()
+        {
+            SaveState(PersistStorageManager.Instance.GetStorage());
+        }
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MiveRel.DTO.VirtualVolume;
+using MiveRel.VirtualVolumes.Capabilities.Properties;
 using MiveRel.VirtualVolumes.Common;
 using MiveRel.VirtualVolumes.Common.Exceptions;
 using MiveRel.VirtualVolumes.Common.PersistStorage;
@@ -197,9 +198,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
             var acd8ForMySqlCapabilityProfile = new CapabilityProfile("Thick provision two-ways replication", new VVolObjectUid("791F413B-A89D-4954-ADBA-B8D99BE046C1"), true);
             var spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
-                    new List<Capabilities.Constraints.CapabilityConstraint>
+                    new List<Constraints.CapabilityConstraint>
                     {
-                        new Capabilities.Constraints.CapabilityConstraint(new List<CapabilityProperty>
+                        new Constraints.CapabilityConstraint(new List<CapabilityProperty>
                         {
                             new CapabilityProperty("spaceEfficiency", DTO.VirtualVolume.CapabilityConstants.ESpaceEfficiency.ThinProvisioning)
                         })
@@ -214,9 +215,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
 
             var replicationCapability =
                 Capability.CreateInstance(ECapabilityType.Replication,
-                    new List<Capabilities.Constraints.CapabilityConstraint>
+                    new List<Constraints.CapabilityConstraint>
                     {
-                        new Capabilities.Constraints.CapabilityConstraint(new List<CapabilityProperty>
+                        new Constraints.CapabilityConstraint(new List<CapabilityProperty>
                         {
                             new CapabilityProperty("syncReplicationWaysCount", 2)
                         })
@@ -224,9 +225,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
 
             var cacheL1Capability =
                 Capability.CreateInstance(ECapabilityType.L1Cache,
-                    new List<Capabilities.Constraints.CapabilityConstraint>
+                    new List<Constraints.CapabilityConstraint>
                     {
-                        new Capabilities.Constraints.CapabilityConstraint(new List<CapabilityProperty>
+                        new Constraints.CapabilityConstraint(new List<CapabilityProperty>
                         {
                             new CapabilityProperty("cacheL1Mode", ECacheMode.WriteThrough)
                         })
@@ -243,9 +244,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
             var swapProfile = new CapabilityProfile("Swap", new VVolObjectUid("976F8696-CF0C-4D25-B894-4714849C9580"), true);
             spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
-                    new List<Capabilities.Constraints.CapabilityConstraint>
+                    new List<Constraints.CapabilityConstraint>
                     {
-                        new Capabilities.Constraints.CapabilityConstraint(new List<CapabilityProperty>
+                        new Constraints.CapabilityConstraint(new List<CapabilityProperty>
                         {
                             new CapabilityProperty("spaceEfficiency", DTO.VirtualVolume.CapabilityConstants.ESpaceEfficiency.ThinProvisioning)
                         })
@@ -257,9 +258,9 @@ namespace MiveRel.VirtualVolumes.Capabilities
             var dumpProfile = new CapabilityProfile("Dump", new VVolObjectUid("D29E0A46-52A4-41F0-8576-27C874D69848"), true);
             spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
-                    new List<Capabilities.Constraints.CapabilityConstraint>
+                    new List<Constraints.CapabilityConstraint>
                     {
-                        new Capabilities.Constraints.CapabilityConstraint(new List<CapabilityProperty>
+                        new Constraints.CapabilityConstraint(new List<CapabilityProperty>
                         {
                             new CapabilityProperty("spaceEfficiency", DTO.VirtualVolume.CapabilityConstants.ESpaceEfficiency.ThinProvisioning)
                         })

@@ -22,7 +22,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
 		/// <summary>
 		/// Lets derived replication kinds supply their own uid and type while sharing this base.
 		/// </summary>
-		protected CapabilityReplication(string uid, MiveRel.DTO.VirtualVolume.ECapabilityType type, List<CapabilityConstraint> propValues)
+		protected CapabilityReplication(string uid, MiveRel.DTO.VirtualVolume.ECapabilityType type, List<CapabilityConstraint> propValues = null)
 			: base(uid, type, propValues)
 		{
 

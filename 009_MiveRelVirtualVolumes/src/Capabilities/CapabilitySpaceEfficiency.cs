@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiveRel.VirtualVolumes.Common.ParameterValues;
 using System;
 
 namespace MiveRel.VirtualVolumes.Capabilities

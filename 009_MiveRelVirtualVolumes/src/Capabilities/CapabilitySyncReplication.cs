@@ -17,11 +17,11 @@ namespace MiveRel.VirtualVolumes.Capabilities
 		/// <summary>
 		/// Passes a null list on purpose; the base constructor replaces it with an empty one.
 		/// </summary>
-		public CapabilitySyncReplication() : base("syncReplication", MiveRel.DTO.VirtualVolume.ECapabilityType.SyncReplication, null)
+		public CapabilitySyncReplication() : base("syncReplication", MiveRel.DTO.VirtualVolume.ECapabilityType.Replication, null)
 		{
 		}
 
-		public CapabilitySyncReplication(List<Constraints.CapabilityConstraint> propValues) : base("syncReplication", MiveRel.DTO.VirtualVolume.ECapabilityType.SyncReplication, propValues)
+		public CapabilitySyncReplication(List<Constraints.CapabilityConstraint> propValues) : base("syncReplication", MiveRel.DTO.VirtualVolume.ECapabilityType.Replication, propValues)
 		{
 		}
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using MiveRel.DTO.VirtualVolume;
 using MiveRel.VirtualVolumes.Capabilities.Constraints;
-using MiveRel.VirtualVolumes.Capabilities.Descriptors;
-using MiveRel.VirtualVolumes.VMWare;
 
 namespace MiveRel.VirtualVolumes.Capabilities
 {

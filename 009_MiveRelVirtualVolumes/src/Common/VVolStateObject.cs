@@ -6,16 +6,9 @@ using MiveRel.VirtualVolumes.Utils;
 namespace MiveRel.VirtualVolumes.Common
 {
 	/// <summary>
-	/// Undefined is the default value of a fresh field, so an object whose state was never set
-	/// counts as detached.
+	/// Detached is the default value of a fresh state field, so an object whose state was never
+	/// set counts as detached.
 	/// </summary>
-	enum EvVolObjectState
-	{
-		Undefined,
-		Inactive,
-		Active
-	}
-
 	class VVolStateObject
 	{
 		private string _objectStateDescription = string.Empty;
@@ -45,13 +38,12 @@ namespace MiveRel.VirtualVolumes.Common
 
         protected virtual void TestIsObjectNotDetached()
         {
-			if (_objectState == EvVolObjectState.Undefined)
+			if (_objectState == EvVolObjectState.Detached)
 				throw new VVolObjectInvalidState("object is detached/deleted");
         }
 
         /// <summary>
-        /// Only Active passes: Undefined fails in TestIsObjectNotDetached first, Inactive fails
-        /// here.
+        /// Detached fails in TestIsObjectNotDetached first, Inactive fails here.
         /// </summary>
         protected virtual void TestIsObjectActive()
 		{

@@ -115,9 +115,7 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 		private MiveRelXLib.Parameters PrepareDeviceParameters(HADeviceSettings haDeviceSettings, ICapabilityProfile profile,
 			IReadOnlyList<StorageNodeProfile> nodeProfiles, IReadOnlyList<HaTargetsConfig> targetsConfig, string fileName = "")
 		{
-			var rootParameters =
-				(MiveRelXLib.Parameters)Activator.CreateInstance(
-					Marshal.GetTypeFromCLSID(new Guid("3C5F7E64-94D1-4DDD-B0E4-50E9AE42E7C8")));
+			var rootParameters = new MiveRelXLib.Parameters();
 
 			var interfacesConfig = SelectNodesInterfaces(haDeviceSettings, profile, nodeProfiles);
 
@@ -278,7 +276,7 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 					hasVVolsTarget = true;
 				}
 
-				foreach (var device in target.Devices)
+				foreach (IScsiDevice device in target.Devices)
 				{
 					usedLuns.Add(device.LunIdOutband);
 				}

@@ -163,14 +163,22 @@ namespace MiveRel.VirtualVolumes.Server
 			xServer.Disconnect();
 		}
 
+		/// <summary>
+		/// Gets the LUN of the device on this target; a device not attached here throws.
+		/// </summary>
 		public Int32 GetLunIdOfDevice(IScsiDevice device)
 		{
-			throw new NotImplementedException();
+			var targetDevice = _storageNode.GetDevices(this).Find(scsiDevice => scsiDevice.Uid.Equals(device.Uid));
+			if (targetDevice == null)
+			{
+				throw new VirtualVolumeException(String.Format("Device {0} is not attached to target {1}.", device.DeviceName, Iqn));
+			}
+			return targetDevice.DeviceLun;
 		}
 
 		public INetworkInterfaces GetNetworkInterfaces()
 		{
-			throw new NotImplementedException();
+			return NetworkInterfaces;
 		}
 
 		/// <summary>
@@ -187,7 +195,7 @@ namespace MiveRel.VirtualVolumes.Server
 						Iqn = Iqn,
 						NetworkInterfaces = NetworkInterfaces.GetDtoObject(),
 						Eui64Id = Eui64Id,
-						StorageNodeUid = StorageNode.ToString()
+						StorageNodeUid = StorageNode.Uid.ToString()
 					};
 		}
 

@@ -42,7 +42,7 @@ namespace MiveRel.VirtualVolumes.Settings
 		private static EDeviceType GetProfileDeviceType(ICapabilityProfile profile)
 		{
 			EDeviceType eDeviceType = EDeviceType.Unknown;
-			var syncReplication = profile.GetCapability(ECapabilityType.SyncReplication);
+			var syncReplication = profile.GetCapability(ECapabilityType.Replication) as CapabilitySyncReplication;
 			if (syncReplication != null)
 			{
 				// This is HA Device

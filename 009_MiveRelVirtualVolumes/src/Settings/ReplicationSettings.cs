@@ -36,7 +36,7 @@ namespace MiveRel.VirtualVolumes.Settings
 			// reset
 			Reset();
 
-			var syncReplication = profile.GetCapability(ECapabilityType.SyncReplication) as CapabilitySyncReplication;
+			var syncReplication = profile.GetCapability(ECapabilityType.Replication) as CapabilitySyncReplication;
 			if (syncReplication != null)
 			{
 				_syncReplicationWaysNum = syncReplication.ReplicationWaysCount;

@@ -69,10 +69,15 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties
         }
 
         /// <summary>
-        /// Overload for any type with no specific overload; it always throws NotSupportedException.
+        /// Overload for any type with no specific overload: enum values are sent by name, any
+        /// other type throws NotSupportedException.
         /// </summary>
-        private static void GetDtoObjectOfCapabilityPropertyValueSpecific( object value )
+        private static object GetDtoObjectOfCapabilityPropertyValueSpecific( object value )
         {
+            if (value is Enum)
+            {
+                return value.ToString();
+            }
             throw new NotSupportedException("Type is not supported");
         }
     }

@@ -7,6 +7,6 @@ namespace MiveRel.VirtualVolumes.Common.Component
     /// </summary>
     public interface IMiveRelXComponent : IMiveRelX
     {
-        Parameters CreateNewParameters();
+        MiveRelXLib.Parameters CreateNewParameters();
     }
 }

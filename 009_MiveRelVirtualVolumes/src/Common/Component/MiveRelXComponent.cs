@@ -23,7 +23,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
         {
             // The engine is created by CLSID through COM activation; this fails at construction if
             // the class is not registered.
-            _miveRelX = (MiveRelXLib.MiveRelX)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("2DE41C61-CD75-43A7-9B87-AD38E3E46FEF")));
+            _miveRelX = new MiveRelXLib.MiveRelX();
 
             // The log lives in a Log folder under the application base directory and is opened
             // fresh (append false) at debug level.
@@ -60,7 +60,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
         public MiveRelXLib.Parameters CreateNewParameters()
         {
             // Each call activates a new COM parameters object by CLSID; nothing is cached.
-            return (MiveRelXLib.Parameters)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("3C5F7E64-94D1-4DDD-B0E4-50E9AE42E7C8")));
+            return new MiveRelXLib.Parameters();
         }
 
 

@@ -44,7 +44,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
         /// <summary>
         /// Collections return null rather than empty, so iterating them needs a null check.
         /// </summary>
-        public ICollection Devices
+        public IDeviceCollection Devices
         {
             get { return null; }
         }

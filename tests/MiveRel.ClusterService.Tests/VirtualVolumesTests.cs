@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using MiveRel.ClusterService.DAL;
+using MiveRel.DTO;
+using MiveRel.DTO.Server;
+using MiveRel.DTO.VirtualVolume;
+using MiveRel.VirtualVolumes;
+using MiveRel.VirtualVolumes.Capabilities;
+using MiveRel.VirtualVolumes.Common.Exceptions;
+using MiveRel.VirtualVolumes.Security.Authentication;
+using MiveRel.VirtualVolumes.Server;
+using Xunit;
+
+namespace MiveRel.ClusterService.Tests
+{
+    /// <summary>
+    /// Starts every test from a dropped database and a virtual volumes component loaded from it, as
+    /// the service's ResetClusterState does. Storage nodes are the stand-in's servers at this
+    /// machine's own addresses.
+    /// </summary>
+    [Collection("Database")]
+    public abstract class VirtualVolumesTestBase
+    {
+        protected const string Loopback = "127.0.0.1";
+        protected const int ControlPort = 3261;
+
+        protected VirtualVolumesTestBase()
+        {
+            ClusterDAL.Instance.DropDatabase();
+            VirtualVolumesComponent.Reset();
+            VirtualVolumesComponent.Initialize(null, ClusterDAL.Instance.PersistStorage, true);
+        }
+
+        /// <summary>
+        /// An IPv4 address of this machine other than loopback.
+        /// </summary>
+        protected static string OwnAddress()
+        {
+            return NetworkInterface.GetAllNetworkInterfaces().SelectMany(nic => nic.GetIPProperties().UnicastAddresses)
+                .Select(address => address.Address)
+                .First(address => address.AddressFamily == AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(address)).ToString();
+        }
+
+        protected static IStorageNode BindNode(string address = Loopback)
+        {
+            return VirtualVolumesComponent.BindStorageNode("node", address, ControlPort, new AuthenticationData("login", "password"), "storage node");
+        }
+
+        protected static IStorageNodeProfile CreateNodeProfile(IStorageNode node, EStorageNodeProfileContentLoadStrategy strategy = EStorageNodeProfileContentLoadStrategy.LoadAll)
+        {
+            return VirtualVolumesComponent.CreateStorageNodeProfile(node.Uid.ToString(), strategy, "profile", "node profile");
+        }
+
+        protected static IDatastore CreateDatastore(IEnumerable<IStorageNodeProfile> nodeProfiles, params string[] capabilityProfileUids)
+        {
+            return VirtualVolumesComponent.CreateDatastore("datastore", "datastore", 10240,
+                nodeProfiles.Select(profile => profile.Uid.ToString()).ToList(), capabilityProfileUids.ToList());
+        }
+
+        protected static List<DtoParameter> Parameters(string name, string value)
+        {
+            return new List<DtoParameter> { new DtoParameter { Name = name, Value = value } };
+        }
+    }
+
+    public class VirtualVolumesTests : VirtualVolumesTestBase
+    {
+        [Fact]
+        public void StorageNodeIsBoundAndUnbound()
+        {
+            DtoStorageNode node = BindNode().GetDtoObject();
+
+            Assert.Equal(Loopback, node.IpAddress);
+            Assert.Equal(ControlPort, node.PortNumber);
+            Assert.Equal("login", node.AuthData.Login);
+            Assert.Equal(node.Uid, ClusterDAL.Instance.StorageNodes.SelectByUid(node.Uid).Uid);
+
+            VirtualVolumesComponent.UnbindStorageNode(node.Uid);
+
+            Assert.Empty(VirtualVolumesComponent.GetStorageNodes());
+            Assert.Empty(ClusterDAL.Instance.StorageNodes.SelectAll());
+        }
+
+        [Fact]
+        public void StorageNodeThatCannotBeReachedOrIsBoundIsRefused()
+        {
+            Assert.Throws<InvalidOperationException>(() => BindNode("198.51.100.1"));
+            BindNode();
+            Assert.Throws<InvalidOperationException>(() => BindNode());
+            Assert.Single(VirtualVolumesComponent.GetStorageNodes());
+        }
+
+        [Fact]
+        public void StorageNodeWithAProfileCannotBeUnbound()
+        {
+            IStorageNode node = BindNode();
+            CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad);
+
+            Assert.Throws<VVolObjectIsUsedException>(() => VirtualVolumesComponent.UnbindStorageNode(node.Uid.ToString()));
+        }
+
+        [Fact]
+        public void CapabilityIsAddedToAndRemovedFromAProfile()
+        {
+            ICapabilityProfile profile = VirtualVolumesComponent.CreateCapabilityProfile("thin", "thin provisioned");
+
+            profile.AddCapability("spaceEfficiency", Parameters("spaceEfficiency", "ThinProvisioned"));
+            DtoCapability stored = ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid.ToString()).Capabilities.Single();
+            Assert.Equal(ECapabilityType.SpaceEfficiency, stored.CapabilityType);
+            Assert.Equal("ThinProvisioned", stored.CapabilityConstraints.Single().CapabilityProperties.Single().Value);
+
+            profile.RemoveCapability("spaceEfficiency");
+            Assert.Empty(profile.Capabilities);
+            Assert.Empty(ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid.ToString()).Capabilities);
+        }
+
+        [Fact]
+        public void CapabilityThatIsUnknownOrConflictsIsRefused()
+        {
+            ICapabilityProfile profile = VirtualVolumesComponent.CreateCapabilityProfile("thick", null);
+            profile.AddCapability("spaceEfficiency", Parameters("spaceEfficiency", "Thick"));
+
+            Assert.Throws<KeyNotFoundException>(() => profile.AddCapability("compression", Parameters("compression", "yes")));
+            Assert.Throws<ArgumentException>(() => profile.AddCapability("snapshots", Parameters("snapshotsSupported", "True")));
+            Assert.Equal(1, profile.Capabilities.Count);
+        }
+
+        [Fact]
+        public void SupportedCapabilityDescriptorsAreListed()
+        {
+            List<DtoCapabilityDescriptor> descriptors = VirtualVolumesComponent.GetSupportedCapabilityDescriptors().Select(descriptor => descriptor.GetDtoObject()).ToList();
+
+            DtoCapabilityDescriptor replication = descriptors.Single(descriptor => descriptor.Uid == "syncReplication");
+            Assert.Equal(ECapabilityType.Replication, replication.CapabilityType);
+            Assert.Equal(ECapabilityPropertyConstraintType.Range, replication.PropertyDescriptors.Single().ConstraintType);
+            Assert.Contains(descriptors, descriptor => descriptor.Uid == "spaceEfficiency" && descriptor.PropertyDescriptors.Single().AllowedValues.Count == 1);
+        }
+
+        [Fact]
+        public void BuiltInProfilesCarryTheirCapabilities()
+        {
+            DtoCapabilityProfile replication = VirtualVolumesComponent.GetCapabilityProfile("791F413B-A89D-4954-ADBA-B8D99BE046C1").GetDtoObject();
+            DtoCapabilityProfile twoNodes = VirtualVolumesComponent.GetCapabilityProfile(PredefinedObjects.TwoNodeSyncReplication.Uid).GetDtoObject();
+
+            Assert.Equal(new[] { "WriteThrough", "ThinProvisioning", "2" },
+                replication.Capabilities.Select(capability => capability.CapabilityConstraints[0].CapabilityProperties[0].Value.ToString()));
+            Assert.Contains(twoNodes.Capabilities, capability => capability.CapabilityType == ECapabilityType.Replication);
+        }
+
+        [Fact]
+        public void StorageNodeProfileLoadsWhatItsStrategyNames()
+        {
+            IStorageNode node = BindNode();
+            Func<EStorageNodeProfileContentLoadStrategy, int[]> counts = strategy =>
+            {
+                IStorageNodeProfile profile = CreateNodeProfile(node, strategy);
+                return new[] { profile.NetworkInterfaces.Count, profile.ProtocolEndpoints.Count, profile.StorageSpaces.Count };
+            };
+            int interfaces = node.NetworkInterfaces.Cast<MiveRel.VirtualVolumes.Server.INetworkInterface>().Count(netInterface => netInterface.IPAddress != Loopback);
+
+            Assert.Equal(new[] { 0, 0, 0 }, counts(EStorageNodeProfileContentLoadStrategy.NoLoad));
+            Assert.Equal(new[] { interfaces, 0, 0 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAllNetworkInterfaces));
+            Assert.Equal(new[] { 0, 2, 0 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAllProtocolEndpoints));
+            Assert.Equal(new[] { 0, 0, 1 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAllStorageSpaces));
+            Assert.Equal(new[] { interfaces, 2, 1 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAll));
+            Assert.Equal(5, ClusterDAL.Instance.StorageNodeProfiles.SelectAll().Count);
+        }
+
+        [Fact]
+        public void ProtocolEndpointAndNetworkInterfaceAreAddedToAndRemovedFromAProfile()
+        {
+            IStorageNode node = BindNode();
+            IStorageNodeProfile profile = CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad);
+            string iqn = node.ProtocolEndpoints[0].Iqn;
+            string address = OwnAddress();
+
+            profile.AddProtocolEndpoint(iqn);
+            profile.AddNetworkInterfaceProfile(address);
+            string interfaceUid = profile.NetworkInterfaces[0].Uid.ToString();
+            profile.SetNetworkInterfaceUsage(interfaceUid, ENetworkInterfaceUsagePurpose.Synchronization);
+
+            DtoStorageNodeProfile stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid.ToString());
+            Assert.Equal(new[] { iqn }, stored.ProtocolEndpoints);
+            Assert.Equal(address + ":3260", stored.InterfaceProfiles.Single().Uid);
+            Assert.Equal(ENetworkInterfaceUsagePurpose.Synchronization, stored.InterfaceProfiles.Single().InterfaceUsagePurpose);
+
+            profile.RemoveProtocolEndpoint(iqn);
+            profile.RemoveNetworkInterfaceProfile(address);
+            stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid.ToString());
+            Assert.Empty(stored.ProtocolEndpoints);
+            Assert.Empty(stored.InterfaceProfiles);
+        }
+
+        [Fact]
+        public void ProfileRefusesEndpointsAndInterfacesNotOfItsNodeOrAlreadyThere()
+        {
+            IStorageNode node = BindNode();
+            IStorageNodeProfile profile = CreateNodeProfile(node);
+            string iqn = node.ProtocolEndpoints[0].Iqn;
+
+            Assert.Throws<ArgumentException>(() => profile.AddProtocolEndpoint(iqn));
+            Assert.Throws<ArgumentException>(() => profile.AddProtocolEndpoint("iqn.2000-01.org.example:none"));
+            Assert.Throws<ArgumentException>(() => profile.AddNetworkInterfaceProfile(OwnAddress()));
+            Assert.Throws<ArgumentException>(() => profile.AddNetworkInterfaceProfile("198.51.100.1"));
+            Assert.Throws<VVolObjectNotFoundException>(() => profile.RemoveNetworkInterfaceProfile("198.51.100.1"));
+            Assert.Throws<VVolObjectNotFoundException>(() => profile.SetNetworkInterfaceUsage("198.51.100.1:3260", ENetworkInterfaceUsagePurpose.Control));
+        }
+
+        [Fact]
+        public void DatastoreIsCreatedGetsAProfileAndReportsItsSpace()
+        {
+            IStorageNode node = BindNode();
+            IDatastore datastore = CreateDatastore(new[] { CreateNodeProfile(node) }, PredefinedObjects.SingleNodeThickProvisioned.Uid);
+            IStorageSpace pool = node.StorageSpaces.Cast<IStorageSpace>().Single();
+
+            datastore.AddStorageNode(CreateNodeProfile(node));
+            Assert.Equal(2, ClusterDAL.Instance.Datastore.SelectByUid(datastore.Uid.ToString()).StorageNodeProfiles.Count);
+
+            IResourceSpaceStats stats = VirtualVolumesComponent.GetSpaceStatsForStorageResource(datastore.Uid.ToString(), null).Single();
+            Assert.Equal(datastore.Uid.ToString(), stats.ObjectId);
+            Assert.Equal(pool.SizeMB, stats.SizeMb);
+            Assert.InRange(stats.AvailSpaceMb, 1, stats.SizeMb);
+            Assert.Equal(new[] { "a", "b" }, VirtualVolumesComponent.GetSpaceStatsForStorageResource(datastore.Uid.ToString(), new List<string> { "a", "b" }).Select(entry => entry.ObjectId));
+        }
+
+        [Fact]
+        public void DatastoreNeedsProfilesWithTargetsAndTakesAProfileOnce()
+        {
+            IStorageNode node = BindNode();
+            IStorageNodeProfile profile = CreateNodeProfile(node);
+
+            Assert.Throws<VirtualVolumeException>(() => CreateDatastore(new[] { CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad) }, PredefinedObjects.SingleNodeThickProvisioned.Uid));
+            Assert.Throws<ArgumentException>(() => CreateDatastore(new[] { profile }));
+            IDatastore datastore = CreateDatastore(new[] { profile }, PredefinedObjects.SingleNodeThickProvisioned.Uid);
+            Assert.Throws<InvalidOperationException>(() => datastore.AddStorageNode(profile));
+        }
+
+        [Fact]
+        public void DatastoreIsDegradedWithFewerNodesThanItsReplicationNeeds()
+        {
+            IDatastore datastore = CreateDatastore(new[] { CreateNodeProfile(BindNode()) }, PredefinedObjects.TwoNodeSyncReplication.Uid);
+            Assert.Equal(MiveRel.VirtualVolumes.Common.EvVolObjectState.Degraded, datastore.State);
+
+            datastore.AddStorageNode(CreateNodeProfile(BindNode(OwnAddress())));
+            Assert.Equal(MiveRel.VirtualVolumes.Common.EvVolObjectState.Active, datastore.State);
+        }
+    }
+}
