@@ -130,7 +130,7 @@ namespace MiveRel.ClusterService
 
         public long GetCurrentDbRevision()
         {
-            throw new NotImplementedException();
+            return _clusterService.GetCurrentDbRevision();
         }
 
         /// <summary>
@@ -558,7 +558,7 @@ namespace MiveRel.ClusterService
 
         public void UpdateObject(DtoBase objectData)
         {
-            throw new NotImplementedException();
+            _clusterService.UpdateObject(objectData);
         }
 
         /// <summary>
@@ -664,12 +664,12 @@ namespace MiveRel.ClusterService
 
         public void RegisterSession()
         {
-            throw new NotImplementedException();
+            _clusterService.RegisterSession();
         }
 
         public void UnregisterSession()
         {
-            throw new NotImplementedException();
+            _clusterService.UnregisterSession();
         }
     }
 }

@@ -6,30 +6,20 @@ using System;
 namespace MiveRel.ClusterService
 {
     /// <summary>
-    /// Stub implementation of the service contract. Most members throw NotImplementedException, so
-    /// a caller sees a fault for those operations. DeleteCluster, RegisterSession and
-    /// UnregisterSession return without doing anything.
+    /// The service contract served over SOAP. Each operation is handed to the running cluster
+    /// service the way the plug-ins call it, on its worker thread. Cluster nodes cannot be bound.
     /// </summary>
     public class SwClusterWebService : ISwClusterService
     {
-        /// <summary>
-        /// Always null. Callers that read a process id from this property must handle a missing
-        /// value.
-        /// </summary>
-        public string ClusterServicePid { get { return null; } }
-        /// <summary>
-        /// Always null, so nothing can be logged through this property on this type.
-        /// </summary>
-        public ILogger LoggerHSHA { get { return null; } }
+        private static ISwClusterService ClusterService => new SwClusterServiceHSHA(SwClusterService.Instance);
+
+        public string ClusterServicePid { get { return ClusterService.ClusterServicePid; } }
+        public ILogger LoggerHSHA { get { return ClusterService.LoggerHSHA; } }
         #region Authentication
 
-        /// <summary>
-        /// Throws instead of returning false. A client that calls this gets an exception, not a
-        /// rejected login.
-        /// </summary>
         public bool ValidateCredentials(MiveRel.DTO.SwAuthData authData)
         {
-            throw new NotImplementedException();
+            return ClusterService.ValidateCredentials(authData);
         }
 
         #endregion
@@ -38,21 +28,14 @@ namespace MiveRel.ClusterService
 
         public MiveRel.DTO.SwClusterData CreateCluster(string name, string login, string password)
         {
-            throw new NotImplementedException();
+            return ClusterService.CreateCluster(name, login, password);
         }
 
-        /// <summary>
-        /// Returns without error and without effect. A caller cannot tell this apart from a
-        /// successful delete.
-        /// </summary>
         public void DeleteCluster(string clusterId)
         {
+            ClusterService.DeleteCluster(clusterId);
         }
 
-        /// <summary>
-        /// The optional description defaults to an empty string. The call still throws whatever
-        /// arguments are given.
-        /// </summary>
         public MiveRel.DTO.SwClusterNodeData BindClusterNode(string name, string ipAddress, string login, string password, string description = "")
         {
             throw new NotImplementedException();
@@ -75,12 +58,12 @@ namespace MiveRel.ClusterService
         /// </summary>
         public MiveRel.DTO.VirtualVolume.DtoStorageNode BindStorageNode(string name, string ipAddress, int port, string login, string password, string description = "")
         {
-            throw new NotImplementedException();
+            return ClusterService.BindStorageNode(name, ipAddress, port, login, password, description);
         }
 
         public void UnbindStorageNode(string nodeUid)
         {
-            throw new NotImplementedException();
+            ClusterService.UnbindStorageNode(nodeUid);
         }
 
         #endregion
@@ -89,18 +72,18 @@ namespace MiveRel.ClusterService
 
         public MiveRel.DTO.VirtualVolume.DtoCapabilityProfile CreateCapabilityProfile(string name, string description)
         {
-            throw new NotImplementedException();
+            return ClusterService.CreateCapabilityProfile(name, description);
         }
 
         public void AddCapabilityToCapabilityProfile(string profileUid, string capabilityUid,
             System.Collections.Generic.List<MiveRel.DTO.DtoParameter> capabilityConstraints)
         {
-            throw new NotImplementedException();
+            ClusterService.AddCapabilityToCapabilityProfile(profileUid, capabilityUid, capabilityConstraints);
         }
 
         public void RemoveCapabilityFromCapabilityProfile(string profileUid, string capabilityUid)
         {
-            throw new NotImplementedException();
+            ClusterService.RemoveCapabilityFromCapabilityProfile(profileUid, capabilityUid);
         }
 
         #endregion
@@ -109,37 +92,37 @@ namespace MiveRel.ClusterService
 
         public MiveRel.DTO.VirtualVolume.DtoStorageNodeProfile CreateStorageNodeProfile(string storageNodeUid, string creationStrategy, string name = "", string description = "")
         {
-            throw new NotImplementedException();
+            return ClusterService.CreateStorageNodeProfile(storageNodeUid, creationStrategy, name, description);
         }
 
         public void AddProtocolEndpointToStorageNodeProfile(string profileUid, string targetIqn)
         {
-            throw new NotImplementedException();
+            ClusterService.AddProtocolEndpointToStorageNodeProfile(profileUid, targetIqn);
         }
 
         public void RemoveProtocolEndpointFromStorageNodeProfile(string profileUid, string targetIqn)
         {
-            throw new NotImplementedException();
+            ClusterService.RemoveProtocolEndpointFromStorageNodeProfile(profileUid, targetIqn);
         }
 
         public void AddNetworkInterfaceToStorageNodeProfile(string profileUid, string ipAddress)
         {
-            throw new NotImplementedException();
+            ClusterService.AddNetworkInterfaceToStorageNodeProfile(profileUid, ipAddress);
         }
 
         public void RemoveNetworkInterfaceFromStorageNodeProfile(string profileUid, string ipAddress)
         {
-            throw new NotImplementedException();
+            ClusterService.RemoveNetworkInterfaceFromStorageNodeProfile(profileUid, ipAddress);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.VirtualVolume.DtoNetworkInterfaceProfile> GetStorageNodeProfileNetworkInterfaces(string profileUid)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetStorageNodeProfileNetworkInterfaces(profileUid);
         }
 
         public void SetStorageNodeProfileNetworkInterfaceUsage(string profileUid, string netAddress, string usage)
         {
-            throw new NotImplementedException();
+            ClusterService.SetStorageNodeProfileNetworkInterfaceUsage(profileUid, netAddress, usage);
         }
 
         #endregion
@@ -154,12 +137,12 @@ namespace MiveRel.ClusterService
             System.Collections.Generic.List<string> storageNodeProfileUids,
             System.Collections.Generic.List<string> capabilityProfileUids, string description)
         {
-            throw new NotImplementedException();
+            return ClusterService.CreateDatastore(name, sizeInMb, storageNodeProfileUids, capabilityProfileUids, description);
         }
 
         public void AddStorageNodeProfileToDatastore(string datastoreUid, string profileUid)
         {
-            throw new NotImplementedException();
+            ClusterService.AddStorageNodeProfileToDatastore(datastoreUid, profileUid);
         }
 
         #endregion
@@ -171,47 +154,47 @@ namespace MiveRel.ClusterService
         /// </summary>
         public MiveRel.DTO.VirtualVolume.DtoVirtualVolume CreateVirtualVolume(string name, long sizeInMb, string type, string datastoreUid, string capabilityProfileUid)
         {
-            throw new NotImplementedException();
+            return ClusterService.CreateVirtualVolume(name, sizeInMb, type, datastoreUid, capabilityProfileUid);
         }
 
         public MiveRel.DTO.VirtualVolume.DtoVirtualVolume GetVirtualVolume(string vvolId)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetVirtualVolume(vvolId);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.VirtualVolume.DtoResourceSpaceStats> GetSpaceStatsForStorageResource(string containerId, System.Collections.Generic.List<string> capabilityProfileId)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetSpaceStatsForStorageResource(containerId, capabilityProfileId);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.VirtualVolume.DtoResourceSpaceStats> GetSpaceStatsForVirtualVolume(string[] vvolId)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetSpaceStatsForVirtualVolume(vvolId);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.Server.DtoProtocolEndpoint> GetProtocolEndpoints()
         {
-            throw new NotImplementedException();
+            return ClusterService.GetProtocolEndpoints();
         }
 
         public System.Collections.Generic.List<string> GetVirtualVolumeUidsByMetadataConstraints(System.Collections.Generic.List<MiveRel.DTO.DtoParameter> metadataConstraints)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetVirtualVolumeUidsByMetadataConstraints(metadataConstraints);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.VirtualVolume.DtoCapabilityDescriptor> GetSupportedCapabilityDescriptors()
         {
-            throw new NotImplementedException();
+            return ClusterService.GetSupportedCapabilityDescriptors();
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.VirtualVolume.DtoVirtualVolumeHandle> BindVirtualVolume(string vvolId)
         {
-            throw new NotImplementedException();
+            return ClusterService.BindVirtualVolume(vvolId);
         }
 
         public void UnbindVirtualVolume(string vvolId)
         {
-            throw new NotImplementedException();
+            ClusterService.UnbindVirtualVolume(vvolId);
         }
 
         #endregion
@@ -220,120 +203,107 @@ namespace MiveRel.ClusterService
 
         #region Cluster state
 
-        /// <summary>
-        /// Throws rather than returning false, so it cannot be used to probe whether the cluster is
-        /// ready.
-        /// </summary>
         public bool IsInitialized()
         {
-            throw new NotImplementedException();
+            return ClusterService.IsInitialized();
         }
 
         public void ResetClusterState()
         {
-            throw new NotImplementedException();
+            ClusterService.ResetClusterState();
         }
 
         public void SaveClusterState(string file)
         {
-            throw new NotImplementedException();
+            ClusterService.SaveClusterState(file);
         }
 
         public void LoadClusterState(string file)
         {
-            throw new NotImplementedException();
+            ClusterService.LoadClusterState(file);
         }
 
         #endregion
 
         #region Events subscription
 
-        /// <summary>
-        /// Every subscription method throws, so no handler passed here is ever attached or raised.
-        /// </summary>
         public void SubscribeToObjectDatabaseResetEvent(EventHandler databaseResetHandler)
         {
-            throw new NotImplementedException();
+            ClusterService.SubscribeToObjectDatabaseResetEvent(databaseResetHandler);
         }
 
         public void SubscribeToClusterObjectAddedEvent(EventHandler objectAddedHandler)
         {
-            throw new NotImplementedException();
+            ClusterService.SubscribeToClusterObjectAddedEvent(objectAddedHandler);
         }
 
         public void SubscribeToClusterObjectUpdatedEvent(EventHandler objectUpdatedHandler)
         {
-            throw new NotImplementedException();
+            ClusterService.SubscribeToClusterObjectUpdatedEvent(objectUpdatedHandler);
         }
 
         public void SubscribeToClusterObjectRemovedEvent(EventHandler objectRemovedHandler)
         {
-            throw new NotImplementedException();
+            ClusterService.SubscribeToClusterObjectRemovedEvent(objectRemovedHandler);
         }
 
         #endregion
 
         #region Object database
 
-        /// <summary>
-        /// Throws, so a client polling for revision changes through this endpoint gets a fault on
-        /// every call.
-        /// </summary>
         public long GetCurrentDbRevision()
         {
-            throw new NotImplementedException();
+            return ClusterService.GetCurrentDbRevision();
         }
 
         public void UpdateObject(MiveRel.DTO.DtoBase objectData)
         {
-            throw new NotImplementedException();
+            ClusterService.UpdateObject(objectData);
         }
 
         public void DeleteObject(string objectUid)
         {
-            throw new NotImplementedException();
+            ClusterService.DeleteObject(objectUid);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.DtoParameter> GetMetadata(string objectUid)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetMetadata(objectUid);
         }
 
         public void UpdateMetadata(string objectUid, System.Collections.Generic.List<MiveRel.DTO.DtoParameter> metadata)
         {
-            throw new NotImplementedException();
+            ClusterService.UpdateMetadata(objectUid, metadata);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.DtoParameter> GetObjectInfo(string objectUid)
         {
-            throw new NotImplementedException();
+            return ClusterService.GetObjectInfo(objectUid);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.DtoParameter> GetVasaInfo()
         {
-            throw new NotImplementedException();
+            return ClusterService.GetVasaInfo();
         }
 
         public void ResetVasa(string bindToInterfaceMac)
         {
-            throw new NotImplementedException();
+            ClusterService.ResetVasa(bindToInterfaceMac);
         }
 
         public System.Collections.Generic.List<MiveRel.DTO.DtoBase> GetClusterObjects()
         {
-            throw new NotImplementedException();
+            return ClusterService.GetClusterObjects();
         }
 
-        /// <summary>
-        /// Returns without effect, like UnregisterSession, so session bookkeeping through this
-        /// endpoint never fails and never records anything.
-        /// </summary>
         public void RegisterSession()
         {
+            ClusterService.RegisterSession();
         }
 
         public void UnregisterSession()
         {
+            ClusterService.UnregisterSession();
         }
 
         #endregion

@@ -28,9 +28,8 @@ namespace MiveRel.ClusterService
 		protected override void OnStart(string[] args)
 		{
 			LogManager.GetLogger().Info(@"Dispatching system service OnStart() event...");
-			// Asks the service control manager for 15 seconds more, because Initialize can outlast
-			// the default start timeout.
-			RequestAdditionalTime(15000);
+			// No additional start time is requested: mono-service, which runs the service here, has
+			// no start timeout, and its RequestAdditionalTime throws NotImplementedException.
 
 			_clusterServiceInstance = SwClusterService.Instance;
 			_clusterServiceInstance.Initialize();
@@ -42,8 +41,6 @@ namespace MiveRel.ClusterService
 		protected override void OnStop()
 		{
 			LogManager.GetLogger().Info(@"Dispatching system service OnStop() event...");
-
-			RequestAdditionalTime(15000);
 
 			// Assumes OnStart ran; if the instance is still null, stopping throws.
 			_clusterServiceInstance.Dispose();

@@ -18,7 +18,7 @@ namespace MiveRel.ClusterService.DAL
         /// </summary>
         public static readonly DtoCapabilityProfile SingleNodeThickProvisioned = new DtoCapabilityProfile
             {
-                Uid = "4E19F23A-0A84-486C-A516-DF96140C7000",               
+                Uid = "4e19f23a-0a84-486c-a516-df96140c7000",               
                 Name = "SingleNodeThickProvisioned",
                 Description = "Single Node Thick Provisioned Profile implies creating of MiveRel ImageFile device.",
                 Status = 0,
@@ -84,7 +84,7 @@ namespace MiveRel.ClusterService.DAL
         /// </summary>
         public static readonly DtoCapabilityProfile TwoNodeSyncReplication = new DtoCapabilityProfile
             {
-                Uid = "4E19F23A-0A84-486C-A516-DF96140C8000",
+                Uid = "4e19f23a-0a84-486c-a516-df96140c8000",
                 Name = "TwoNodeSyncReplication",
                 Description = "Two Node Synchronous Replication of Thick Provisioned Device implies creating of MiveRel HA on ImageFile device.",
                 Status = 0,

@@ -260,6 +260,8 @@ namespace MiveRel.ClusterService.Plugins.VASA.Types20
         ISCSI,
         
         Other,
+        
+        block,
     }
 
     /// <summary>
@@ -281,6 +283,8 @@ namespace MiveRel.ClusterService.Plugins.VASA.Types20
         Kerberos5,
         
         SCSI,
+        
+        NoAccess,
     }
 
     public enum ProtocolEndpointTypeEnum {

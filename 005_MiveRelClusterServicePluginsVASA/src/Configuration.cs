@@ -18,10 +18,8 @@ using MiveRel.ClusterService.Common;
 using MiveRel.Utils.Registry;
 using System.ServiceProcess;
 using System.Management;
-using MiveRel.V1;
 using MiveRel.DTO;
 using System.DirectoryServices;
-using MiveRel.ClusterService.Common.Logging;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using MiveRel.ClusterService.Plugins.VASA.Types20;
@@ -159,11 +157,12 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             _hostMetadata = new ServiceHost(typeof(StaticHTTPService), _uri_static_metadata_list.ToArray());
 
-            WebHttpBinding wsb = new WebHttpBinding();
+            // Transport security is given to the constructor: Mono ignores a security mode set
+            // afterwards.
+            WebHttpBinding wsb = new WebHttpBinding(WebHttpSecurityMode.Transport);
             // StrongWildcard ignores the host part of the URI when matching requests, so the IP
             // form of the address still reaches this endpoint.
             wsb.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
-            wsb.Security.Mode = WebHttpSecurityMode.Transport;
             wsb.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
 
             WebHttpBehavior b = new WebHttpBehavior();
@@ -250,8 +249,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
         /// <returns>current host name</returns>
         public static string GetHostName()
         {
-            // An empty name resolves the local machine and returns its DNS host name.
-            return Dns.GetHostEntry("").HostName;
+            // The local machine's name resolved to its DNS host name.
+            return Dns.GetHostEntry(Dns.GetHostName()).HostName;
         }
 
         public static List<string> GetAllHostIP()
@@ -297,7 +296,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         {
             // The result can hold null for an up adapter with no IPv4 address.
             var adapters = from i in NetworkInterface.GetAllNetworkInterfaces()
-                           where i.OperationalStatus == OperationalStatus.Up
+                           where i.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up
                            select new { i.Name, ip = GetIpFromUnicastAddresses(i) };
             return adapters.Select(x => x.ip);
         }
@@ -305,7 +304,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         private static IPAddress GetIpByPhysicalAddress(string physicalAddress)
         {
             var adapters = from i in NetworkInterface.GetAllNetworkInterfaces()
-                           where i.OperationalStatus == OperationalStatus.Up
+                           where i.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up
                            select new { i.Name, ip = GetIpFromUnicastAddresses(i), physicalAddress = i.GetPhysicalAddress().ToString().ToLower() };
             // Matched case-insensitively on the separator-free form. The first matching adapter
             // wins, and its IP may be null.
@@ -337,7 +336,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         static NetFwTypeLib.INetFwMgr GetFireWallManager()
         {
-            Type objectType = Type.GetTypeFromCLSID(new Guid(CLSID_FIREWALL_MANAGER));
+            Type objectType = HNetCfg.ComActivation.GetTypeFromCLSID(new Guid(CLSID_FIREWALL_MANAGER));
             return Activator.CreateInstance(objectType) as NetFwTypeLib.INetFwMgr;
         }
 
@@ -351,7 +350,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         {
             bool isFound = false;
             NetFwTypeLib.INetFwPolicy2 manager;
-            manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+            manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(HNetCfg.ComActivation.GetTypeFromProgID("HNetCfg.FwPolicy2"));
             manager.Rules.GetEnumerator();
             IEnumerator ie = manager.Rules.GetEnumerator();
             while (ie.MoveNext() == true)
@@ -371,7 +370,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         {
             // An existing rule with this name is left as it is, whatever its port or action.
             if (IsRuleExists(RULE_NAME)) return;
-            NetFwTypeLib.INetFwRule rule = (NetFwTypeLib.INetFwRule)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FWRule"));
+            NetFwTypeLib.INetFwRule rule = (NetFwTypeLib.INetFwRule)Activator.CreateInstance(HNetCfg.ComActivation.GetTypeFromProgID("HNetCfg.FWRule"));
             rule.Action = NetFwTypeLib.NET_FW_ACTION_.NET_FW_ACTION_ALLOW;
             rule.Description = RULE_DESCRIPTION;
             rule.Direction = NetFwTypeLib.NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_IN;
@@ -381,14 +380,14 @@ namespace MiveRel.ClusterService.Plugins.VASA
             rule.Enabled = true;
             rule.InterfaceTypes = "All";
             rule.Name = RULE_NAME;
-            NetFwTypeLib.INetFwPolicy2 manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+            NetFwTypeLib.INetFwPolicy2 manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(HNetCfg.ComActivation.GetTypeFromProgID("HNetCfg.FwPolicy2"));
             manager.Rules.Add(rule);
         }
 
         public void CloseVasaPort()
         {
             if (!IsRuleExists(RULE_NAME)) return;
-            NetFwTypeLib.INetFwPolicy2 manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+            NetFwTypeLib.INetFwPolicy2 manager = (NetFwTypeLib.INetFwPolicy2)Activator.CreateInstance(HNetCfg.ComActivation.GetTypeFromProgID("HNetCfg.FwPolicy2"));
             manager.Rules.Remove(RULE_NAME);
         }
     }

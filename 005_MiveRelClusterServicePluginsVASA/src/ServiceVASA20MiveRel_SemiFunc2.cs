@@ -1160,7 +1160,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 progress = 10,
                 startTime = DateTime.Now,
                 taskId = $"{VASAProviderPlugin.Instance.StorageArray.uniqueIdentifier}_task_{Guid.NewGuid()}",
-                taskState = TaskStateEnum.running.ToString(),
+                taskState = TaskStateEnum.Running.ToString(),
                 plannedVvolId = vvolInfo.vvolId
             };
             Logger.Info($"createVirtualVolume: Created Task (taskInfo.taskId = {taskInfo.taskId})");
@@ -1212,13 +1212,13 @@ namespace MiveRel.ClusterService.Plugins.VASA
             {
                 Logger.Debug($"getTaskUpdate: Completing task of 'createVirtualVolume' (taskId = {request.taskId}, plannedVvolId = {taskInfo.plannedVvolId})");
                 taskInfo.progress = 100;
-                taskInfo.taskState = TaskStateEnum.success.ToString();
+                taskInfo.taskState = TaskStateEnum.Success.ToString();
                 taskInfo.result = taskInfo.plannedVvolId;
             }
 
             var taskState = (TaskStateEnum) Enum.Parse(typeof(TaskStateEnum), taskInfo.taskState);
             // Remove completed or failed tasks from in-memory task queue
-            if ((taskState == TaskStateEnum.success) || (taskState == TaskStateEnum.error) )
+            if ((taskState == TaskStateEnum.Success) || (taskState == TaskStateEnum.Error) )
             {
                 _taskList.Remove(request.taskId);
             }

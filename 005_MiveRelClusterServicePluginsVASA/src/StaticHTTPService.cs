@@ -25,7 +25,7 @@ namespace MiveRel.ClusterService.Plugins.VASA {
         /// reads the file on every call, and a missing file throws.
         /// </summary>
         public Stream MetaData() {
-            string result = File.ReadAllText(path + @"\resources\vasaService.wsdl");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "vasaService.wsdl"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
         /// <summary>
@@ -33,7 +33,7 @@ namespace MiveRel.ClusterService.Plugins.VASA {
         /// bytes in a fresh stream.
         /// </summary>
         public Stream vasa_version_xml() {
-            string result = File.ReadAllText(path + @"\resources\version.xml");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "version.xml"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
         /// <summary>
@@ -48,22 +48,22 @@ namespace MiveRel.ClusterService.Plugins.VASA {
         /// </summary>
         public Stream faultMessageCatalog()
         {
-            string result = File.ReadAllText(path + @"\resources\locale\en\fault.vmsg");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "locale", "en", "fault.vmsg"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
         public Stream eventMessageCatalog()
         {
-            string result = File.ReadAllText(path + @"\resources\locale\en\event.vmsg");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "locale", "en", "event.vmsg"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
         public Stream alarmMessageCatalog()
         {
-            string result = File.ReadAllText(path + @"\resources\locale\en\alarm.vmsg");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "locale", "en", "alarm.vmsg"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
         public Stream policyMessageCatalog()
         {
-            string result = File.ReadAllText(path + @"\resources\locale\en\policy.vmsg");
+            string result = File.ReadAllText(Path.Combine(path, "resources", "locale", "en", "policy.vmsg"));
             return new MemoryStream(Encoding.UTF8.GetBytes(result));
         }
     }

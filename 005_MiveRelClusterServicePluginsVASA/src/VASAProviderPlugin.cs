@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.Common.ChangeTracker;
-using MiveRel.ClusterService.Common.Commands;
 using MiveRel.ClusterService.Plugins.VASA.Mappers;
 using MiveRel.DTO;
 using MiveRel.DTO.Server;

@@ -14,16 +14,17 @@ namespace MiveRel.ClusterService.Plugins.VASA
 {
     public class VASASslCertHelper
     {
+        public static string VASAProtocol { get { return "https"; } }
         private static string _executingAssemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         public static string ExecutingAssemblyLocation { get { return _executingAssemblyLocation; ; } }
         private static string _currentServerSertificateHash;
         public static string CurrentServerSertificateHash { get { return _currentServerSertificateHash; } }
         private static bool _httpTransportRequireClientCertificate = false;
         public static bool HttpTransportRequireClientCertificate { get { return _httpTransportRequireClientCertificate; } }
-        public static string CaCertificateFilename { get { return string.Format("{0}\\LocalCA.pfx", _executingAssemblyLocation); } }
-        public static string HostSelfSignedCertificateFilename { get { return string.Format("{0}\\host_selfsigned.pfx", _executingAssemblyLocation); } }
-        public static string HostVCenterSignedCertificateFilename { get { return string.Format("{0}\\host.pfx", _executingAssemblyLocation); } }
-        public static string VCenterCACertificateFilename { get { return string.Format("{0}\\vCenterCA.cer", _executingAssemblyLocation); } }
+        public static string CaCertificateFilename { get { return Path.Combine(_executingAssemblyLocation, "LocalCA.pfx"); } }
+        public static string HostSelfSignedCertificateFilename { get { return Path.Combine(_executingAssemblyLocation, "host_selfsigned.pfx"); } }
+        public static string HostVCenterSignedCertificateFilename { get { return Path.Combine(_executingAssemblyLocation, "host.pfx"); } }
+        public static string VCenterCACertificateFilename { get { return Path.Combine(_executingAssemblyLocation, "vCenterCA.cer"); } }
 
         /// <summary>
         /// Generates self-signed CA certificate
@@ -32,7 +33,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public static bool GenerateCA(string caCertificateFilename)
         {
             // Delete CA private key
-            FileInfo fileInfo = new FileInfo(string.Format("{0}\\LocalCA.key", _executingAssemblyLocation));
+            FileInfo fileInfo = new FileInfo(Path.Combine(_executingAssemblyLocation, "LocalCA.key"));
             if (fileInfo.Exists)
             {
                 fileInfo.Delete();
@@ -40,7 +41,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             fileInfo.Create().Dispose();
 
             // Delete CA certificate .crt
-            fileInfo = new FileInfo(string.Format("{0}\\LocalCA.crt", _executingAssemblyLocation));
+            fileInfo = new FileInfo(Path.Combine(_executingAssemblyLocation, "LocalCA.crt"));
             if (fileInfo.Exists)
             {
                 fileInfo.Delete();
@@ -48,11 +49,11 @@ namespace MiveRel.ClusterService.Plugins.VASA
             fileInfo.Create().Dispose();
 
             // Create CA serial if missing
-            fileInfo = new FileInfo(string.Format("{0}\\LocalCA.serial", _executingAssemblyLocation));
+            fileInfo = new FileInfo(Path.Combine(_executingAssemblyLocation, "LocalCA.serial"));
             if (!fileInfo.Exists)
                 { 
                 fileInfo.Create().Dispose();
-                using (var bio = BIO.File(string.Format("{0}\\LocalCA.serial", _executingAssemblyLocation), "w"))
+                using (var bio = BIO.File(Path.Combine(_executingAssemblyLocation, "LocalCA.serial"), "w"))
                 {
                     bio.Write("00000000");
                     bio.SetClose(BIO.CloseOption.Close);
@@ -60,14 +61,14 @@ namespace MiveRel.ClusterService.Plugins.VASA
             }
 
             // Serial number
-            FileSerialNumber serialNumber = new FileSerialNumber(string.Format("{0}\\LocalCA.serial", _executingAssemblyLocation));
+            FileSerialNumber serialNumber = new FileSerialNumber(Path.Combine(_executingAssemblyLocation, "LocalCA.serial"));
 
             // Create RSA key pair
             OpenSSL.Crypto.RSA rsa = new OpenSSL.Crypto.RSA();
             BigNumber bn = 65537;
             rsa.GenerateKeys(2048, bn, null, null);
             var CAKeyPair = new CryptoKey(rsa);
-            using (var bio = BIO.File(string.Format("{0}\\LocalCA.key", _executingAssemblyLocation), "w"))
+            using (var bio = BIO.File(Path.Combine(_executingAssemblyLocation, "LocalCA.key"), "w"))
             {
                 CAKeyPair.WritePrivateKey(bio, Cipher.AES_128_CBC, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
@@ -96,14 +97,14 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 TimeSpan.FromDays(365),
                 caExtensions);
 
-            using (var bio = BIO.File(string.Format("{0}\\LocalCA.crt", _executingAssemblyLocation), "w"))
+            using (var bio = BIO.File(Path.Combine(_executingAssemblyLocation, "LocalCA.crt"), "w"))
             {
                 ca.Certificate.Write(bio);
                 bio.SetClose(BIO.CloseOption.Close);
             }
 
             // Additionally save certificate in DER format (.cer)
-            using (var bio = BIO.File(string.Format("{0}\\LocalCA.cer", _executingAssemblyLocation), "w"))
+            using (var bio = BIO.File(Path.Combine(_executingAssemblyLocation, "LocalCA.cer"), "w"))
             {
                 ca.Certificate.Write_DER(bio);
                 bio.SetClose(BIO.CloseOption.Close);
@@ -127,7 +128,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             string csrFilename, bool bUseIPAsSAN = false)
         {
             // Delete private key
-            FileInfo fileInfo = new FileInfo(string.Format("{0}\\host.key", _executingAssemblyLocation));
+            FileInfo fileInfo = new FileInfo(Path.Combine(_executingAssemblyLocation, "host.key"));
             if (fileInfo.Exists)
             {
                 fileInfo.Delete();
@@ -148,7 +149,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             BigNumber bn = 65537;
             rsa.GenerateKeys(2048, bn, null, null);
             var CAKeyPair = new CryptoKey(rsa);
-            using (var bio = OpenSSL.Core.BIO.File(string.Format("{0}\\host.key", _executingAssemblyLocation), "w"))
+            using (var bio = OpenSSL.Core.BIO.File(Path.Combine(_executingAssemblyLocation, "host.key"), "w"))
             {
                 CAKeyPair.WritePrivateKey(bio, Cipher.AES_128_CBC, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
@@ -202,7 +203,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public static bool GenerateServerSSLCertificateFromCSR(string csrFilename, string hostCertificateFilename)
         {                      
             // Serial number
-            FileSerialNumber serialNumber = new FileSerialNumber(string.Format("{0}\\LocalCA.serial", _executingAssemblyLocation));
+            FileSerialNumber serialNumber = new FileSerialNumber(Path.Combine(_executingAssemblyLocation, "LocalCA.serial"));
 
             // Read CSR
             OpenSSL.X509.X509Request certRequest;
@@ -211,7 +212,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             // Read certificate private key
             CryptoKey certKeyPair;
-            using (var bio = new BIO(System.IO.File.ReadAllBytes(string.Format("{0}\\host.key", _executingAssemblyLocation))))
+            using (var bio = new BIO(System.IO.File.ReadAllBytes(Path.Combine(_executingAssemblyLocation, "host.key"))))
                 {
                 certKeyPair = CryptoKey.FromPrivateKey(bio, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
@@ -223,14 +224,14 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             // Load CA certificate & key
             X509Certificate caCertificate;
-            using (var bio = new BIO(System.IO.File.ReadAllBytes(string.Format("{0}\\LocalCA.crt", _executingAssemblyLocation))))
+            using (var bio = new BIO(System.IO.File.ReadAllBytes(Path.Combine(_executingAssemblyLocation, "LocalCA.crt"))))
             {
                 caCertificate = new OpenSSL.X509.X509Certificate(bio);
                 bio.SetClose(BIO.CloseOption.Close);
             }
 
             CryptoKey caKeyPair;
-            using (var bio = new BIO(System.IO.File.ReadAllBytes(string.Format("{0}\\LocalCA.key", _executingAssemblyLocation))))
+            using (var bio = new BIO(System.IO.File.ReadAllBytes(Path.Combine(_executingAssemblyLocation, "LocalCA.key"))))
             {
                 caKeyPair = CryptoKey.FromPrivateKey(bio, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
@@ -279,8 +280,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             // Read certificate private key
             CryptoKey certKeyPair;
-            using (var bio = new BIO(System.IO.File.ReadAllBytes(string.Format("{0}\\host.key"
-                , _executingAssemblyLocation))))
+            using (var bio = new BIO(System.IO.File.ReadAllBytes(Path.Combine(_executingAssemblyLocation
+                , "host.key"))))
             {
                 certKeyPair = CryptoKey.FromPrivateKey(bio, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
@@ -288,8 +289,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             // Read CA certificate
             X509Certificate caCertificate;
-            using (var bio = new BIO(System.IO.File.ReadAllBytes(string.Format("{0}\\LocalCA.crt"
-                , _executingAssemblyLocation))))
+            using (var bio = new BIO(System.IO.File.ReadAllBytes(Path.Combine(_executingAssemblyLocation
+                , "LocalCA.crt"))))
             {
                 caCertificate = new OpenSSL.X509.X509Certificate(bio);
                 bio.SetClose(BIO.CloseOption.Close);
@@ -402,7 +403,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             {
                 string ip = Configuration.GetBindingIP();
                 bool bUseIPAsSAN = !String.IsNullOrEmpty(ip);
-                string csrFilename = string.Format("{0}\\host.csr", _executingAssemblyLocation);
+                string csrFilename = Path.Combine(_executingAssemblyLocation, "host.csr");
                 GenerateCSRFile(new List<string> { Configuration.GetHostName() },
                     new List<string> { ip }, csrFilename, bUseIPAsSAN );
                 GenerateServerSSLCertificateFromCSR(csrFilename, HostSelfSignedCertificateFilename);                
@@ -481,7 +482,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         public static string GetCSRString()
         {
-            string csrFilename = string.Format("{0}\\host.csr", _executingAssemblyLocation);
+            string csrFilename = Path.Combine(_executingAssemblyLocation, "host.csr");
             return System.IO.File.ReadAllText(csrFilename);
         }
 

@@ -44,9 +44,9 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                          entityType =
                                              new[]
                                                  {
-                                                     VirtualVolumeTypeEnum.config.ToString(),
-                                                     VirtualVolumeTypeEnum.data.ToString(),
-                                                     VirtualVolumeTypeEnum.swap.ToString()
+                                                     VirtualVolumeTypeEnum.Config.ToString(),
+                                                     VirtualVolumeTypeEnum.Data.ToString(),
+                                                     VirtualVolumeTypeEnum.Swap.ToString()
                                                  }
 
 
@@ -75,9 +75,9 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                 entityType =
                     new[]
                                                  {
-                                                     VirtualVolumeTypeEnum.config.ToString(),
-                                                     VirtualVolumeTypeEnum.data.ToString(),
-                                                     VirtualVolumeTypeEnum.swap.ToString()
+                                                     VirtualVolumeTypeEnum.Config.ToString(),
+                                                     VirtualVolumeTypeEnum.Data.ToString(),
+                                                     VirtualVolumeTypeEnum.Swap.ToString()
                                                  }
             };
 

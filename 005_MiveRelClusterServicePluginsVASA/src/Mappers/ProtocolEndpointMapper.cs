@@ -28,7 +28,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                                    protocolEndpointType
                                                        =
                                                        ProtocolEndpointTypeEnum.
-                                                       scsi.
+                                                       SCSI.
                                                        ToString()
                                                }
                                    };

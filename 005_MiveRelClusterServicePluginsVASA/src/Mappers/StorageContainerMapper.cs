@@ -18,7 +18,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                                =
                                                datastore.Uid.ToLower(),
                                            name = datastore.Name,
-                                           protocolEndPointType = ProtocolEndpointTypeEnum.scsi.ToString(),
+                                           protocolEndPointType = ProtocolEndpointTypeEnum.SCSI.ToString(),
                                            maxVvolSizeMB = datastore.Size
                                        };
             return storageContainer;

@@ -16,7 +16,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                                   peInBandId = new ProtocolEndpointInbandId
                                                       {
                                                           lunId = PeIdMapper.UidToPeId(virtualVolumeHandle.ProtocolEndpoint.Eui64Id),
-                                                          protocolEndpointType = ProtocolEndpointTypeEnum.scsi.ToString()
+                                                          protocolEndpointType = ProtocolEndpointTypeEnum.SCSI.ToString()
                                                       },
                                                     vvolSecondaryId = virtualVolumeHandle.LunId.Replace("0000D2","0xD2")
                                               };

@@ -27,7 +27,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
 
             // The log lives in a Log folder under the application base directory and is opened
             // fresh (append false) at debug level.
-            var path = AppDomain.CurrentDomain.BaseDirectory + "\\Log\\MiveRel.VirtualVolume.log";
+            var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "MiveRel.VirtualVolume.log");
             _logger.Info(string.Format("Opening MiveRelX log: {0}", path));
             // Failure to open the engine log is only logged so that the component still starts.
             try

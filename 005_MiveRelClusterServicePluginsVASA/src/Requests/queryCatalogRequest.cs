@@ -1,0 +1,13 @@
+namespace MiveRel.ClusterService.Plugins.VASA.Requests
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="queryCatalog", WrapperNamespace="http://com.vmware.vim.vasa/2.0/xsd", IsWrapped=true)]
+    public class queryCatalogRequest
+    {
+        public queryCatalogRequest()
+        {
+        }
+    }
+}

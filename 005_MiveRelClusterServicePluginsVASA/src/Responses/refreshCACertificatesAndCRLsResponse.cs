@@ -1,0 +1,18 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.ServiceModel;
+using System.Xml.Serialization;
+
+namespace MiveRel.ClusterService.Plugins.VASA.Responses
+{
+    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [MessageContractAttribute(WrapperName = "refreshCACertificatesAndCRLsResponse", WrapperNamespace = "http://com.vmware.vim.vasa/2.0/xsd", IsWrapped = true)]
+    public class refreshCACertificatesAndCRLsResponse
+    {
+        public refreshCACertificatesAndCRLsResponse()
+        {
+        }
+    }
+}
