@@ -28,7 +28,10 @@ namespace MiveRel.ClusterService.Tests
             };
             using (Process program = Process.Start(start))
             {
-                Assert.Equal("Service loaded", program.StandardOutput.ReadLine());
+                string line;
+                // The first start also prints the addresses its certificate is bound to.
+                while ((line = program.StandardOutput.ReadLine()) != null && line != "Service loaded") { }
+                Assert.Equal("Service loaded", line);
                 Assert.Contains("CreateCluster", new WebClient().DownloadString(wsdlUrl));
                 using (TcpClient client = new TcpClient("127.0.0.1", 9991))
                 using (SslStream tls = new SslStream(client.GetStream(), false, (sender, cert, chain, errors) => true))
