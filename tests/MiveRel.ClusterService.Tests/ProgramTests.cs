@@ -10,9 +10,9 @@ namespace MiveRel.ClusterService.Tests
 {
     /// <summary>
     /// The program's start, run the way its users run it, and the command-line flags that install the WMI
-    /// classes. The program uses the same database file as the other tests, hence the "Database" collection.
+    /// classes. The program is run while the "Database" collection's service is not.
     /// </summary>
-    [Collection("Database")]
+    [Collection("Program")]
     public class ProgramTests
     {
         [Fact]
