@@ -488,7 +488,7 @@ namespace MiveRel.ClusterService
 
             if (className == typeof(DtoMetadata).Name)
             {
-                info.Add(new DtoParameter { Name = "name", Value = (obj as DtoDatastore)?.Name });
+                info.Add(new DtoParameter { Name = "name", Value = (obj as DtoMetadata)?.Name });
                 info.Add(new DtoParameter { Name = "value", Value = (obj as DtoMetadata)?.Value });
             }
             if (className == typeof(DtoCapabilityProfile).Name)
@@ -528,6 +528,10 @@ namespace MiveRel.ClusterService
             };
             List<DtoParameter> outputParams;
             DtoStatus status = m_vasaProviderPlugin.ExecuteCommand("ResetVasa", inputParams, out outputParams);
+            if (!status.Success())
+            {
+                throw new MiveRelClusterException(status);
+            }
         }
 
         public void RegisterSession()

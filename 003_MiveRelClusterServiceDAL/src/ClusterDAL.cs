@@ -33,7 +33,7 @@ namespace MiveRel.ClusterService.DAL
 		private static readonly Object _syncObj = new Object();
 		private static ClusterDAL _instance = null;
 
-		private Dictionary<String, DtoBase> _objectsList;
+		private Dictionary<String, DtoBase> _objectsList = new Dictionary<String, DtoBase>();
 		private int _DALContextReferenceCount;
 		private DALContext _DALContext;
 
@@ -284,6 +284,21 @@ namespace MiveRel.ClusterService.DAL
 
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// Keeps the cache in step with a stored change: an added or updated object takes its
+		/// entry, a removed one leaves it.
+		/// </summary>
+		public void UpdateObjectsList(DtoBase dataObject, bool removed)
+		{
+			lock (_syncObj)
+			{
+				if (removed)
+					_objectsList.Remove(dataObject.Uid);
+				else
+					_objectsList[dataObject.Uid] = dataObject;
 			}
 		}
 

@@ -105,6 +105,9 @@ namespace MiveRel.ClusterService.DAL
                 case EObjectType.SwClusterStorageNodeProfile:
                     return dal.StorageNodeProfiles.SelectByUid(dtoUid);
 
+                case EObjectType.SwClusterMetadata:
+                    return dal.Metadata.SelectByUid(dtoUid);
+
                 default:
                     throw new ArgumentOutOfRangeException();
             }

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Management.Instrumentation;
 using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.DAL;
 using MiveRel.DTO;
+using MiveRel.DTO.VirtualVolume;
 using MiveRel.Utils;
 using Xunit;
 
@@ -21,7 +24,7 @@ namespace MiveRel.ClusterService.Tests
         public WmiTests(ClusterServiceFixture fixture)
         {
             service = fixture.Service;
-            ClusterDAL.Instance.DropDatabase();
+            service.ResetClusterState();
         }
 
         [Fact]
@@ -44,6 +47,33 @@ namespace MiveRel.ClusterService.Tests
 
             SwClusterData cluster = service.CreateCluster("wmi-repaired", "admin", "secret");
             Assert.Contains(InstrumentationManager.GetInstances("MIVEREL_Cluster"), i => cluster.Uid.Equals(i["ID"]));
+        }
+
+        [Fact]
+        public void InstancesFollowTheObjectsThroughRemoveResetAndLoad()
+        {
+            Func<string, string, bool> published = (className, uid) => InstrumentationManager.GetInstances(className).Any(i => uid.Equals(i["ID"]));
+            string file = Path.GetTempFileName();
+            service.CreateCluster("wmi-cluster", "admin", "secret");
+            DtoStorageNode node = service.BindStorageNode("node", "127.0.0.1", 3261, "login", "password", "");
+            DtoStorageNodeProfile profile = service.CreateStorageNodeProfile(node.Uid, "LoadAll", "profile", "");
+            DtoDatastore datastore = service.CreateDatastore("datastore", 10240, new List<string> { profile.Uid }, new List<string> { PredefinedObjects.SingleNodeThickProvisioned.Uid }, "");
+            DtoVirtualVolume volume = service.CreateVirtualVolume("volume", 16, "Data", datastore.Uid, null);
+            Assert.True(published("MIVEREL_ClusterStorageNode", node.Uid) && published("MIVEREL_ClusterStorageNodeProfile", profile.Uid)
+                && published("MIVEREL_Datastore", datastore.Uid) && published("MIVEREL_VirtualVolume", volume.Uid));
+
+            service.DeleteObject(volume.Uid);
+            Assert.False(published("MIVEREL_VirtualVolume", volume.Uid));
+
+            service.SaveClusterState(file);
+            service.ResetClusterState();
+            Assert.False(published("MIVEREL_ClusterStorageNode", node.Uid));
+            Assert.True(published("MIVEREL_ClusterCapabilityProfile", PredefinedObjects.SingleNodeThickProvisioned.Uid));
+
+            service.LoadClusterState(file);
+            Assert.True(published("MIVEREL_ClusterStorageNode", node.Uid) && published("MIVEREL_Datastore", datastore.Uid));
+            Assert.Equal("OK", InstrumentationManager.GetInstances("MIVEREL_ClusterService").Single()["Status"]);
+            File.Delete(file);
         }
     }
 }

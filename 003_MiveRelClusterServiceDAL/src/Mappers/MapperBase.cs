@@ -82,6 +82,7 @@ namespace MiveRel.ClusterService.DAL.Mappers
             entityObject.OperationType = bUpdate ? sw_revisions_base.EOperationType.Update : sw_revisions_base.EOperationType.Add;
             AddRevision(dataObject.Uid, entityObject, ClusterDAL.ParseObjectType(dataObject.GetType()));
             dataObject.Revision = entityObject.Id;
+            ClusterDAL.Instance.UpdateObjectsList(dataObject, false);
 
             if (bUpdate)
                 ClusterDAL.Instance.ChangeTracker.OnEntityUpdated(dataObject, null);
@@ -103,6 +104,7 @@ namespace MiveRel.ClusterService.DAL.Mappers
 
             sw_revisions_base entityObject = new sw_revisions_base {OperationType = sw_revisions_base.EOperationType.Remove};
             AddRevision(dataObject.Uid, entityObject, ClusterDAL.ParseObjectType(dataObject.GetType()));
+            ClusterDAL.Instance.UpdateObjectsList(dataObject, true);
             ClusterDAL.Instance.ChangeTracker.OnEntityRemoved(dataObject);
         }
 

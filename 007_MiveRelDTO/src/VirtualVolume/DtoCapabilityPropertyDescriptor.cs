@@ -8,6 +8,9 @@ namespace MiveRel.DTO.VirtualVolume
     [KnownType(typeof(DtoSetType))]
     [KnownType(typeof(DtoDiscreteSetType))]
     [KnownType(typeof(DtoRangeType))]
+    [KnownType(typeof(CapabilityConstants.ESpaceEfficiency))]
+    [KnownType(typeof(MiveRel.VirtualVolumes.Capabilities.ECacheMode))]
+    [KnownType(typeof(MiveRel.VirtualVolumes.Capabilities.EDriveType))]
     public class DtoCapabilityPropertyDescriptor
     {
         [DataMember] public string                              Uid;
