@@ -98,8 +98,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
             _uri_ServiceVASA20_list.Clear();
             _VASAUrl = "";
 
-            _hostServiceVASA20.Close();
-            _hostMetadata.Close();
+            // Null when StartVASA never got as far as creating them.
+            _hostServiceVASA20?.Close();
+            _hostMetadata?.Close();
         }
 
         private const string VASARegistrySettings_BindToInterfaceMAC = "bindToInterfaceMAC";
@@ -178,8 +179,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
             {
                 CustomBinding cb = new CustomBinding();
 
+                // UTF-8 without a byte order mark (System.Text.Encoding.UTF8 writes one before
+                // the reply).
                 cb.Elements.Add(new TextMessageEncodingBindingElement(
-                    MessageVersion.Soap12, System.Text.Encoding.UTF8));
+                    MessageVersion.Soap12, new UTF8Encoding(false)));
 
                 _vasaHttpTransport = new HttpsTransportBindingElement();
                 // The setter of HttpTransportRequireClientCertificate changes this same element
@@ -228,8 +231,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         public static int RestartVASA()
         {
-            // Blocks the calling thread for 60 seconds before stopping; RestartVASA_Async moves
-            // this onto a pool thread. The result is always 0.
+            // Blocks the calling thread for 60 seconds before stopping, so that the reply of the
+            // request that asked for the restart goes out first; RestartVASA_Async runs this on a
+            // thread of its own. The result is always 0.
             System.Threading.Thread.Sleep(60000);
             StopVASA();
             StartVASA();
@@ -239,7 +243,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         public static async Task RestartVASA_Async()
         {
-            int processResult = await Task.Run(() => RestartVASA());
+            // A thread of its own, not a pool thread: on Mono the thread that opens the hosts
+            // keeps a transaction scope that breaks its database access once they are closed.
+            int processResult = await Task.Factory.StartNew(() => RestartVASA(), TaskCreationOptions.LongRunning);
         }
 
 

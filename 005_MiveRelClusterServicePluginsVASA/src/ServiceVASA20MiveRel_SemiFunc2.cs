@@ -93,7 +93,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         private static StorageLun _torageLun1 = new StorageLun
         {
-            uniqueIdentifier = VASAProviderPlugin.Instance.StorageArray?.uniqueIdentifier ?? "NULL:vv:" + _device1_EUI64,
+            uniqueIdentifier = (VASAProviderPlugin.Instance.StorageArray?.uniqueIdentifier ?? "NULL") + ":vv:" + _device1_EUI64,
             alternateIdentifier = new string[]
             {
                 _device1_EUI64, // EUI64
@@ -166,14 +166,23 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         private void SetCookie(string cookie)
         {
-            string currentCookieString = WebOperationContext.Current.OutgoingResponse.Headers[HttpResponseHeader.SetCookie];
+            // The header goes through the reply's HTTP property: a SOAP host on Mono drops the
+            // headers set through WebOperationContext.OutgoingResponse.
+            var properties = OperationContext.Current.OutgoingMessageProperties;
+            if (!properties.ContainsKey(HttpResponseMessageProperty.Name))
+            {
+                properties.Add(HttpResponseMessageProperty.Name, new HttpResponseMessageProperty());
+            }
+            var responseHeaders = ((HttpResponseMessageProperty)properties[HttpResponseMessageProperty.Name]).Headers;
+
+            string currentCookieString = responseHeaders[HttpResponseHeader.SetCookie];
             if (!string.IsNullOrEmpty(currentCookieString))
             {
-                WebOperationContext.Current.OutgoingResponse.Headers[HttpResponseHeader.SetCookie] = currentCookieString + "\r\n" + cookie;
+                responseHeaders[HttpResponseHeader.SetCookie] = currentCookieString + "\r\n" + cookie;
             }
             else
             {
-                WebOperationContext.Current.OutgoingResponse.Headers[HttpResponseHeader.SetCookie] = cookie;
+                responseHeaders[HttpResponseHeader.SetCookie] = cookie;
             }
         }
 
@@ -185,9 +194,46 @@ namespace MiveRel.ClusterService.Plugins.VASA
             return null;
         }
 
+        /// <summary>
+        /// The session the request's VASASESSIONID cookie names (refreshed by the lookup). A request
+        /// without that cookie, or whose session is unknown or expired, is refused unless
+        /// allowEmptyCookie is set (then null is returned).
+        /// </summary>
         private VasaSessionContext GetVasaSessionContext(bool allowEmptyCookie = false)
         {
-            return null;
+            string sessionId = null;
+            try
+            {
+                sessionId = GetCookieValue(Configuration.VASASessionIDCookieKey);
+            }
+            catch (KeyNotFoundException)
+            {
+            }
+
+            if (string.IsNullOrEmpty(sessionId))
+            {
+                if (allowEmptyCookie)
+                {
+                    return null;
+                }
+
+                Logger.Error("Request without a VASA session cookie refused.");
+                throw new FaultException<InvalidSession>(new InvalidSession(), new FaultReason(new FaultReasonText("No VASA session: call setContext first.", "en")));
+            }
+
+            try
+            {
+                return VASAProviderPlugin.Instance.GetVasaSessionContext(sessionId);
+            }
+            catch (ArgumentOutOfRangeException ex)
+            {
+                if (allowEmptyCookie)
+                {
+                    return null;
+                }
+
+                throw new FaultException<InvalidSession>(new InvalidSession(), new FaultReason(new FaultReasonText(ex.Message, "en")));
+            }
         }
 
 
@@ -276,7 +322,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             GetVasaSessionContext(true);
 
             var providerInfo = _providerInfo.Clone();
-            providerInfo.sessionId = Guid.NewGuid().ToString();
+            providerInfo.sessionId = VASAProviderPlugin.Instance.CreateSessionContext((int)providerInfo.defaultSessionTimeoutInSeconds, GetClientIpAddress()).Session.Uid;
 
             var newCookie = string.Format("{0}={1}", "VASASESSIONID", providerInfo.sessionId);
             SetCookie(newCookie);
@@ -531,11 +577,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 ? "Entered queryStoragePorts(request.portUniqueId = NULL)"
                 : string.Format("Entered queryStoragePorts(request.portUniqueId.Count = {0}, request.portUniqueId[0]={1})", request.portUniqueId.Count(), request.portUniqueId?.FirstOrDefault()));
             GetVasaSessionContext();
-            return new queryStoragePortsResponse(new[]
-            {
-                _storagePort1,
-                _storagePort2
-            });
+            // No ports are associated with the storage processors (queryAssociatedPortsForProcessor).
+            return new queryStoragePortsResponse();
         }
 
         public queryAssociatedLunsForPortResponse queryAssociatedLunsForPort(queryAssociatedLunsForPortRequest request)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.Common.ChangeTracker;
 using MiveRel.ClusterService.Plugins.VASA.Mappers;
@@ -227,10 +228,15 @@ namespace MiveRel.ClusterService.Plugins.VASA
                     }
 
                     // Certificates are reset only while the provider is stopped, and it is started
-                    // again afterwards.
-                    Configuration.StopVASA();
-                    VASASslCertHelper.ResetCertificates();
-                    Configuration.StartVASA();
+                    // again afterwards. This runs on a thread of its own, not on the caller's (the
+                    // cluster service's worker): on Mono the thread that opens the hosts keeps a
+                    // transaction scope that breaks its database access once they are closed.
+                    Task.Factory.StartNew(() =>
+                    {
+                        Configuration.StopVASA();
+                        VASASslCertHelper.ResetCertificates();
+                        Configuration.StartVASA();
+                    }, TaskCreationOptions.LongRunning).GetAwaiter().GetResult();
                     
                     return status;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
@@ -10,9 +11,11 @@ namespace MiveRel.ClusterService.Plugins.VASA
     /// Service behaviour of the VASA SOAP host that watches every request: while
     /// Configuration.BlockIncomingConnections is set, incoming requests are refused with a fault,
     /// and after each reply Configuration.allowServiceStopEvent, when one is set, is signalled so
-    /// that a stop waiting for the running request can go on.
+    /// that a stop waiting for the running request can go on. A FaultException an operation throws
+    /// reaches the client as the fault it describes (code, reason and detail): Mono turns one
+    /// that no [FaultContract] declares into an internal service fault.
     /// </summary>
-    public class WCFFilter : IServiceBehavior, IDispatchMessageInspector
+    public class WCFFilter : IServiceBehavior, IDispatchMessageInspector, IErrorHandler
     {
         public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
         {
@@ -31,6 +34,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 {
                     continue;
                 }
+
+                channelDispatcher.ErrorHandlers.Add(this);
 
                 foreach (EndpointDispatcher endpointDispatcher in channelDispatcher.Endpoints)
                 {
@@ -58,6 +63,20 @@ namespace MiveRel.ClusterService.Plugins.VASA
             if (stopEvent != null)
             {
                 stopEvent.Set();
+            }
+        }
+
+        public bool HandleError(Exception error)
+        {
+            return false;
+        }
+
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            var faultException = error as FaultException;
+            if (faultException != null)
+            {
+                fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
             }
         }
     }

@@ -8,7 +8,9 @@ namespace MiveRel.DTO.Server
         ScsiTarget = 0,
         ScsiProxyLu = 1,
         IScsi = ScsiTarget,
-        iSCSI = ScsiTarget,
+        // The VASA provider's name for its protocol endpoints: the proxy LUNs, whose EUI-64 the
+        // virtual volume handles name.
+        iSCSI = ScsiProxyLu,
         ProxyLu = ScsiProxyLu,
         VirtualVolumes = ScsiProxyLu,
     }
