@@ -10,8 +10,9 @@ namespace MiveRel.ClusterService
 {
     /// <summary>
     /// Adapter over SwClusterService: most calls run on its worker thread and turn a failed
-    /// DtoStatus into a MiveRelClusterException. The event subscriptions, IsInitialized and
-    /// GetClusterObjects are passed straight through on the caller's thread.
+    /// DtoStatus into a MiveRelClusterException. The event subscriptions, IsInitialized,
+    /// GetClusterObjects, GetCurrentDbRevision and the session calls are passed straight through on
+    /// the caller's thread.
     /// </summary>
     public class SwClusterServiceHSHA :ISwClusterService
     {
@@ -558,7 +559,14 @@ namespace MiveRel.ClusterService
 
         public void UpdateObject(DtoBase objectData)
         {
-            _clusterService.UpdateObject(objectData);
+            var result = _clusterService.RunInWorkerThread(() =>
+            {
+                _clusterService.UpdateObject(objectData);
+                return new DtoStatus(DtoStatus.EStatus.Ok);
+            });
+
+            if (!result.Success())
+                throw new MiveRelClusterException(result);
         }
 
         /// <summary>

@@ -29,8 +29,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
 {
     /// <summary>
     /// Static host for two WCF services on ServicePortNumber: a REST endpoint for static content
-    /// and the SOAP 1.2 VASA 2.0 endpoint. StartVASA must run before StopVASA or
-    /// HttpTransportRequireClientCertificate, which dereference fields it sets.
+    /// and the SOAP 1.2 VASA 2.0 endpoint. StartVASA must run before
+    /// HttpTransportRequireClientCertificate, which dereferences a field it sets.
     /// </summary>
     public class Configuration
     {

@@ -62,12 +62,6 @@ namespace MiveRel.VirtualVolumes
         }
 
 
-        public VirtualVolume GetVolume(ObjectUid volumeUid)
-        {
-            return _volumes.FirstOrDefault(volume => volume.Uid.Equals(volumeUid));
-        }
-
-
         /// <summary>
         /// Volumes attached to the given datastore, in registry order.
         /// </summary>
@@ -124,15 +118,6 @@ namespace MiveRel.VirtualVolumes
 
             volume.LoadState(objectData);
             return volume;
-        }
-
-
-        public void SaveState(IPersistStorage storage)
-        {
-            foreach (VirtualVolume volume in _volumes)
-            {
-                volume.SaveState(storage);
-            }
         }
 
 

@@ -25,7 +25,6 @@ namespace MiveRel.HttpConfig
 
         public enum InitFlag
         {
-            HTTP_INITIALIZE_SERVER = 1,
             HTTP_INITIALIZE_CONFIG = 2
         }
 

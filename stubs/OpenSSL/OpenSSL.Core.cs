@@ -7,7 +7,7 @@ using System.Text;
 namespace OpenSSL.Core
 {
     /// <summary>
-    /// Basic input/output: a file opened with an fopen-style mode ("r", "w", "a"), or a memory
+    /// Basic input/output: a file opened with an fopen-style mode ("r", "w"), or a memory
     /// buffer holding the given bytes or text.
     /// </summary>
     public class BIO : IDisposable
@@ -41,10 +41,6 @@ namespace OpenSSL.Core
             if (mode.StartsWith("w"))
             {
                 return new BIO(new FileStream(filename, FileMode.Create, FileAccess.Write));
-            }
-            if (mode.StartsWith("a"))
-            {
-                return new BIO(new FileStream(filename, FileMode.Append, FileAccess.Write));
             }
             return new BIO(new FileStream(filename, FileMode.Open, FileAccess.Read));
         }

@@ -7,6 +7,7 @@ using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.DAL;
 using MiveRel.DTO;
 using MiveRel.DTO.VirtualVolume;
+using MiveRel.VirtualVolumes;
 using Xunit;
 
 namespace MiveRel.ClusterService.Tests
@@ -65,6 +66,7 @@ namespace MiveRel.ClusterService.Tests
 
             client.UnbindStorageNode(node.Uid);
             Assert.Null(ClusterDAL.Instance.StorageNodes.SelectByUid(node.Uid));
+            Assert.Empty(VirtualVolumesComponent.GetStorageNodes());
         }
 
         [Fact]
@@ -73,7 +75,9 @@ namespace MiveRel.ClusterService.Tests
             DtoCapabilityProfile profile = client.CreateCapabilityProfile("thin", "thin provisioned");
 
             client.AddCapabilityToCapabilityProfile(profile.Uid, "spaceEfficiency", Parameters("spaceEfficiency", "ThinProvisioned"));
-            Assert.Equal("ThinProvisioned", ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid).Capabilities.Single().CapabilityConstraints[0].CapabilityProperties[0].Value);
+            DtoCapability capability = ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid).Capabilities.Single();
+            Assert.Equal(ECapabilityType.SpaceEfficiency, capability.CapabilityType);
+            Assert.Equal("ThinProvisioned", capability.CapabilityConstraints[0].CapabilityProperties[0].Value);
 
             client.RemoveCapabilityFromCapabilityProfile(profile.Uid, "spaceEfficiency");
             Assert.Empty(ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid).Capabilities);
@@ -92,10 +96,13 @@ namespace MiveRel.ClusterService.Tests
             client.AddNetworkInterfaceToStorageNodeProfile(profile.Uid, "127.0.0.1");
             client.SetStorageNodeProfileNetworkInterfaceUsage(profile.Uid, "127.0.0.1:3260", "Control");
             Assert.Equal(ENetworkInterfaceUsagePurpose.Control, client.GetStorageNodeProfileNetworkInterfaces(profile.Uid).Single().InterfaceUsagePurpose);
+            DtoStorageNodeProfile stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid);
+            Assert.Equal(new[] { full.ProtocolEndpoints[0] }, stored.ProtocolEndpoints);
+            Assert.Equal(ENetworkInterfaceUsagePurpose.Control, stored.InterfaceProfiles.Single().InterfaceUsagePurpose);
 
             client.RemoveProtocolEndpointFromStorageNodeProfile(profile.Uid, full.ProtocolEndpoints[0]);
             client.RemoveNetworkInterfaceFromStorageNodeProfile(profile.Uid, "127.0.0.1");
-            DtoStorageNodeProfile stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid);
+            stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid);
             Assert.Empty(stored.ProtocolEndpoints.Concat(stored.InterfaceProfiles.Select(netInterface => netInterface.Uid)));
         }
 

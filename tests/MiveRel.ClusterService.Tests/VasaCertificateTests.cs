@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Security;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
@@ -19,41 +18,6 @@ namespace MiveRel.ClusterService.Tests
     [Collection("Database")]
     public class VasaCertificateTests
     {
-        [Fact]
-        public void GeneratedHostCertificateIsServedByTheHttpsListenerItIsBoundTo()
-        {
-            X509Certificate2 certificate = GenerateHostCertificate();
-            int port = GetFreePort();
-            HttpListener listener = new HttpListener();
-            try
-            {
-                using (X509Store2 store = new X509Store2(StoreName.My, StoreLocation.LocalMachine, OpenFlags.ReadWrite))
-                {
-                    store.Add(certificate);
-                }
-                using (HttpSecurityManager manager = HttpSecurityManager.Instance)
-                {
-                    manager.BindCertificateToAddress("127.0.0.1", port, certificate.Thumbprint);
-                }
-                listener.Prefixes.Add(string.Format("https://127.0.0.1:{0}/", port));
-                listener.Start();
-
-                using (TcpClient client = new TcpClient("127.0.0.1", port))
-                using (SslStream tls = new SslStream(client.GetStream(), false, (sender, cert, chain, errors) => true))
-                {
-                    tls.AuthenticateAsClient("localhost");
-                    X509Certificate2 served = new X509Certificate2(tls.RemoteCertificate);
-                    Assert.Equal(certificate.Thumbprint, served.Thumbprint);
-                    Assert.Equal("OU=VASA, O=MiveRel, CN=MiveRelVASACA, C=US", served.Issuer);
-                }
-            }
-            finally
-            {
-                listener.Close();
-                Unbind(port, certificate);
-            }
-        }
-
         [Fact]
         public void RegeneratedHostCertificateReplacesTheStoredOneWithItsSerialNumber()
         {

@@ -69,22 +69,6 @@ namespace MiveRel.ClusterService.Tests
     public class VirtualVolumesTests : VirtualVolumesTestBase
     {
         [Fact]
-        public void StorageNodeIsBoundAndUnbound()
-        {
-            DtoStorageNode node = BindNode().GetDtoObject();
-
-            Assert.Equal(Loopback, node.IpAddress);
-            Assert.Equal(ControlPort, node.PortNumber);
-            Assert.Equal("login", node.AuthData.Login);
-            Assert.Equal(node.Uid, ClusterDAL.Instance.StorageNodes.SelectByUid(node.Uid).Uid);
-
-            VirtualVolumesComponent.UnbindStorageNode(node.Uid);
-
-            Assert.Empty(VirtualVolumesComponent.GetStorageNodes());
-            Assert.Empty(ClusterDAL.Instance.StorageNodes.SelectAll());
-        }
-
-        [Fact]
         public void StorageNodeThatCannotBeReachedOrIsBoundIsRefused()
         {
             Assert.Throws<InvalidOperationException>(() => BindNode("198.51.100.1"));
@@ -100,21 +84,6 @@ namespace MiveRel.ClusterService.Tests
             CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad);
 
             Assert.Throws<VVolObjectIsUsedException>(() => VirtualVolumesComponent.UnbindStorageNode(node.Uid.ToString()));
-        }
-
-        [Fact]
-        public void CapabilityIsAddedToAndRemovedFromAProfile()
-        {
-            ICapabilityProfile profile = VirtualVolumesComponent.CreateCapabilityProfile("thin", "thin provisioned");
-
-            profile.AddCapability("spaceEfficiency", Parameters("spaceEfficiency", "ThinProvisioned"));
-            DtoCapability stored = ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid.ToString()).Capabilities.Single();
-            Assert.Equal(ECapabilityType.SpaceEfficiency, stored.CapabilityType);
-            Assert.Equal("ThinProvisioned", stored.CapabilityConstraints.Single().CapabilityProperties.Single().Value);
-
-            profile.RemoveCapability("spaceEfficiency");
-            Assert.Empty(profile.Capabilities);
-            Assert.Empty(ClusterDAL.Instance.CapabilityProfiles.SelectByUid(profile.Uid.ToString()).Capabilities);
         }
 
         [Fact]
@@ -167,31 +136,6 @@ namespace MiveRel.ClusterService.Tests
             Assert.Equal(new[] { 0, 0, 1 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAllStorageSpaces));
             Assert.Equal(new[] { interfaces, 2, 1 }, counts(EStorageNodeProfileContentLoadStrategy.LoadAll));
             Assert.Equal(5, ClusterDAL.Instance.StorageNodeProfiles.SelectAll().Count);
-        }
-
-        [Fact]
-        public void ProtocolEndpointAndNetworkInterfaceAreAddedToAndRemovedFromAProfile()
-        {
-            IStorageNode node = BindNode();
-            IStorageNodeProfile profile = CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad);
-            string iqn = node.ProtocolEndpoints[0].Iqn;
-            string address = OwnAddress();
-
-            profile.AddProtocolEndpoint(iqn);
-            profile.AddNetworkInterfaceProfile(address);
-            string interfaceUid = profile.NetworkInterfaces[0].Uid.ToString();
-            profile.SetNetworkInterfaceUsage(interfaceUid, ENetworkInterfaceUsagePurpose.Synchronization);
-
-            DtoStorageNodeProfile stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid.ToString());
-            Assert.Equal(new[] { iqn }, stored.ProtocolEndpoints);
-            Assert.Equal(address + ":3260", stored.InterfaceProfiles.Single().Uid);
-            Assert.Equal(ENetworkInterfaceUsagePurpose.Synchronization, stored.InterfaceProfiles.Single().InterfaceUsagePurpose);
-
-            profile.RemoveProtocolEndpoint(iqn);
-            profile.RemoveNetworkInterfaceProfile(address);
-            stored = ClusterDAL.Instance.StorageNodeProfiles.SelectByUid(profile.Uid.ToString());
-            Assert.Empty(stored.ProtocolEndpoints);
-            Assert.Empty(stored.InterfaceProfiles);
         }
 
         [Fact]

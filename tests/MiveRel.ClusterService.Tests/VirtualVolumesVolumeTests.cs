@@ -52,7 +52,7 @@ namespace MiveRel.ClusterService.Tests
             Assert.Equal(uid, ClusterDAL.Instance.Volumes.SelectByUid(uid).SerialId);
 
             DtoVirtualVolumeHandle handle = volume.Bind().GetDtoObjects().Single();
-            IProtocolEndpoint endpoint = node.ProtocolEndpoints.GetProtocolEndpoints(EProtocolEndpointType.VirtualVolumes)[0];
+            IProtocolEndpoint endpoint = node.ProtocolEndpoints.First(protocolEndpoint => protocolEndpoint.ProtocolEndpointType == EProtocolEndpointType.VirtualVolumes);
             Assert.Equal(uid, handle.VvolId);
             Assert.Equal(endpoint.Iqn, handle.ProtocolEndpoint.Iqn);
             Assert.Equal(16, handle.ProtocolEndpoint.Eui64Id.Length);

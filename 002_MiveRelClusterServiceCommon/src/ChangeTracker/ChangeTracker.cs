@@ -38,7 +38,7 @@ namespace MiveRel.ClusterService.Common.ChangeTracker
 
         public void OnEntityUpdated(DtoBase updatedObject, DtoBase oldObject)
         {
-            Raise(EntityUpdated, new ObjectUpdatedEventArgs { UpdatedObject = updatedObject, OldObject = oldObject });
+            Raise(EntityUpdated, new ObjectUpdatedEventArgs { UpdatedObject = updatedObject });
         }
 
         public void OnEntityRemoved(DtoBase removedObject)
@@ -63,7 +63,6 @@ namespace MiveRel.ClusterService.Common.ChangeTracker
     public class ObjectUpdatedEventArgs : EventArgs
     {
         public DtoBase UpdatedObject { get; set; }
-        public DtoBase OldObject { get; set; }
     }
 
     public class ObjectRemovedEventArgs : EventArgs

@@ -11,11 +11,6 @@ namespace MiveRel.VirtualVolumes.Server
 		int Count { get; }
 
 		/// <summary>
-		/// Gets the data interfaces.
-		/// </summary>
-		INetworkInterfaces GetDataInterfaces();
-
-		/// <summary>
 		/// Gets the dto object.
 		/// </summary>
 		List<DtoNetworkInterface> GetDtoObject();

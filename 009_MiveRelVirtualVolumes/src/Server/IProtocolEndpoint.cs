@@ -38,16 +38,6 @@ namespace MiveRel.VirtualVolumes.Server
 		/// </summary>
 		void Unbind(IScsiDevice device);
 
-		/// <summary>
-		/// LUN of the device on this target
-		/// </summary>
-		Int32 GetLunIdOfDevice(IScsiDevice device);
-
-		/// <summary>
-		/// Target TCP/IP interfaces
-		/// </summary>
-		INetworkInterfaces GetNetworkInterfaces();
-
 		DtoProtocolEndpoint GetDtoObject();
 	}
 }

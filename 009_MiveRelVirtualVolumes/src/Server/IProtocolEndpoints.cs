@@ -16,9 +16,5 @@ namespace MiveRel.VirtualVolumes.Server
 		IProtocolEndpoint GetProtocolEndpoint(string iqnName);
 
 		IProtocolEndpoint GetProtocolEndpoint(ObjectUid protocolEndpointUid);
-
-		IProtocolEndpoints GetProtocolEndpoints(EProtocolEndpointType protocolEndpointType);
-
-		List<DtoScsiTarget> GetDtoObject();
 	}
 }

@@ -55,16 +55,7 @@ namespace MiveRel.VirtualVolumes.Server
 
 		public List<DtoScsiTarget> GetDtoObject()
 		{
-			// One target DTO per endpoint, in list order, with the endpoint's own DTO values.
-			return this.Select(protocol => protocol.GetDtoObject()).Select(dto => new DtoScsiTarget
-				{
-					ProtocolEndpointType = dto.ProtocolEndpointType,
-					HostName = dto.HostName,
-					Iqn = dto.Iqn,
-					NetworkInterfaces = dto.NetworkInterfaces,
-					Eui64Id = dto.Eui64Id,
-					StorageNodeUid = dto.StorageNodeUid
-				}).ToList();
+			throw new NotImplementedException();
 		}
 
 		#endregion

@@ -163,22 +163,14 @@ namespace MiveRel.VirtualVolumes.Server
 			xServer.Disconnect();
 		}
 
-		/// <summary>
-		/// Gets the LUN of the device on this target; a device not attached here throws.
-		/// </summary>
 		public Int32 GetLunIdOfDevice(IScsiDevice device)
 		{
-			var targetDevice = _storageNode.GetDevices(this).Find(scsiDevice => scsiDevice.Uid.Equals(device.Uid));
-			if (targetDevice == null)
-			{
-				throw new VirtualVolumeException(String.Format("Device {0} is not attached to target {1}.", device.DeviceName, Iqn));
-			}
-			return targetDevice.DeviceLun;
+			throw new NotImplementedException();
 		}
 
 		public INetworkInterfaces GetNetworkInterfaces()
 		{
-			return NetworkInterfaces;
+			throw new NotImplementedException();
 		}
 
 		/// <summary>
