@@ -98,5 +98,6 @@ CREATE TABLE "sw_volumes_revisions" (
     "StatusDescription" nvarchar NULL,
     "DatastoreUid" nvarchar NULL,
     "Devices" nvarchar NULL,
-    "StorageNodeProfiles" nvarchar NULL
+    "StorageNodeProfiles" nvarchar NULL,
+    "CapabilityProfileUid" nvarchar NULL
 );

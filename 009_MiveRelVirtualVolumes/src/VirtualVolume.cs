@@ -243,6 +243,7 @@ namespace MiveRel.VirtualVolumes
             instance.SerialId = _serialId;
             instance.Devices = _devices.GetDtoRefObjects();
             instance.StorageNodeProfiles = _nodeProfiles.GetDtoRefObjects();
+            instance.CapabilityProfileUid = _capabilityProfileUid?.ToString();
 
             return instance;
         }
@@ -270,6 +271,7 @@ namespace MiveRel.VirtualVolumes
             _name = dto.Name;
             _size = dto.Size;
             _serialId = dto.SerialId;
+            _capabilityProfileUid = (dto.CapabilityProfileUid != null) ? new VVolObjectUid(dto.CapabilityProfileUid) : null;
 
             // Devices and profiles load only when absent, so a repeated LoadState keeps the ones
             // already held.

@@ -174,6 +174,11 @@ namespace MiveRel.ClusterService.Tests
             IVirtualVolume reloaded = VirtualVolumesComponent.GetVirtualVolume(volume.Uid.ToString());
             Assert.Equal(handles, reloaded.GetHandles().GetDtoObjects().Select(handle => handle.LunId));
             Assert.Equal("reloaded", reloaded.Name);
+
+            // The volume's capability profile comes back too: a reloaded bound volume is unbound and deleted.
+            reloaded.Unbind();
+            VirtualVolumesComponent.DeleteObject(volume.Uid.ToString());
+            Assert.Null(VirtualVolumesComponent.GetVirtualVolume(volume.Uid.ToString()));
         }
     }
 }

@@ -46,7 +46,8 @@ namespace MiveRel.ClusterService.DAL.Mappers {
                 StatusDescription = dataObjectAsVolume.StatusDescription,
                 DatastoreUid = dataObjectAsVolume.DatastoreUid,
                 Devices = ObjectSerializer<List<string>>.ToXElement(dataObjectAsVolume.Devices).ToString(),
-                StorageNodeProfiles = ObjectSerializer<List<string>>.ToXElement(dataObjectAsVolume.StorageNodeProfiles).ToString()
+                StorageNodeProfiles = ObjectSerializer<List<string>>.ToXElement(dataObjectAsVolume.StorageNodeProfiles).ToString(),
+                CapabilityProfileUid = dataObjectAsVolume.CapabilityProfileUid
             };
         }
 
@@ -70,7 +71,8 @@ namespace MiveRel.ClusterService.DAL.Mappers {
                 StatusDescription = entityObjectAsVolume.StatusDescription,
                 DatastoreUid = entityObjectAsVolume.DatastoreUid,
                 Devices = ObjectSerializer<List<string>>.FromXml(entityObjectAsVolume.Devices),
-                StorageNodeProfiles = ObjectSerializer<List<string>>.FromXml(entityObjectAsVolume.StorageNodeProfiles)
+                StorageNodeProfiles = ObjectSerializer<List<string>>.FromXml(entityObjectAsVolume.StorageNodeProfiles),
+                CapabilityProfileUid = entityObjectAsVolume.CapabilityProfileUid
             };
         }
 

@@ -23,5 +23,6 @@ namespace MiveRel.ClusterService.DAL.Model
         public string DatastoreUid { get; set; }
         public string Devices { get; set; } 
               public string StorageNodeProfiles { get; set; } 
+        public string CapabilityProfileUid { get; set; }
     }
 }

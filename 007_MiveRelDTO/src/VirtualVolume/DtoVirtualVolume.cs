@@ -13,5 +13,6 @@ namespace MiveRel.DTO.VirtualVolume
         [DataMember] public string                  DatastoreUid;
         [DataMember] public List<string>            Devices;
         [DataMember] public List<string>            StorageNodeProfiles;
+        [DataMember] public string                  CapabilityProfileUid;
     }
 }
