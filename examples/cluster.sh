@@ -1,5 +1,5 @@
 #!/bin/bash
-# The cluster operations (J4-J12) with curl, against the cluster web service (SOAP 1.1, port 8811) of the
+# The cluster operations with curl, against the cluster web service (SOAP 1.1, port 8811) of the
 # service running in console mode on this machine (`cd bin/Debug/net48; mono MiveRelClusterService.exe --console`).
 #   examples/cluster.sh
 # It first resets the cluster state (everything stored is dropped), binds storage nodes at 127.0.0.1 (ports
@@ -26,67 +26,67 @@ show() {
 }
 parameter() { echo "<a:DtoParameter><a:Name>$1</a:Name><a:Value>$2</a:Value></a:DtoParameter>"; }
 
-show "J11 ResetClusterState" ResetClusterState ''
+show "ResetClusterState" ResetClusterState ''
 
-show "J4 CreateCluster" CreateCluster '<name>cluster1</name><login>admin</login><password>secret</password>'
+show "CreateCluster" CreateCluster '<name>cluster1</name><login>admin</login><password>secret</password>'
 CLUSTER=$(echo "$ANSWER" | value Uid)
-show "J4 CreateCluster again (refused: one cluster only)" CreateCluster '<name>cluster2</name><login>admin</login><password>secret</password>'
-show "J4 ValidateCredentials" ValidateCredentials "<authData $DTO><a:AuthType>Login</a:AuthType><a:Login>admin</a:Login><a:Password>secret</a:Password></authData>"
+show "CreateCluster again (refused: one cluster only)" CreateCluster '<name>cluster2</name><login>admin</login><password>secret</password>'
+show "ValidateCredentials" ValidateCredentials "<authData $DTO><a:AuthType>Login</a:AuthType><a:Login>admin</a:Login><a:Password>secret</a:Password></authData>"
 
-show "J5 BindStorageNode" BindStorageNode '<name>node1</name><ipAddress>127.0.0.1</ipAddress><port>3261</port><login>admin</login><password>secret</password><description>storage node</description>'
+show "BindStorageNode" BindStorageNode '<name>node1</name><ipAddress>127.0.0.1</ipAddress><port>3261</port><login>admin</login><password>secret</password><description>storage node</description>'
 NODE1=$(echo "$ANSWER" | value Uid)
 NODE2=$(cs BindStorageNode '<name>node2</name><ipAddress>127.0.0.1</ipAddress><port>3262</port><login>admin</login><password>secret</password><description>second node</description>' | value Uid)
 NODE3=$(cs BindStorageNode '<name>node3</name><ipAddress>127.0.0.1</ipAddress><port>3263</port><login>admin</login><password>secret</password><description>third node</description>' | value Uid)
-show "J5 UnbindStorageNode" UnbindStorageNode "<nodeUid>$NODE3</nodeUid>"
+show "UnbindStorageNode" UnbindStorageNode "<nodeUid>$NODE3</nodeUid>"
 
-show "J6 GetSupportedCapabilityDescriptors" GetSupportedCapabilityDescriptors ''
-show "J6 CreateCapabilityProfile" CreateCapabilityProfile '<name>thin</name><description>thin provisioned</description>'
+show "GetSupportedCapabilityDescriptors" GetSupportedCapabilityDescriptors ''
+show "CreateCapabilityProfile" CreateCapabilityProfile '<name>thin</name><description>thin provisioned</description>'
 CAPABILITIES=$(echo "$ANSWER" | value Uid)
-show "J6 AddCapabilityToCapabilityProfile" AddCapabilityToCapabilityProfile "<profileUid>$CAPABILITIES</profileUid><capabilityUid>spaceEfficiency</capabilityUid><capabilityConstraints $DTO>$(parameter spaceEfficiency ThinProvisioned)</capabilityConstraints>"
-show "J6 RemoveCapabilityFromCapabilityProfile" RemoveCapabilityFromCapabilityProfile "<profileUid>$CAPABILITIES</profileUid><capabilityUid>spaceEfficiency</capabilityUid>"
+show "AddCapabilityToCapabilityProfile" AddCapabilityToCapabilityProfile "<profileUid>$CAPABILITIES</profileUid><capabilityUid>spaceEfficiency</capabilityUid><capabilityConstraints $DTO>$(parameter spaceEfficiency ThinProvisioned)</capabilityConstraints>"
+show "RemoveCapabilityFromCapabilityProfile" RemoveCapabilityFromCapabilityProfile "<profileUid>$CAPABILITIES</profileUid><capabilityUid>spaceEfficiency</capabilityUid>"
 
 for STRATEGY in NoLoad LoadAllNetworkInterfaces LoadAllProtocolEndpoints LoadAllStorageSpaces LoadAll; do
-    show "J7 CreateStorageNodeProfile $STRATEGY" CreateStorageNodeProfile "<storageNodeUid>$NODE1</storageNodeUid><creationStrategy>$STRATEGY</creationStrategy><name>$STRATEGY</name><description>node profile</description>"
+    show "CreateStorageNodeProfile $STRATEGY" CreateStorageNodeProfile "<storageNodeUid>$NODE1</storageNodeUid><creationStrategy>$STRATEGY</creationStrategy><name>$STRATEGY</name><description>node profile</description>"
     [ $STRATEGY = NoLoad ] && EMPTY=$(echo "$ANSWER" | value Uid)
 done
 PROFILE1=$(echo "$ANSWER" | value Uid)
 IQN=$(echo "$ANSWER" | value string)
-show "J7 AddProtocolEndpointToStorageNodeProfile" AddProtocolEndpointToStorageNodeProfile "<profileUid>$EMPTY</profileUid><targetIqn>$IQN</targetIqn>"
-show "J7 RemoveProtocolEndpointFromStorageNodeProfile" RemoveProtocolEndpointFromStorageNodeProfile "<profileUid>$EMPTY</profileUid><targetIqn>$IQN</targetIqn>"
-show "J7 AddNetworkInterfaceToStorageNodeProfile" AddNetworkInterfaceToStorageNodeProfile "<profileUid>$EMPTY</profileUid><ipAddress>127.0.0.1</ipAddress>"
-show "J7 SetStorageNodeProfileNetworkInterfaceUsage (the interface as address:port)" SetStorageNodeProfileNetworkInterfaceUsage "<profileUid>$EMPTY</profileUid><netAddress>127.0.0.1:3260</netAddress><usage>Control</usage>"
-show "J7 GetStorageNodeProfileNetworkInterfaces" GetStorageNodeProfileNetworkInterfaces "<profileUid>$EMPTY</profileUid>"
-show "J7 RemoveNetworkInterfaceFromStorageNodeProfile" RemoveNetworkInterfaceFromStorageNodeProfile "<profileUid>$EMPTY</profileUid><ipAddress>127.0.0.1</ipAddress>"
+show "AddProtocolEndpointToStorageNodeProfile" AddProtocolEndpointToStorageNodeProfile "<profileUid>$EMPTY</profileUid><targetIqn>$IQN</targetIqn>"
+show "RemoveProtocolEndpointFromStorageNodeProfile" RemoveProtocolEndpointFromStorageNodeProfile "<profileUid>$EMPTY</profileUid><targetIqn>$IQN</targetIqn>"
+show "AddNetworkInterfaceToStorageNodeProfile" AddNetworkInterfaceToStorageNodeProfile "<profileUid>$EMPTY</profileUid><ipAddress>127.0.0.1</ipAddress>"
+show "SetStorageNodeProfileNetworkInterfaceUsage (the interface as address:port)" SetStorageNodeProfileNetworkInterfaceUsage "<profileUid>$EMPTY</profileUid><netAddress>127.0.0.1:3260</netAddress><usage>Control</usage>"
+show "GetStorageNodeProfileNetworkInterfaces" GetStorageNodeProfileNetworkInterfaces "<profileUid>$EMPTY</profileUid>"
+show "RemoveNetworkInterfaceFromStorageNodeProfile" RemoveNetworkInterfaceFromStorageNodeProfile "<profileUid>$EMPTY</profileUid><ipAddress>127.0.0.1</ipAddress>"
 
 PROFILE2=$(cs CreateStorageNodeProfile "<storageNodeUid>$NODE2</storageNodeUid><creationStrategy>LoadAll</creationStrategy><name>node2</name><description></description>" | value Uid)
-show "J8 CreateDatastore" CreateDatastore "<name>datastore1</name><sizeInMb>10240</sizeInMb><storageNodeProfileUids $ARRAYS><b:string>$PROFILE1</b:string></storageNodeProfileUids><capabilityProfileUids $ARRAYS><b:string>$THICK</b:string><b:string>$TWO_NODES</b:string></capabilityProfileUids><description>datastore</description>"
+show "CreateDatastore" CreateDatastore "<name>datastore1</name><sizeInMb>10240</sizeInMb><storageNodeProfileUids $ARRAYS><b:string>$PROFILE1</b:string></storageNodeProfileUids><capabilityProfileUids $ARRAYS><b:string>$THICK</b:string><b:string>$TWO_NODES</b:string></capabilityProfileUids><description>datastore</description>"
 DATASTORE=$(echo "$ANSWER" | value Uid)
-show "J8 AddStorageNodeProfileToDatastore" AddStorageNodeProfileToDatastore "<datastoreUid>$DATASTORE</datastoreUid><profileUid>$PROFILE2</profileUid>"
-show "J8 GetSpaceStatsForStorageResource" GetSpaceStatsForStorageResource "<containerId>$DATASTORE</containerId>"
+show "AddStorageNodeProfileToDatastore" AddStorageNodeProfileToDatastore "<datastoreUid>$DATASTORE</datastoreUid><profileUid>$PROFILE2</profileUid>"
+show "GetSpaceStatsForStorageResource" GetSpaceStatsForStorageResource "<containerId>$DATASTORE</containerId>"
 
-show "J9 CreateVirtualVolume (SingleNodeThickProvisioned)" CreateVirtualVolume "<name>volume1</name><sizeInMb>16</sizeInMb><type>Data</type><datastoreUid>$DATASTORE</datastoreUid><capabilityProfileUid>$THICK</capabilityProfileUid>"
+show "CreateVirtualVolume (SingleNodeThickProvisioned)" CreateVirtualVolume "<name>volume1</name><sizeInMb>16</sizeInMb><type>Data</type><datastoreUid>$DATASTORE</datastoreUid><capabilityProfileUid>$THICK</capabilityProfileUid>"
 VOLUME=$(echo "$ANSWER" | value Uid)
-show "J9 CreateVirtualVolume (TwoNodeSyncReplication)" CreateVirtualVolume "<name>volume2</name><sizeInMb>16</sizeInMb><type>Data</type><datastoreUid>$DATASTORE</datastoreUid><capabilityProfileUid>$TWO_NODES</capabilityProfileUid>"
+show "CreateVirtualVolume (TwoNodeSyncReplication)" CreateVirtualVolume "<name>volume2</name><sizeInMb>16</sizeInMb><type>Data</type><datastoreUid>$DATASTORE</datastoreUid><capabilityProfileUid>$TWO_NODES</capabilityProfileUid>"
 HA_VOLUME=$(echo "$ANSWER" | value Uid)
-show "J9 GetVirtualVolume" GetVirtualVolume "<vvolId>$VOLUME</vvolId>"
-show "J9 BindVirtualVolume" BindVirtualVolume "<vvolId>$HA_VOLUME</vvolId>"
-show "J9 GetSpaceStatsForVirtualVolume" GetSpaceStatsForVirtualVolume "<vvolId $ARRAYS><b:string>$VOLUME</b:string><b:string>$HA_VOLUME</b:string></vvolId>"
-show "J9 UnbindVirtualVolume" UnbindVirtualVolume "<vvolId>$HA_VOLUME</vvolId>"
-show "J9 DeleteObject" DeleteObject "<objectUid>$HA_VOLUME</objectUid>"
+show "GetVirtualVolume" GetVirtualVolume "<vvolId>$VOLUME</vvolId>"
+show "BindVirtualVolume" BindVirtualVolume "<vvolId>$HA_VOLUME</vvolId>"
+show "GetSpaceStatsForVirtualVolume" GetSpaceStatsForVirtualVolume "<vvolId $ARRAYS><b:string>$VOLUME</b:string><b:string>$HA_VOLUME</b:string></vvolId>"
+show "UnbindVirtualVolume" UnbindVirtualVolume "<vvolId>$HA_VOLUME</vvolId>"
+show "DeleteObject" DeleteObject "<objectUid>$HA_VOLUME</objectUid>"
 
-show "J10 UpdateMetadata" UpdateMetadata "<objectUid>$VOLUME</objectUid><metadata $DTO>$(parameter owner vm1)</metadata>"
-show "J10 GetMetadata" GetMetadata "<objectUid>$VOLUME</objectUid>"
-show "J10 GetVirtualVolumeUidsByMetadataConstraints" GetVirtualVolumeUidsByMetadataConstraints "<metadataConstraints $DTO>$(parameter owner vm1)</metadataConstraints>"
-show "J10 GetObjectInfo" GetObjectInfo "<objectUid>$VOLUME</objectUid>"
-show "J10 GetClusterObjects" GetClusterObjects ''
+show "UpdateMetadata" UpdateMetadata "<objectUid>$VOLUME</objectUid><metadata $DTO>$(parameter owner vm1)</metadata>"
+show "GetMetadata" GetMetadata "<objectUid>$VOLUME</objectUid>"
+show "GetVirtualVolumeUidsByMetadataConstraints" GetVirtualVolumeUidsByMetadataConstraints "<metadataConstraints $DTO>$(parameter owner vm1)</metadataConstraints>"
+show "GetObjectInfo" GetObjectInfo "<objectUid>$VOLUME</objectUid>"
+show "GetClusterObjects" GetClusterObjects ''
 
-show "J12 GetProtocolEndpoints" GetProtocolEndpoints ''
+show "GetProtocolEndpoints" GetProtocolEndpoints ''
 
 STATE=$(mktemp)
-show "J11 SaveClusterState" SaveClusterState "<file>$STATE</file>"
-show "J11 ResetClusterState" ResetClusterState ''
-show "J11 LoadClusterState" LoadClusterState "<file>$STATE</file>"
-show "J11 GetObjectInfo of the datastore after the load" GetObjectInfo "<objectUid>$DATASTORE</objectUid>"
+show "SaveClusterState" SaveClusterState "<file>$STATE</file>"
+show "ResetClusterState" ResetClusterState ''
+show "LoadClusterState" LoadClusterState "<file>$STATE</file>"
+show "GetObjectInfo of the datastore after the load" GetObjectInfo "<objectUid>$DATASTORE</objectUid>"
 rm -f $STATE
 
-show "J4 DeleteCluster" DeleteCluster "<guid>$CLUSTER</guid>"
+show "DeleteCluster" DeleteCluster "<guid>$CLUSTER</guid>"

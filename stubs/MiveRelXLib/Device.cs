@@ -68,9 +68,9 @@ namespace MiveRelXLib
         internal string File { get; }
 
         /// <summary>
-        /// 16 hex digits, new for every device (also across runs, whose devices are not kept).
+        /// 16 hex digits, new for every device and kept with it.
         /// </summary>
-        internal string Eui64Id { get; }
+        internal string Eui64Id { get; set; }
 
         internal TargetClass Target { get; set; }
 

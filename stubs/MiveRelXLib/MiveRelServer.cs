@@ -2,11 +2,12 @@
 // of one address (ip, port), simulated in this process and kept for its lifetime. Its storage pools
 // are the folders in <root>/<ip>_<port>, where <root> is the environment variable
 // MIVEREL_STORAGE_POOLS (by default MiveRelStoragePools in the temp folder); a "Pool1" is made when
-// there is none. It creates the image files of its devices there, keeps its devices and its two
-// targets ("vvols", the protocol endpoint for virtual volumes, and "vmware"), and reports this
-// machine's network interfaces. Only an address of this machine (or loopback) can be connected to.
+// there is none. It creates the image files of its devices there, has two targets ("vvols", the
+// protocol endpoint for virtual volumes, and "vmware"), and reports this machine's network
+// interfaces. Like a real server, its devices outlive the service that drives it: they are kept in
+// Devices.txt in <root>/<ip>_<port>, written when they change and read when the server is first
+// reached. Only an address of this machine (or loopback) can be connected to.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -91,8 +92,9 @@ namespace MiveRelXLib
         private const int IscsiPort = 3260;
         private const string DefaultPoolName = "Pool1";
         private const string TargetNamePrefix = "iqn.2008-08.com.miverel:";
+        private const string DevicesFileName = "Devices.txt";
 
-        private static readonly ConcurrentDictionary<string, MiveRelServerClass> Servers = new ConcurrentDictionary<string, MiveRelServerClass>();
+        private static readonly Dictionary<string, MiveRelServerClass> Servers = new Dictionary<string, MiveRelServerClass>();
 
         private readonly List<TargetClass> _targets = new List<TargetClass>();
         private readonly string _folder;
@@ -108,9 +110,21 @@ namespace MiveRelXLib
             _targets.Add(new TargetClass(this, TargetNamePrefix + ip + "-" + port + "-vmware", "vmware"));
         }
 
+        /// <summary>
+        /// The server is made, with the devices kept in its folder, on the first call for the address.
+        /// </summary>
         internal static MiveRelServerClass Get(string ip, int port)
         {
-            return Servers.GetOrAdd(ip + ":" + port, key => new MiveRelServerClass(ip, port));
+            lock (Servers)
+            {
+                MiveRelServerClass server;
+                if (!Servers.TryGetValue(ip + ":" + port, out server))
+                {
+                    server = Servers[ip + ":" + port] = new MiveRelServerClass(ip, port);
+                    server.LoadDevices();
+                }
+                return server;
+            }
         }
 
         public string IP { get; }
@@ -232,6 +246,7 @@ namespace MiveRelXLib
                 haDevices.Add(device);
             }
             haDevices.ForEach(device => device.Partners.AddRange(haDevices.Where(partner => partner != device)));
+            haDevices.ForEach(device => device.Server.SaveDevices());
             return haDevices[0];
         }
 
@@ -267,11 +282,13 @@ namespace MiveRelXLib
             {
                 device.Partners.Remove(partner);
                 partner.Partners.Remove(device);
+                partner.Server.SaveDevices();
                 if (IsYes(values["deleteDevices"]))
                 {
                     partner.Server.RemoveDevice(partner, IsYes(values["deleteStoredData"]));
                 }
             }
+            SaveDevices();
         }
 
         internal DeviceClass FindDevice(string key, Func<DeviceClass, string> keyOf)
@@ -295,6 +312,7 @@ namespace MiveRelXLib
             var number = ++_lastDeviceNumber;
             var device = new DeviceClass(this, namePrefix + number, deviceType, "0x" + number.ToString("X16"), file);
             DeviceList.Add(device);
+            SaveDevices();
             MiveRelXClass.Log("{0}:{1} device {2} ({3}) created over {4}", IP, Port, device.Name, deviceType, file);
             return device;
         }
@@ -304,11 +322,49 @@ namespace MiveRelXLib
             device.Partners.ForEach(partner => partner.Partners.Remove(device));
             device.Target = null;
             DeviceList.Remove(device);
+            device.Partners.ForEach(partner => partner.Server.SaveDevices());
+            SaveDevices();
             if (deleteFile)
             {
                 File.Delete(device.File);
             }
             MiveRelXClass.Log("{0}:{1} device {2} removed", IP, Port, device.Name);
+        }
+
+        /// <summary>
+        /// One line a device, its fields parted by tabs: name, type, id, EUI-64 id, file, target (empty
+        /// when attached to none), LUN, then address, port and name of each HA partner.
+        /// </summary>
+        internal void SaveDevices()
+        {
+            Directory.CreateDirectory(_folder);
+            File.WriteAllLines(Path.Combine(_folder, DevicesFileName), DeviceList.Select(device => string.Join("\t",
+                new[] { device.Name, device.DeviceType, device.DeviceId, device.Eui64Id, device.File, device.Target?.Name, device.Lun.ToString() }
+                    .Concat(device.Partners.SelectMany(partner => new[] { partner.Server.IP, partner.Server.Port.ToString(), partner.Name })))));
+        }
+
+        /// <summary>
+        /// The devices first, then their partners, whose servers are reached (and their devices read) in turn.
+        /// </summary>
+        private void LoadDevices()
+        {
+            var file = Path.Combine(_folder, DevicesFileName);
+            var lines = File.Exists(file) ? File.ReadAllLines(file).Select(line => line.Split('\t')).ToList() : new List<string[]>();
+            foreach (var fields in lines)
+            {
+                DeviceList.Add(new DeviceClass(this, fields[0], fields[1], fields[2], fields[4])
+                {
+                    Eui64Id = fields[3], Target = fields[5] == "" ? null : FindTarget(fields[5]), Lun = int.Parse(fields[6])
+                });
+                _lastDeviceNumber = Math.Max(_lastDeviceNumber, Convert.ToInt32(fields[2], 16));
+            }
+            for (var i = 0; i < lines.Count; i++)
+            {
+                for (var field = 7; field < lines[i].Length; field += 3)
+                {
+                    DeviceList[i].Partners.Add(Get(lines[i][field], int.Parse(lines[i][field + 1])).FindDevice(lines[i][field + 2], candidate => candidate.Name));
+                }
+            }
         }
 
         private void CheckReachable()

@@ -93,6 +93,7 @@ namespace MiveRelXLib
                 throw new COMException(string.Format("Device '{0}' is not attached to target '{1}'", deviceName, Name));
             }
             device.Target = null;
+            _server.SaveDevices();
             MiveRelXClass.Log("Device {0} detached from {1}", deviceName, Name);
         }
 
@@ -108,6 +109,7 @@ namespace MiveRelXLib
             }
             device.Target = this;
             device.Lun = lun;
+            _server.SaveDevices();
             MiveRelXClass.Log("Device {0} attached to {1} as LUN {2}", device.Name, Name, lun);
         }
 

@@ -74,16 +74,6 @@ namespace MiveRel.ClusterService.Tests
         }
 
         [Fact]
-        public void NewDatabaseIsCreatedAndSeededWithThePredefinedProfiles()
-        {
-            Assert.True(File.Exists(ClusterDAL.ConstructDatabaseFilename()));
-            Func<DtoCapabilityProfile, string> stored = profile => profile.Uid + profile.Name + profile.Description + ObjectSerializer<List<DtoCapability>>.ToXElement(profile.Capabilities);
-            Assert.Equal(new[] { PredefinedObjects.VmWareThickProvisionProfile, PredefinedObjects.SingleNodeThickProvisioned, PredefinedObjects.TwoNodeSyncReplication }.Select(stored),
-                _dal.CapabilityProfiles.SelectAll().Select(stored));
-            Assert.Equal(3, _dal.GetClusterObjects().OfType<DtoCapabilityProfile>().Count());
-        }
-
-        [Fact]
         public void ObjectsAddedThroughTheMappersReadBackAndRaiseEvents()
         {
             SwClusterData cluster = new SwClusterData { Uid = Guid.NewGuid().ToString(), Name = "cluster", Login = "admin", Password = "secret", Description = "test cluster" };

@@ -1,7 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using MiveRel.ClusterService.Plugins.VASA;
@@ -19,81 +19,61 @@ namespace MiveRel.ClusterService.Tests
     public class VasaCertificateTests
     {
         [Fact]
-        public void RegeneratedHostCertificateReplacesTheStoredOneWithItsSerialNumber()
+        public void RegeneratedHostCertificateReplacesTheStoredAndBoundOne()
         {
-            X509Certificate2 previous = GenerateHostCertificate();
-            X509Certificate2 certificate = GenerateHostCertificate();
-            Assert.Equal(previous.SerialNumber, certificate.SerialNumber);
-            int port = GetFreePort();
-            try
+            string previous = VASASslCertHelper.CurrentServerSertificateHash;
+            Assert.NotEmpty(StoredCertificates(previous));
+
+            // As the plug-in's ResetVasa does: certificates reset while the provider is stopped, made anew as it starts.
+            ClusterServiceFixture.RunOnOwnThread(() =>
             {
-                using (X509Store2 store = new X509Store2(StoreName.My, StoreLocation.LocalMachine, OpenFlags.ReadWrite))
-                {
-                    store.Add(previous);
-                    store.Add(certificate);
-                }
-                using (HttpSecurityManager manager = HttpSecurityManager.Instance)
-                {
-                    manager.BindCertificateToAddress("127.0.0.1", port, certificate.Thumbprint);
-                    Assert.Equal(certificate.Thumbprint, manager.GetBindedCertificateThumbprint("127.0.0.1", port));
-                }
-            }
-            finally
+                Configuration.StopVASA();
+                VASASslCertHelper.ResetCertificates();
+                Configuration.StartVASA();
+            });
+
+            string certificate = VASASslCertHelper.CurrentServerSertificateHash;
+            Assert.NotEqual(previous, certificate);
+            Assert.Empty(StoredCertificates(previous));
+            Assert.NotEmpty(StoredCertificates(certificate));
+            using (HttpSecurityManager manager = HttpSecurityManager.Instance)
             {
-                Unbind(port, certificate, previous);
+                Assert.All(Configuration.GetAllHostIP(), ip => Assert.Equal(certificate, manager.GetBindedCertificateThumbprint(ip, Configuration.ServicePortNumber)));
             }
         }
 
         [Fact]
-        public void FirewallCheckProgramOpensFindsAndClosesTheVasaRule()
+        public void FirewallCheckProgramRemovesTheVasaRuleFirewallControlAdds()
         {
-            FirewallControl firewall = new FirewallControl();
+            new FirewallControl().OpenVasaPort();
+            dynamic rule = Assert.Single(Rules(), r => r.Name == "VASA Provider");
+            Assert.Equal(new object[] { 6, "9991", "NET_FW_RULE_DIR_IN", "NET_FW_ACTION_ALLOW" },
+                new object[] { rule.Protocol, rule.LocalPorts, rule.Direction.ToString(), rule.Action.ToString() });
+
             Assembly.Load("FirewallCheck").EntryPoint.Invoke(null, new object[] { new string[0] });
-            Assert.False(firewall.IsRuleExists("VASA Provider"));
-
-            Assert.True(FirewallControl.IsFirewallEnabled());
-
-            firewall.OpenVasaPort();
-            Assert.True(firewall.IsRuleExists("VASA Provider"));
-
-            firewall.CloseVasaPort();
-            Assert.False(firewall.IsRuleExists("VASA Provider"));
+            Assert.DoesNotContain(Rules(), r => r.Name == "VASA Provider");
         }
 
         /// <summary>
-        /// Local CA, certificate request and host certificate, as the plug-in makes them on its first start.
+        /// The rules in the firewall, read as FirewallControl reads them.
         /// </summary>
-        private static X509Certificate2 GenerateHostCertificate()
+        private static List<dynamic> Rules()
         {
-            string csrFilename = Path.Combine(VASASslCertHelper.ExecutingAssemblyLocation, "host.csr");
-            File.Delete(Path.Combine(VASASslCertHelper.ExecutingAssemblyLocation, "LocalCA.serial"));
-            Assert.True(VASASslCertHelper.GenerateCA(VASASslCertHelper.CaCertificateFilename));
-            Assert.True(VASASslCertHelper.GenerateCSRFile(new List<string> { "localhost" }, new List<string>(), csrFilename));
-            Assert.True(VASASslCertHelper.GenerateServerSSLCertificateFromCSR(csrFilename, VASASslCertHelper.HostSelfSignedCertificateFilename));
-            return new X509Certificate2(VASASslCertHelper.HostSelfSignedCertificateFilename, "secret", X509KeyStorageFlags.Exportable);
+            dynamic policy = Activator.CreateInstance(HNetCfg.ComActivation.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+            return ((IEnumerable)policy.Rules).Cast<dynamic>().ToList();
         }
 
-        private static int GetFreePort()
+        private static X509Certificate2Collection StoredCertificates(string thumbprint)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static void Unbind(int port, params X509Certificate2[] certificates)
-        {
-            using (HttpSecurityManager manager = HttpSecurityManager.Instance)
+            X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            store.Open(OpenFlags.ReadOnly);
+            try
             {
-                manager.UnbindCertificateFromAddress("127.0.0.1", port);
+                return store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
             }
-            using (X509Store2 store = new X509Store2(StoreName.My, StoreLocation.LocalMachine, OpenFlags.ReadWrite))
+            finally
             {
-                foreach (X509Certificate2 certificate in certificates)
-                {
-                    store.Remove(certificate);
-                }
+                store.Close();
             }
         }
     }

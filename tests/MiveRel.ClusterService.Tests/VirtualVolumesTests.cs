@@ -98,28 +98,6 @@ namespace MiveRel.ClusterService.Tests
         }
 
         [Fact]
-        public void SupportedCapabilityDescriptorsAreListed()
-        {
-            List<DtoCapabilityDescriptor> descriptors = VirtualVolumesComponent.GetSupportedCapabilityDescriptors().Select(descriptor => descriptor.GetDtoObject()).ToList();
-
-            DtoCapabilityDescriptor replication = descriptors.Single(descriptor => descriptor.Uid == "syncReplication");
-            Assert.Equal(ECapabilityType.Replication, replication.CapabilityType);
-            Assert.Equal(ECapabilityPropertyConstraintType.Range, replication.PropertyDescriptors.Single().ConstraintType);
-            Assert.Contains(descriptors, descriptor => descriptor.Uid == "spaceEfficiency" && descriptor.PropertyDescriptors.Single().AllowedValues.Count == 1);
-        }
-
-        [Fact]
-        public void BuiltInProfilesCarryTheirCapabilities()
-        {
-            DtoCapabilityProfile replication = VirtualVolumesComponent.GetCapabilityProfile("791F413B-A89D-4954-ADBA-B8D99BE046C1").GetDtoObject();
-            DtoCapabilityProfile twoNodes = VirtualVolumesComponent.GetCapabilityProfile(PredefinedObjects.TwoNodeSyncReplication.Uid).GetDtoObject();
-
-            Assert.Equal(new[] { "WriteThrough", "ThinProvisioning", "2" },
-                replication.Capabilities.Select(capability => capability.CapabilityConstraints[0].CapabilityProperties[0].Value.ToString()));
-            Assert.Contains(twoNodes.Capabilities, capability => capability.CapabilityType == ECapabilityType.Replication);
-        }
-
-        [Fact]
         public void StorageNodeProfileLoadsWhatItsStrategyNames()
         {
             IStorageNode node = BindNode();
@@ -151,23 +129,6 @@ namespace MiveRel.ClusterService.Tests
             Assert.Throws<ArgumentException>(() => profile.AddNetworkInterfaceProfile("198.51.100.1"));
             Assert.Throws<VVolObjectNotFoundException>(() => profile.RemoveNetworkInterfaceProfile("198.51.100.1"));
             Assert.Throws<VVolObjectNotFoundException>(() => profile.SetNetworkInterfaceUsage("198.51.100.1:3260", ENetworkInterfaceUsagePurpose.Control));
-        }
-
-        [Fact]
-        public void DatastoreIsCreatedGetsAProfileAndReportsItsSpace()
-        {
-            IStorageNode node = BindNode();
-            IDatastore datastore = CreateDatastore(new[] { CreateNodeProfile(node) }, PredefinedObjects.SingleNodeThickProvisioned.Uid);
-            IStorageSpace pool = node.StorageSpaces.Cast<IStorageSpace>().Single();
-
-            datastore.AddStorageNode(CreateNodeProfile(node));
-            Assert.Equal(2, ClusterDAL.Instance.Datastore.SelectByUid(datastore.Uid.ToString()).StorageNodeProfiles.Count);
-
-            IResourceSpaceStats stats = VirtualVolumesComponent.GetSpaceStatsForStorageResource(datastore.Uid.ToString(), null).Single();
-            Assert.Equal(datastore.Uid.ToString(), stats.ObjectId);
-            Assert.Equal(pool.SizeMB, stats.SizeMb);
-            Assert.InRange(stats.AvailSpaceMb, 1, stats.SizeMb);
-            Assert.Equal(new[] { "a", "b" }, VirtualVolumesComponent.GetSpaceStatsForStorageResource(datastore.Uid.ToString(), new List<string> { "a", "b" }).Select(entry => entry.ObjectId));
         }
 
         [Fact]

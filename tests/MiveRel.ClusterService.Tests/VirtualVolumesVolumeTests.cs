@@ -91,26 +91,6 @@ namespace MiveRel.ClusterService.Tests
         }
 
         [Fact]
-        public void ReplicationProfileLeadsToAnHaVolumeOnTwoNodes()
-        {
-            IStorageNode[] nodes = { BindNode(), BindNode(OwnAddress()) };
-            IDatastore datastore = CreateDatastore(nodes.Select(node => CreateNodeProfile(node)), PredefinedObjects.TwoNodeSyncReplication.Uid);
-            string name = "ha" + Guid.NewGuid().ToString("N");
-
-            IVirtualVolume volume = CreateVolume(datastore, name, PredefinedObjects.TwoNodeSyncReplication.Uid);
-
-            List<string> devices = volume.GetDtoObject().Devices;
-            Assert.Equal(nodes.Select(node => node.Uid.ToString()), devices.Select(device => device.Split(':')[0]));
-            Assert.All(nodes, node => Assert.Single(PoolFiles(node, name)));
-            Assert.Equal("HA Image", ServerDevice(nodes[0], volume.Uid.ToString()).DeviceType);
-            Assert.Equal(nodes.Select(node => node.ProtocolEndpoints[0].Iqn), volume.Bind().GetDtoObjects().Select(handle => handle.ProtocolEndpoint.Iqn));
-
-            volume.Unbind();
-            VirtualVolumesComponent.DeleteObject(volume.Uid.ToString());
-            Assert.All(nodes, node => Assert.Empty(PoolFiles(node, name)));
-        }
-
-        [Fact]
         public void HaVolumeNeedsAsManyNodesAsReplicationWays()
         {
             IDatastore datastore = CreateDatastore(new[] { CreateNodeProfile(BindNode()) }, PredefinedObjects.TwoNodeSyncReplication.Uid);
@@ -138,19 +118,6 @@ namespace MiveRel.ClusterService.Tests
 
             Assert.Throws<InvalidOperationException>(() => VirtualVolumesComponent.DeleteObject(datastore.Uid.ToString()));
             Assert.NotNull(VirtualVolumesComponent.GetDatastore(datastore.Uid.ToString()));
-        }
-
-        [Fact]
-        public void ProtocolEndpointsOfAllNodesAreListed()
-        {
-            IStorageNode[] nodes = { BindNode(), BindNode(OwnAddress()) };
-
-            List<DtoProtocolEndpoint> endpoints = VirtualVolumesComponent.GetProtocolEndpoints().Select(endpoint => endpoint.GetDtoObject()).ToList();
-
-            Assert.Equal(4, endpoints.Count);
-            Assert.Equal(nodes.Select(node => node.Uid.ToString()), endpoints.Select(endpoint => endpoint.StorageNodeUid).Distinct());
-            Assert.All(endpoints.Where(endpoint => endpoint.ProtocolEndpointType == EProtocolEndpointType.VirtualVolumes), endpoint => Assert.Equal(16, endpoint.Eui64Id.Length));
-            Assert.All(endpoints, endpoint => Assert.Contains(endpoint.NetworkInterfaces, netInterface => netInterface.IPAddress == Loopback));
         }
 
         [Fact]

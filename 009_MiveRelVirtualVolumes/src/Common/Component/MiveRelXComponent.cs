@@ -21,8 +21,8 @@ namespace MiveRel.VirtualVolumes.Common.Component
         /// </summary>
         public MiveRelXComponent()
         {
-            // The engine is created by CLSID through COM activation; this fails at construction if
-            // the class is not registered.
+            // The engine is created through the library's coclass MiveRelX; this fails at construction
+            // if it cannot be created.
             _miveRelX = new MiveRelXLib.MiveRelX();
 
             // The log lives in a Log folder under the application base directory and is opened
@@ -59,7 +59,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
         /// <returns></returns>
         public MiveRelXLib.Parameters CreateNewParameters()
         {
-            // Each call activates a new COM parameters object by CLSID; nothing is cached.
+            // Each call creates a new parameters object through the library's coclass; nothing is cached.
             return new MiveRelXLib.Parameters();
         }
 
