@@ -282,10 +282,13 @@ namespace MiveRelXLib
             {
                 device.Partners.Remove(partner);
                 partner.Partners.Remove(device);
-                partner.Server.SaveDevices();
                 if (IsYes(values["deleteDevices"]))
                 {
                     partner.Server.RemoveDevice(partner, IsYes(values["deleteStoredData"]));
+                }
+                else
+                {
+                    partner.Server.SaveDevices();
                 }
             }
             SaveDevices();
@@ -319,10 +322,13 @@ namespace MiveRelXLib
 
         private void RemoveDevice(DeviceClass device, bool deleteFile)
         {
-            device.Partners.ForEach(partner => partner.Partners.Remove(device));
+            device.Partners.ForEach(partner =>
+            {
+                partner.Partners.Remove(device);
+                partner.Server.SaveDevices();
+            });
             device.Target = null;
             DeviceList.Remove(device);
-            device.Partners.ForEach(partner => partner.Server.SaveDevices());
             SaveDevices();
             if (deleteFile)
             {

@@ -83,6 +83,7 @@ namespace MiveRelXLib
                 lun++;
             }
             Attach(device, lun);
+            _server.SaveDevices();
         }
 
         public void DetachDevice(string deviceName)
@@ -109,7 +110,6 @@ namespace MiveRelXLib
             }
             device.Target = this;
             device.Lun = lun;
-            _server.SaveDevices();
             MiveRelXClass.Log("Device {0} attached to {1} as LUN {2}", device.Name, Name, lun);
         }
 

@@ -27,7 +27,8 @@ namespace MiveRel.ClusterService.Tests
     [Collection("Program")]
     public class ProgramTests
     {
-        private const string WsdlUrl = "http://127.0.0.1:8811/miverel/services/clusterService?wsdl";
+        private const string ServiceUrl = "http://127.0.0.1:8811/miverel/services/clusterService";
+        private const string WsdlUrl = ServiceUrl + "?wsdl";
 
         [Fact]
         public void ConsoleModeStartsTheServiceAndALineStopsIt()
@@ -90,7 +91,7 @@ namespace MiveRel.ClusterService.Tests
         [Fact]
         public void VolumeMadeBeforeARestartIsBoundAndDeletedAfterIt()
         {
-            ISwClusterService client = new ChannelFactory<ISwClusterService>(new BasicHttpBinding(), WsdlUrl.Replace("?wsdl", "")).CreateChannel();
+            ISwClusterService client = new ChannelFactory<ISwClusterService>(new BasicHttpBinding(), ServiceUrl).CreateChannel();
             string thick = PredefinedObjects.SingleNodeThickProvisioned.Uid;
             string name = "restart" + Guid.NewGuid().ToString("N");
             DtoVirtualVolume volume;
