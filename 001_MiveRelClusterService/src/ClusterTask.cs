@@ -12,6 +12,7 @@ namespace MiveRel.ClusterService {
     protected DtoStatus status = null;
     protected Exception exception = null;
     protected AutoResetEvent completedEvent;
+    protected volatile bool completed = false;
 
     #endregion
 
@@ -29,7 +30,7 @@ namespace MiveRel.ClusterService {
 
     public ClusterTask(Func<DtoStatus> taskFunction, AutoResetEvent completedEvent = null){
       TaskFunction = taskFunction;
-      this.completedEvent = new AutoResetEvent(false);
+      this.completedEvent = completedEvent ?? new AutoResetEvent(false);
     }
 
     public void Execute(){
@@ -40,6 +41,7 @@ namespace MiveRel.ClusterService {
       } catch (Exception e) {
         exception = e;
       }
+      completed = true;
       SignalCompletionEvent();
     }
 
@@ -50,8 +52,9 @@ namespace MiveRel.ClusterService {
     /// <returns></returns>
     public DtoStatus GetStatus(int millisecondsTimeout = -1){
       // The default timeout of -1 waits until the task is finished; after a timeout a new Pending
-      // status is returned rather than null.
-      if (completedEvent.WaitOne(millisecondsTimeout)){
+      // status is returned rather than null. Once the task is finished, every call returns its status
+      // without waiting, even after the event was consumed (by an earlier call or by the caller).
+      if (completed || completedEvent.WaitOne(millisecondsTimeout)){
         // A status of success becomes SwClusterTaskException, while a failure code the task set is
         // kept, with the exception attached.
         if (exception != null) {

@@ -145,12 +145,33 @@ namespace MiveRel.ClusterService
         {
             var clusterData = DAL.ClusterDAL.Instance.Clusters.GetData();
             if (clusterData != null && authData.AuthType == SwAuthData.SwAuthType.Login &&
-                clusterData.Login == authData.Login && clusterData.Password == authData.Password)
+                clusterData.Login == authData.Login && PasswordMatches(clusterData.Password, authData.Password))
             {
                 return true;
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The cluster's password is stored as a salted PBKDF2 hash, "PBKDF2$salt$hash" (Base64). A password
+        /// stored in plain text (a database or saved state made before) is still compared as it is.
+        /// </summary>
+        private const string PasswordHashPrefix = "PBKDF2$";
+
+        private static string HashPassword(string password, string salt = null)
+        {
+            if (password == null) return null;
+            byte[] saltBytes = salt == null ? new byte[16] : Convert.FromBase64String(salt);
+            if (salt == null) using (RandomNumberGenerator random = RandomNumberGenerator.Create()) random.GetBytes(saltBytes);
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, saltBytes, 10000))
+                return PasswordHashPrefix + Convert.ToBase64String(saltBytes) + "$" + Convert.ToBase64String(pbkdf2.GetBytes(20));
+        }
+
+        private static bool PasswordMatches(string stored, string password)
+        {
+            if (stored == null || !stored.StartsWith(PasswordHashPrefix)) return stored == password;
+            return password != null && HashPassword(password, stored.Split('$')[1]) == stored;
         }
 
         private string GetMasterNodeAddress()
@@ -238,7 +259,7 @@ namespace MiveRel.ClusterService
                 Uid = System.Guid.NewGuid().ToString(),
                 Name = name,
                 Login = login,
-                Password = password
+                Password = HashPassword(password)
             };
 
             dalCtx.Clusters.Add(data);
@@ -686,6 +707,10 @@ namespace MiveRel.ClusterService
                     LogManager.GetLogger().Error(socketException);
                 }
             }
+            finally
+            {
+                swTCPClient.Close();
+            }
             return false;
         }
 
@@ -693,8 +718,9 @@ namespace MiveRel.ClusterService
         {
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_ServerFeature WHERE ID=20");
-                return searcher.Get().Count != 0;
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_ServerFeature WHERE ID=20"))
+                using (ManagementObjectCollection features = searcher.Get())
+                    return features.Count != 0;
             }
             catch (ManagementException me)
             {
@@ -720,7 +746,11 @@ namespace MiveRel.ClusterService
 
         public void UpdateObject(DtoBase objectData)
         {
-            DAL.ClusterDAL.Instance.Clusters.Update((SwClusterData)objectData);
+            SwClusterData clusterData = (SwClusterData)objectData;
+            // A password given in plain text is stored hashed; a stored hash sent back is kept as it is.
+            if (clusterData.Password != null && !clusterData.Password.StartsWith(PasswordHashPrefix))
+                clusterData.Password = HashPassword(clusterData.Password);
+            DAL.ClusterDAL.Instance.Clusters.Update(clusterData);
         }
     }
 }

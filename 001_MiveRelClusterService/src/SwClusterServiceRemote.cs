@@ -10,6 +10,7 @@ namespace MiveRel.ClusterService
 	class SwClusterServiceRemote : IDisposable
 	{
 		public readonly ISwClusterService Client;
+		readonly ChannelFactory<ISwClusterService> m_channelFactory;
 
 		bool m_disposed;
 
@@ -17,8 +18,8 @@ namespace MiveRel.ClusterService
 		{
 			var binding = new BasicHttpBinding();
 			var endpointAddress = new EndpointAddress( "http://" + _address + ":8811/miverel/services/clusterService" );
-			var channelFactory = new ChannelFactory<ISwClusterService>( binding, endpointAddress );
-			Client = channelFactory.CreateChannel();
+			m_channelFactory = new ChannelFactory<ISwClusterService>( binding, endpointAddress );
+			Client = m_channelFactory.CreateChannel();
 		}
 
 		#region Public methods
@@ -62,14 +63,17 @@ namespace MiveRel.ClusterService
 
 		protected virtual void Dispose( bool disposing )
 		{
-			// Repeated Dispose calls return here, so the channel is closed at most once.
+			// Repeated Dispose calls return here, so the channel and its factory are closed at most once.
 			if( m_disposed )
 				return;
 
-			// Only an explicit Dispose closes the channel; the false path leaves managed objects
-			// alone.
+			// Only an explicit Dispose closes the channel and its factory; the false path leaves
+			// managed objects alone.
 			if( disposing )
+			{
 				( (ICommunicationObject)Client ).Close();
+				m_channelFactory.Close();
+			}
 
 			m_disposed = true;
 		}

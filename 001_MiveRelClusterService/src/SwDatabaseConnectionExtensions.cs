@@ -56,7 +56,8 @@ namespace MiveRel.ClusterService
 			}
 			catch (Exception)
 			{
-				//something went wrong no changes applied to ConnectionString
+				//something went wrong no changes applied to ConnectionString: the caller is told
+				throw;
 			}
 		}
 	}

@@ -93,6 +93,7 @@ namespace MiveRel.ClusterService
 		public SwPowerShellScriptStatus Run()
 		{
 			using (PowerShell powerShellSession = CreatePowerShellSession())
+			using (powerShellSession?.Runspace)
 			{
 				if (powerShellSession == null)
 				{
@@ -127,8 +128,7 @@ namespace MiveRel.ClusterService
 		{
 			try
 			{
-				// The runspace is never closed here; only the PowerShell instance is disposed by
-				// the caller.
+				// Run disposes this runspace along with the PowerShell instance.
 				Runspace runspace = RunspaceFactory.CreateRunspace();
 				runspace.Open();
 				PowerShell powerShellInstance = PowerShell.Create();

@@ -245,6 +245,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Types20 {
             }
             set {
                 this.vvolLogicalSizeField = value;
+                this.vvolLogicalSizeFieldSpecified = true;
             }
         }
         

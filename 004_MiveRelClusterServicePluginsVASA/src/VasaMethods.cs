@@ -1281,9 +1281,10 @@ namespace MiveRel.ClusterService.Plugins.VASA.Types20 {
         public override bool Equals(object obj) {
             ProtocolEndpoint pe2 = obj as ProtocolEndpoint;
             if (pe2 == null)
-                throw new System.ArgumentException("Supplied object has incompatible type", "obj");
+                return false;
+            // Without an identifier an endpoint equals only itself, as its hash code is then its own.
             if (uniqueIdentifier == null || pe2.uniqueIdentifier == null)
-                throw new System.ArgumentException("Supplied object in invalid state", "obj");
+                return ReferenceEquals(this, pe2);
             return uniqueIdentifier.Equals(pe2.uniqueIdentifier);
         }
 

@@ -19,19 +19,20 @@ namespace MiveRel.x509Tools
         {
             get
             {                
-                // Double-checked locking; _instance is volatile so other threads see a fully
-                // constructed instance.
+                // Double-checked locking; _instance is volatile and set only once the manager is
+                // initialized, so other threads never see one that is not, and a failed
+                // initialization leaves it null for the next access to try again.
                 if (_instance == null)
                 {
                     lock (_syncRoot)
                     {
                         if (_instance == null)
                         {
-                            _instance = new HttpSecurityManager();
-                            _instance.Initialize();
-                            if (!_instance._isInitialized)
+                            HttpSecurityManager instance = new HttpSecurityManager();
+                            instance.Initialize();
+                            if (instance._isInitialized)
                             {
-                                _instance = null;
+                                _instance = instance;
                             }
                         }
                     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.DAL;
 using MiveRel.DTO;
@@ -53,6 +54,7 @@ namespace MiveRel.ClusterService.Tests
 
             Assert.True(client.ValidateCredentials(new SwAuthData("admin", "secret")));
             Assert.False(client.ValidateCredentials(new SwAuthData("admin", "wrong")));
+            Assert.DoesNotContain("secret", ClusterDAL.Instance.Clusters.GetData().Password);
 
             client.DeleteCluster(cluster.Uid);
             Assert.False(client.ValidateCredentials(new SwAuthData("admin", "secret")));
@@ -167,7 +169,36 @@ namespace MiveRel.ClusterService.Tests
 
             client.LoadClusterState(file);
             Assert.Contains(client.GetClusterObjects(), clusterObject => clusterObject.Uid == cluster.Uid);
+            Assert.True(client.ValidateCredentials(new SwAuthData("admin", "secret")));
+
+            // A state saved with the password in plain text still lets the cluster's login in.
+            File.WriteAllText(file, File.ReadAllText(file).Replace(ClusterDAL.Instance.Clusters.GetData().Password, "secret"));
+            client.LoadClusterState(file);
+            Assert.True(client.ValidateCredentials(new SwAuthData("admin", "secret")));
             File.Delete(file);
+        }
+
+        [Fact]
+        public void WorkerTaskSignalsTheCallersEventAndKeepsItsStatus()
+        {
+            AutoResetEvent done = new AutoResetEvent(false);
+            using (ClusterTask task = new ClusterTask(() => new DtoStatus(DtoStatus.EStatus.Success), done))
+            {
+                task.Execute();
+                Assert.True(task.GetStatus(0).Success());
+                Assert.True(task.GetStatus(0).Success());
+                Assert.True(done.WaitOne(0));
+            }
+        }
+
+        [Fact]
+        public void DatabaseSwitchThatCannotBeMadeIsReported()
+        {
+            // The configured connection string is the provider's own, not an Entity Framework one.
+            using (DALContext context = new DALContext())
+            {
+                Assert.Throws<ArgumentException>(() => context.ChangeDatabase("other"));
+            }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
@@ -39,6 +40,27 @@ namespace MiveRel.ClusterService.Tests
             using (HttpSecurityManager manager = HttpSecurityManager.Instance)
             {
                 Assert.All(Configuration.GetAllHostIP(), ip => Assert.Equal(certificate, manager.GetBindedCertificateThumbprint(ip, Configuration.ServicePortNumber)));
+            }
+        }
+
+        [Fact]
+        public void HttpSecurityManagerThatFailedToInitializeIsNotKept()
+        {
+            // A file where the listener's configuration folder goes makes the initialization fail.
+            string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, ".mono"), "");
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try
+            {
+                Assert.Throws<IOException>(() => HttpSecurityManager.Instance);
+                Assert.Throws<IOException>(() => HttpSecurityManager.Instance);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+                Directory.Delete(config, true);
             }
         }
 

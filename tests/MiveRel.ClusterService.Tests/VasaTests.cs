@@ -8,6 +8,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using MiveRel.ClusterService.Common;
 using MiveRel.ClusterService.Plugins.VASA;
 using MiveRel.DTO;
@@ -131,6 +132,23 @@ namespace MiveRel.ClusterService.Tests
 
             Call("deleteVirtualVolume", "<vvolId>" + vvol + "</vvolId>");
             Assert.Equal("Fault", Call("queryVirtualVolumeInfo", "<vvolId>" + vvol + "</vvolId>").Name.LocalName);
+        }
+
+        [Fact]
+        public void BoundVolumeResultCarriesItsLogicalSize()
+        {
+            StringWriter xml = new StringWriter();
+            new XmlSerializer(typeof(Plugins.VASA.Types20.BatchVirtualVolumeHandleResult)).Serialize(xml, new Plugins.VASA.Types20.BatchVirtualVolumeHandleResult { vvolId = "vvol", vvolLogicalSize = 100 });
+            Assert.Contains(">100</vvolLogicalSize>", xml.ToString());
+        }
+
+        [Fact]
+        public void ProtocolEndpointEqualsNoOtherObject()
+        {
+            Plugins.VASA.Types20.ProtocolEndpoint endpoint = new Plugins.VASA.Types20.ProtocolEndpoint { uniqueIdentifier = "eui.0000000000000001" };
+            Assert.False(endpoint.Equals(null));
+            Assert.False(endpoint.Equals(endpoint.uniqueIdentifier));
+            Assert.False(endpoint.Equals(new Plugins.VASA.Types20.ProtocolEndpoint()));
         }
 
         [Fact]
