@@ -76,10 +76,11 @@ namespace MiveRel.VirtualVolumes
             if (disposing)
             {
                 // Stop the timer first so no new job is queued, then wait on the current job
-                // before the scheduler is released.
+                // before the scheduler and the timer are released.
                 _timer?.Stop();
                 _currentTask?.GetStatus(-1);
                 _taskScheduler?.Dispose();
+                _timer?.Dispose();
             }
 
             _disposed = true;

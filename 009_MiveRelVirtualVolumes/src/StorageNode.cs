@@ -61,7 +61,7 @@ namespace MiveRel.VirtualVolumes
 
         public StorageNode(string ip, int port)
         {
-            Setup(_storageService, null, null);
+            Setup(new StorageService(ip, port), null, null);
             SetState(EvVolObjectState.Active);
         }
 
@@ -242,8 +242,8 @@ namespace MiveRel.VirtualVolumes
         internal void DetachDevice(IScsiDevice device, ITarget toTarget)
         {
 
-            // Any error while detaching is swallowed, so callers cannot tell whether the device
-            // was detached; the connection is still released by finally.
+            // An error while detaching reaches the caller; the connection is still released by
+            // finally.
             Connect();
             {
                 try
@@ -254,7 +254,7 @@ namespace MiveRel.VirtualVolumes
                 }
                 catch (Exception e )
                 {
-                    return;
+                    throw;
                     
                 }
                 finally
@@ -267,7 +267,7 @@ namespace MiveRel.VirtualVolumes
         internal void AttachDevice(IScsiDevice device, ITarget toTarget)
         {
 
-            // Errors while attaching are swallowed just as in DetachDevice.
+            // Errors while attaching reach the caller just as in DetachDevice.
             Connect();
             {
                 try
@@ -278,7 +278,7 @@ namespace MiveRel.VirtualVolumes
                 }
                 catch (Exception e)
                 {
-                    return;
+                    throw;
                 }
                 finally
                 {
@@ -289,10 +289,7 @@ namespace MiveRel.VirtualVolumes
 
         internal void DeleteDevice(ScsiDevice device, bool forceDelete)
         {
-            // The device leaves the local list before the server call, so it stays unregistered
-            // even if removal on the server fails.
-            UnregisterDevice(device);
-
+            // The device leaves the local list only once the server has removed it.
             Connect();
             {
                 try
@@ -306,6 +303,7 @@ namespace MiveRel.VirtualVolumes
 
                     _logger.Error(string.Format("MiveRelServer.RemoveDeviceEx id: {0} force: {1}", device.DeviceId, forceDelete));
                     _server.RemoveDeviceEx(device.DeviceId, forceDelete, wszParams);
+                    UnregisterDevice(device);
                     OnDeviceDeleted(device);
                     
                 }
@@ -506,17 +504,19 @@ namespace MiveRel.VirtualVolumes
                 // the session see the server's current targets and devices.
                 _xObjects.Refresh(MiveRelXObjectsCache.CacheRefreshMode.FastRefresh);
             }
-            catch (COMException e)
+            catch (Exception e)
             {
+                // A failed connect gives its reference back, so the next Connect tries again.
                 // Only COM errors whose message names a missing service or a failed connection
                 // become ArgumentException, which Initialize catches and turns into the Inactive
-                // state; any other COMException is swallowed here, and the reference count stays
-                // raised.
-                if (e.Message.IndexOf("MiveRel service not found on", 0, StringComparison.CurrentCultureIgnoreCase) != -1 ||
-                    (e.Message.IndexOf("Connection to", 0, StringComparison.CurrentCultureIgnoreCase) != -1 && e.Message.IndexOf("has failed", 0, StringComparison.CurrentCultureIgnoreCase) != -1))
+                // state; any other error reaches the caller as it is.
+                Interlocked.Decrement(ref _connectionReferenceCount);
+                if (e is COMException && (e.Message.IndexOf("MiveRel service not found on", 0, StringComparison.CurrentCultureIgnoreCase) != -1 ||
+                    (e.Message.IndexOf("Connection to", 0, StringComparison.CurrentCultureIgnoreCase) != -1 && e.Message.IndexOf("has failed", 0, StringComparison.CurrentCultureIgnoreCase) != -1)))
                 {
                     throw new ArgumentException("Failed to connect to MiveRel Service storage node.",e);
                 }
+                throw;
             }
         }
 

@@ -125,8 +125,9 @@ namespace MiveRel.VirtualVolumes
                 throw new ArgumentException("Dto object is invalid. Unknown the storage node UID");
             }
 
-            // An inactive node leaves the profile Inactive with no node and no collections, and
+            // An inactive node leaves the profile Inactive with its node but no collections, and
             // the method returns without throwing.
+            _storageNode = node;
             if (!node.IsActive())
             {
                 _logger.Error("Failed to initialize {0} object. Storage Node with UID = '{1}' is not in Active state.",
@@ -135,7 +136,6 @@ namespace MiveRel.VirtualVolumes
                 return;
             }
             
-            _storageNode = node;
             _storageSpaces = node.GetSpaces(dto.StorageSpaces);
             _protocolEndpoints = node.GetProtocolEndpoints(dto.ProtocolEndpoints);
 
@@ -388,10 +388,11 @@ namespace MiveRel.VirtualVolumes
 
             SetState(EvVolObjectState.Detached);
 
+            // A profile loaded while its node was inactive has no collections to clear.
             _storageNode = null;
-            _storageSpaces.Clear();
-            _protocolEndpoints.Clear();
-            _networkInterfaceProfiles.Clear();
+            _storageSpaces?.Clear();
+            _protocolEndpoints?.Clear();
+            _networkInterfaceProfiles?.Clear();
         }
 
         /// <summary>

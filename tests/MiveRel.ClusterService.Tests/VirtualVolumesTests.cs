@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -10,6 +11,7 @@ using MiveRel.DTO.VirtualVolume;
 using MiveRel.VirtualVolumes;
 using MiveRel.VirtualVolumes.Capabilities;
 using MiveRel.VirtualVolumes.Common.Exceptions;
+using MiveRel.VirtualVolumes.Common.Parameters;
 using MiveRel.VirtualVolumes.Security.Authentication;
 using MiveRel.VirtualVolumes.Server;
 using Xunit;
@@ -87,6 +89,41 @@ namespace MiveRel.ClusterService.Tests
         }
 
         [Fact]
+        public void NodeUnreachableAtLoadIsRefusedUntilItsProfileIsDeleted()
+        {
+            IStorageNode node = BindNode();
+            IStorageNodeProfile profile = CreateNodeProfile(node, EStorageNodeProfileContentLoadStrategy.NoLoad);
+            DtoStorageNode stored = node.GetDtoObject();
+            stored.IpAddress = "198.51.100.1";
+            ClusterDAL.Instance.PersistStorage.SaveObject(stored);
+
+            VirtualVolumesComponent.Reset();
+            VirtualVolumesComponent.Initialize(null, ClusterDAL.Instance.PersistStorage, true);
+
+            // Each connect is tried anew, and the profile still names its node.
+            Assert.Throws<ArgumentException>(() => VirtualVolumesComponent.GetStorageNodes().Single().Refresh());
+            Assert.Throws<VVolObjectIsUsedException>(() => VirtualVolumesComponent.UnbindStorageNode(node.Uid.ToString()));
+            VirtualVolumesComponent.DeleteObject(profile.Uid.ToString());
+            VirtualVolumesComponent.UnbindStorageNode(node.Uid.ToString());
+            Assert.Empty(VirtualVolumesComponent.GetStorageNodes());
+        }
+
+        [Fact]
+        public void DevicesOnATargetWithoutEui64IdAreAllSeen()
+        {
+            const int port = 3269;
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("MIVEREL_STORAGE_POOLS") ?? Path.Combine(Path.GetTempPath(), "MiveRelStoragePools"), Loopback + "_" + port);
+            Directory.CreateDirectory(folder);
+            // The stand-in server's devices file: name, type, id, EUI-64 id (none), file, target, LUN.
+            File.WriteAllLines(Path.Combine(folder, "Devices.txt"), new[] { 1, 2 }.Select(n => string.Join("\t", "ImageFile" + n, "Image file",
+                "0x" + n.ToString("X16"), "", Path.Combine(folder, "disk" + n), "iqn.2008-08.com.miverel:" + Loopback + "-" + port + "-vmware", n.ToString())));
+
+            IStorageNode node = VirtualVolumesComponent.BindStorageNode("node", Loopback, port, new AuthenticationData("login", "password"), "storage node");
+
+            Assert.Equal(2, node.ScsiDevices.Count);
+        }
+
+        [Fact]
         public void CapabilityThatIsUnknownOrConflictsIsRefused()
         {
             ICapabilityProfile profile = VirtualVolumesComponent.CreateCapabilityProfile("thick", null);
@@ -95,6 +132,11 @@ namespace MiveRel.ClusterService.Tests
             Assert.Throws<KeyNotFoundException>(() => profile.AddCapability("compression", Parameters("compression", "yes")));
             Assert.Throws<ArgumentException>(() => profile.AddCapability("snapshots", Parameters("snapshotsSupported", "True")));
             Assert.Equal(1, profile.Capabilities.Count);
+
+            // A parameter named without a value compares and converts as any other.
+            var unset = new Parameter("spaceEfficiency");
+            Assert.DoesNotContain(new Parameter("spaceEfficiency", "Thick"), new List<Parameter> { unset });
+            Assert.Null(unset.GetDtoObject().Value);
         }
 
         [Fact]
@@ -129,6 +171,7 @@ namespace MiveRel.ClusterService.Tests
             Assert.Throws<ArgumentException>(() => profile.AddNetworkInterfaceProfile("198.51.100.1"));
             Assert.Throws<VVolObjectNotFoundException>(() => profile.RemoveNetworkInterfaceProfile("198.51.100.1"));
             Assert.Throws<VVolObjectNotFoundException>(() => profile.SetNetworkInterfaceUsage("198.51.100.1:3260", ENetworkInterfaceUsagePurpose.Control));
+            Assert.Throws<VVolObjectNotFoundException>(() => profile.SetNetworkInterfaceUsage("2001:db8::1:3260", ENetworkInterfaceUsagePurpose.Control));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using MiveRel.ClusterService.DAL;
 using MiveRel.DTO.Server;
 using MiveRel.DTO.VirtualVolume;
@@ -87,6 +88,13 @@ namespace MiveRel.ClusterService.Tests
 
             Assert.Equal("LSFS Disk", ServerDevice(node, volume.Uid.ToString()).DeviceType);
             Assert.Single(PoolFiles(node, name));
+
+            // The server refuses to attach a device that is attached elsewhere, and the bind fails with it.
+            ITarget vmware = new MiveRelX().CreateServer(node.Service.IpAddress.ToString(), ControlPort).Targets.Cast<ITarget>().Single(target => target.type == "vmware");
+            string deviceName = ServerDevice(node, volume.Uid.ToString()).Name;
+            vmware.AttachDevice(deviceName);
+            Assert.Throws<COMException>(() => volume.Bind());
+            vmware.DetachDevice(deviceName);
             Assert.Single(volume.Bind().GetDtoObjects());
         }
 

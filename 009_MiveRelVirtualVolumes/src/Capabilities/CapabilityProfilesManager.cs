@@ -60,8 +60,8 @@ namespace MiveRel.VirtualVolumes.Capabilities
         #endregion
 
         /// <summary>
-        /// Writes every profile to storage, including the built-in ones registered by
-        /// LoadInternalProfiles.
+        /// Writes every profile to storage; the built-in ones registered by LoadInternalProfiles
+        /// are skipped by their own SaveState, since Reset adds them back.
         /// </summary>
         public void SaveState(IPersistStorage storage)
         {

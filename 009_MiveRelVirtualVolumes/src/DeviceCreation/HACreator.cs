@@ -143,8 +143,8 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 
         /// <summary>
         /// Node 0 takes node 1 as its partner, while nodes 1 and 2 both take node 0. Sync and
-        /// heartbeat addresses are those of the partner, tagged "#p" with the partner index plus
-        /// one.
+        /// heartbeat addresses are those of the partner, tagged "#p1" as its LUN is: each block
+        /// names a single partner.
         /// </summary>
         private void PrepareNodeParameters(IParameters rootDeviceParameters, HADeviceSettings haDeviceSettings, ICapabilityProfile profile, IStorageNodeProfile nodeProfile, int nodeNum,
 			IReadOnlyList<HaInterfacesConfig> interfacesConfig, IReadOnlyList<HaTargetsConfig> targetsConfig, string fileName = "")
@@ -209,9 +209,9 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 			deviceParameters.AppendParam("MChapName", "");
 			deviceParameters.AppendParam("MChapSecret", "");
 			deviceParameters.AppendParam("SyncInterface",
-				string.Format("#p{0}={1}", evalPartnerNum + 1, interfacesConfig[evalPartnerNum].Sync));
+				"#p1=" + interfacesConfig[evalPartnerNum].Sync);
 			deviceParameters.AppendParam("HBInterface",
-				string.Format("#p{0}={1}", evalPartnerNum + 1, interfacesConfig[evalPartnerNum].Heartbeat));
+				"#p1=" + interfacesConfig[evalPartnerNum].Heartbeat);
 			deviceParameters.AppendParam("NodeAutoSynchEnabled", "1");
 			deviceParameters.AppendParam("ALUAOptimized", "0");
 			deviceParameters.AppendParam("CreateNewTarget", "0");
@@ -221,7 +221,7 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 
 			var lun = ExtendedLun(targetsConfig[nodeNum].DeviceLun);
 			deviceParameters.AppendParam("lun", lun);
-			// The partner is always written as "#p1", whichever node it is.
+			// The partner is always written as "#p1", whichever node it is, as for its interfaces.
 			deviceParameters.AppendParam("PartnerLUN", "#p1=" + ExtendedLun(targetsConfig[evalPartnerNum].DeviceLun));
 		}
 

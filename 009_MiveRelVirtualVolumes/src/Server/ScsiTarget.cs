@@ -156,11 +156,17 @@ namespace MiveRel.VirtualVolumes.Server
 			IMiveRelServer xServer = _storageNode.Server;
 
 			// The server is connected before the detach, and the cache refresh runs while the
-			// connection is still open.
+			// connection is still open; it is closed even when either fails.
 			xServer.Connect();
-			MiveRelXTarget.DetachDevice(device.DeviceName);
-			_storageNode.RefreshMiveRelXObject(MiveRelXTarget);
-			xServer.Disconnect();
+			try
+			{
+				MiveRelXTarget.DetachDevice(device.DeviceName);
+				_storageNode.RefreshMiveRelXObject(MiveRelXTarget);
+			}
+			finally
+			{
+				xServer.Disconnect();
+			}
 		}
 
 		public Int32 GetLunIdOfDevice(IScsiDevice device)

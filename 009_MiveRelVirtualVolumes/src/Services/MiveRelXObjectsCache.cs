@@ -100,7 +100,7 @@ namespace MiveRel.VirtualVolumes.Services
 						{
 							// The indexer overwrites any entry with the same hash from the
 							// top-level pass. Devices attached to a target are cached even when
-							// they have a parent or no Eui64Id.
+							// they have a parent or no Eui64Id (then keyed by name).
 							devicesTmp[GetDeviceHash(xDevicee)] = xDevicee;
 						}
 					}
@@ -228,12 +228,13 @@ namespace MiveRel.VirtualVolumes.Services
 		private static string GetDeviceHash(IDevice device)
 		{
 			// Devices named by a scsi, mpio or ide device path are keyed by name; all others are
-			// keyed by Eui64Id.
+			// keyed by Eui64Id, or by name when they have none.
 			if (device.Name.Contains("\\\\?\\scsi#") || device.Name.Contains("\\\\?\\mpio#") || device.Name.Contains("\\\\?\\ide#"))
 			{
 				return device.Name;
 			}
-			return device.GetPropertyValue("Eui64Id");
+			var eui64Id = device.GetPropertyValue("Eui64Id");
+			return string.IsNullOrEmpty(eui64Id) ? device.Name : eui64Id;
 		}
 
 		private static string GetTargeteHash(ITarget target)
@@ -247,6 +248,8 @@ namespace MiveRel.VirtualVolumes.Services
 			// Entries are only added or overwritten here, never removed. Devices that left the
 			// target stay cached.
 			target.Refresh();
+			if (target.Devices == null)
+				return;
 			foreach (IDevice device in target.Devices)
 			{
 				_devices[GetDeviceHash(device)] = device;

@@ -44,8 +44,8 @@ namespace MiveRel.VirtualVolumes.Common.Parameters
 				return strValue.Equals(otherStrValue, StringComparison.OrdinalIgnoreCase);
 			}
 
-			// Throws NullReferenceException if either value is null.
-			return Value.ToString().Equals(otherParam.Value.ToString());
+			// A null value equals only another null value.
+			return string.Equals(Value?.ToString(), otherParam.Value?.ToString());
 		}
 
 		public override bool Equals(object obj)
@@ -61,8 +61,8 @@ namespace MiveRel.VirtualVolumes.Common.Parameters
 
 		public virtual DtoParameter GetDtoObject()
 		{
-			// Name and value are flattened to strings; a null Value throws here.
-			return new DtoParameter() { Name = Name.ToString(), Value = Value.ToString() };
+			// Name and value are flattened to strings; a null Value stays null.
+			return new DtoParameter() { Name = Name.ToString(), Value = Value?.ToString() };
 		}
 	}
 

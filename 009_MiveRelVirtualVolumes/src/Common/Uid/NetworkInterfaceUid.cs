@@ -44,13 +44,14 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 			if (string.IsNullOrEmpty(netInterfaceUid))
 				throw new ArgumentNullException("netInterfaceUid");
 
-			var parts = netInterfaceUid.Split(UidDelemiter);
-			if (parts.Length != 2)
+			// The port follows the last delimiter, as an IPv6 address holds delimiters of its own.
+			var portIndex = netInterfaceUid.LastIndexOf(UidDelemiter);
+			if (portIndex < 0)
 				throw new InvalidDataException("Network interface uid has invalid format");
 
 			// Bad address or port text throws FormatException; ports outside the IPEndPoint range
 			// throw ArgumentOutOfRangeException.
-			return new IPEndPoint(IPAddress.Parse(parts[0]), int.Parse(parts[1]));
+			return new IPEndPoint(IPAddress.Parse(netInterfaceUid.Substring(0, portIndex)), int.Parse(netInterfaceUid.Substring(portIndex + 1)));
 		}
 	}
 }
