@@ -206,7 +206,8 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 #region web service metadata
                 {
                     ServiceMetadataBehavior metadataBehavior = new ServiceMetadataBehavior();
-                    metadataBehavior.HttpGetEnabled = true;
+                    // The host has https base addresses only, which plain HTTP GET cannot use.
+                    metadataBehavior.HttpGetEnabled = false;
                     metadataBehavior.HttpsGetEnabled = true;
                     _hostServiceVASA20.Description.Behaviors.Add(metadataBehavior);
                 }
@@ -291,11 +292,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         private static IPAddress GetIpFromUnicastAddresses(NetworkInterface @interface)
         {
-            // Only IPv4 addresses count. None gives null; more than one makes SingleOrDefault
-            // throw InvalidOperationException.
+            // Only IPv4 addresses count. None gives null; of several, the first is taken.
             return @interface.GetIPProperties().UnicastAddresses
                 .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork)
-                .Select(ip => ip.Address).SingleOrDefault();
+                .Select(ip => ip.Address).FirstOrDefault();
         }
 
         private static IEnumerable<IPAddress> GetIpsForNetworkAdapters()

@@ -1577,7 +1577,12 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public spaceStatsForVirtualVolumeResponse spaceStatsForVirtualVolume(
             spaceStatsForVirtualVolumeRequest request)
         {
-            _vvolInfoList.ContainsKey(request.vvolId[0]);
+            if (!_vvolInfoList.ContainsKey(request.vvolId[0]))
+            {
+                var notFoundReason = new FaultReason(new FaultReasonText(string.Format(
+                    "Virtual Volume with with vvolId={0} was not found.", request.vvolId[0]), "en"));
+                throw new FaultException<NotFound>(new NotFound(), notFoundReason);
+            }
             var vvolInfo = _vvolInfoList[request.vvolId[0]];
             var vvolType =
                 (VirtualVolumeTypeEnum)
@@ -1602,36 +1607,42 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         public bindVirtualVolumeResponse bindVirtualVolume(bindVirtualVolumeRequest request)
         {
-            if (!_vvolInfoList.ContainsKey(request.vvolId[0]))
+            // Each volume of the batch is bound and gets its handle.
+            var bindVolResults = new List<BatchVirtualVolumeHandleResult>();
+            foreach (var vvolId in request.vvolId)
             {
-                var notFoundReason = new FaultReason(new FaultReasonText(string.Format(
-                    "Virtual Volume with with vvolId={0} was not found.", request.vvolId[0]), "en"));
-                throw new FaultException<NotFound>(new NotFound(), notFoundReason);
-            }
-            var vvolInfo = _vvolInfoList[request.vvolId[0]];
-            var vvolType =
-                (VirtualVolumeTypeEnum)
-                    Enum.Parse(typeof (VirtualVolumeTypeEnum),
-                        vvolInfo.getMetadataParameterValue("VMW_VVolType"));
-            var deviceId = _miverelDeviceIdList[vvolType][1];
-            Int64 vvolLogicalSize;
-            Int64.TryParse(_miverelDeviceIdList[vvolType][2], out vvolLogicalSize);
-            var bindVolResult = new BatchVirtualVolumeHandleResult
-            {
-                vvolHandle = new VirtualVolumeHandle
+                if (!_vvolInfoList.ContainsKey(vvolId))
                 {
-                    uniqueIdentifier = vvolInfo.vvolId,
-                    peInBandId = new ProtocolEndpointInbandId
+                    var notFoundReason = new FaultReason(new FaultReasonText(string.Format(
+                        "Virtual Volume with with vvolId={0} was not found.", vvolId), "en"));
+                    throw new FaultException<NotFound>(new NotFound(), notFoundReason);
+                }
+                var vvolInfo = _vvolInfoList[vvolId];
+                var vvolType =
+                    (VirtualVolumeTypeEnum)
+                        Enum.Parse(typeof (VirtualVolumeTypeEnum),
+                            vvolInfo.getMetadataParameterValue("VMW_VVolType"));
+                var deviceId = _miverelDeviceIdList[vvolType][1];
+                Int64 vvolLogicalSize;
+                Int64.TryParse(_miverelDeviceIdList[vvolType][2], out vvolLogicalSize);
+                var bindVolResult = new BatchVirtualVolumeHandleResult
+                {
+                    vvolHandle = new VirtualVolumeHandle
                     {
-                        lunId = _protocolEndpoint.uniqueIdentifier,
-                        protocolEndpointType = ProtocolEndpointTypeEnum.ISCSI.ToString()
+                        uniqueIdentifier = vvolInfo.vvolId,
+                        peInBandId = new ProtocolEndpointInbandId
+                        {
+                            lunId = _protocolEndpoint.uniqueIdentifier,
+                            protocolEndpointType = ProtocolEndpointTypeEnum.ISCSI.ToString()
+                        },
+                        vvolSecondaryId = deviceId
                     },
-                    vvolSecondaryId = deviceId
-                },
-                vvolId = vvolInfo.vvolId,
-                vvolLogicalSize = vvolLogicalSize
-            };
-            return new bindVirtualVolumeResponse(new[] {bindVolResult});
+                    vvolId = vvolInfo.vvolId,
+                    vvolLogicalSize = vvolLogicalSize
+                };
+                bindVolResults.Add(bindVolResult);
+            }
+            return new bindVirtualVolumeResponse(bindVolResults.ToArray());
         }
 
         #endregion
@@ -1735,7 +1746,12 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
         public void updateVirtualVolumeMetaData(updateVirtualVolumeMetaDataRequest request)
         {
-            _vvolInfoList.ContainsKey(request.vvolId);
+            if (!_vvolInfoList.ContainsKey(request.vvolId))
+            {
+                var notFoundReason = new FaultReason(new FaultReasonText(string.Format(
+                    "Virtual Volume with with vvolId={0} was not found.", request.vvolId), "en"));
+                throw new FaultException<NotFound>(new NotFound(), notFoundReason);
+            }
             _vvolInfoList[request.vvolId].updateMetadata(request.keyValuePair);
         }
 
@@ -1751,7 +1767,15 @@ namespace MiveRel.ClusterService.Plugins.VASA
             VirtualVolumeTypeEnum type = (VirtualVolumeTypeEnum) Enum.Parse(typeof (VirtualVolumeTypeEnum),
                 vInfo.getMetadataParameterValue("VMW_VVolType"));
 
-            vInfo.uniqueIdentifier = _miverelDeviceIdList[type][0];
+            if (!_miverelDeviceIdList.ContainsKey(type))
+            {
+                var notSupportedReason = new FaultReason(new FaultReasonText(string.Format(
+                    "Virtual Volume of type {0} is not supported.", type), "en"));
+                throw new FaultException<StorageFault>(new StorageFault(), notSupportedReason);
+            }
+
+            // The type's device id, made unique per volume
+            vInfo.uniqueIdentifier = _miverelDeviceIdList[type][0] + "_" + Guid.NewGuid();
             vInfo.vvolId = vInfo.uniqueIdentifier;
 
             _vvolInfoList.Add(vInfo.vvolId, vInfo);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -33,7 +34,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         private static bool _alarmsSent = true;
         private static bool _eventsSent = true;
 
-        private static Dictionary<string, TaskInfo> _taskList = new Dictionary<string, TaskInfo>();
+        private static ConcurrentDictionary<string, TaskInfo> _taskList = new ConcurrentDictionary<string, TaskInfo>();
 
         // Initial VASA provider static information
         private static NamespaceInfo _spbmNamespaceInfo = new NamespaceInfo
@@ -292,6 +293,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             Logger.Debug(request.caRootCert == null
                 ? "Entered refreshCACertificatesAndCRLs(request.caRootCert = NULL)"
                 : string.Format("Entered refreshCACertificatesAndCRLs(request.caRootCert.Count = {0}, request.caRootCert[0]={1})", request.caRootCert.Count(), request.caRootCert?.FirstOrDefault()));
+            GetVasaSessionContext();
 
             // VASA API works with a single CA Certificate
             // For that reason use the first cert from the array
@@ -305,12 +307,14 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public string requestCSR()
         {
             Logger.Debug("Entered requestCSR()");
+            GetVasaSessionContext();
             return VASASslCertHelper.GetCSRString();
         }
 
         public void registerCASignedProviderCertificate(string providerCert, bool forceApply)
         {
             Logger.Debug("Entered registerCASignedProviderCertificate(providerCert = {0}, forceApply = {1})", providerCert, forceApply);
+            GetVasaSessionContext();
             VASASslCertHelper.InstallCertificateVCenterSignedCertificate(providerCert);
             Logger.Info("New vCenter CA Signed Certificate successfully registered.");
 
@@ -640,7 +644,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 : string.Format("Entered queryStorageContainerForArray(request.arrayId.Count = {0}, request.arrayId[0]={1})", request.arrayId.Count(), request.arrayId?.FirstOrDefault()));
             GetVasaSessionContext();
 
-            if (request.arrayId.Count() != 0)
+            if (request.arrayId != null && request.arrayId.Count() != 0)
             {
                 var arrayId = request.arrayId[0];
 
@@ -778,7 +782,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             var resourceAssociationList = new List<ResourceAssociation>();
 
-            var resources = request.resourceID.Any() ? request.resourceID : VASAProviderPlugin.Instance.StorageContainers.Keys.ToArray();
+            var resources = request.resourceID != null && request.resourceID.Any() ? request.resourceID : VASAProviderPlugin.Instance.StorageContainers.Keys.ToArray();
 
             for (int container = 0; container < resources.Length; container++)
             {
@@ -1208,7 +1212,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             };
             Logger.Info($"createVirtualVolume: Created Task (taskInfo.taskId = {taskInfo.taskId})");
 
-            _taskList.Add(taskInfo.taskId, taskInfo);
+            _taskList.TryAdd(taskInfo.taskId, taskInfo);
 
             return new createVirtualVolumeResponse(taskInfo);
         }
@@ -1231,10 +1235,12 @@ namespace MiveRel.ClusterService.Plugins.VASA
             catch (MiveRel.ClusterService.Common.MiveRelClusterException ex)
             {
                 Logger.Error($"MiveRel Cluster Exception: In DeleteObject: '{ex.Message}', InnerException = '{ex.InnerException?.Message}'.");
+                throw new FaultException<StorageFault>(new StorageFault(), new FaultReason(new FaultReasonText("Failed to delete the volume.", "en")));
             }
             catch (Exception ex)
             {
                 Logger.Error($"General Exception: In DeleteObject: '{ex.Message}', InnerException = '{ex.InnerException?.Message}'.");
+                throw new FaultException<StorageFault>(new StorageFault(), new FaultReason(new FaultReasonText("Failed to delete the volume.", "en")));
             }
             Logger.Debug("deleteVirtualVolume: Exiting.");
         }
@@ -1244,12 +1250,11 @@ namespace MiveRel.ClusterService.Plugins.VASA
             Logger.Debug("Entered getTaskUpdate(taskId = {0})", request.taskId);
             GetVasaSessionContext();
 
-            if (!_taskList.ContainsKey(request.taskId))
+            TaskInfo taskInfo;
+            if (!_taskList.TryGetValue(request.taskId, out taskInfo))
             {
                 return new getTaskUpdateResponse();
             }
-            
-            TaskInfo taskInfo = _taskList[request.taskId];
 
             if (taskInfo.name.Equals("createVirtualVolume"))
             {
@@ -1263,7 +1268,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             // Remove completed or failed tasks from in-memory task queue
             if ((taskState == TaskStateEnum.Success) || (taskState == TaskStateEnum.Error) )
             {
-                _taskList.Remove(request.taskId);
+                _taskList.TryRemove(request.taskId, out _);
             }
 
             return new getTaskUpdateResponse(taskInfo);

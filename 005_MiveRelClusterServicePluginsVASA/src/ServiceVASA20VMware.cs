@@ -1636,41 +1636,44 @@ namespace MiveRel.ClusterService.Plugins.VASA
         /// <exception cref="NotFound">Exception</exception>
         public bindVirtualVolumeResponse bindVirtualVolume(bindVirtualVolumeRequest request)
         {
-            if (!_vvolInfoList.ContainsKey(request.vvolId[0]))
+            // Each volume of the batch is bound and gets its handle.
+            var handleResults = new List<BatchVirtualVolumeHandleResult>();
+            foreach (var vvolId in request.vvolId)
             {
-                var faultReason = new FaultReason(new FaultReasonText(String.Format("Virtual Volume with with vvolId={0} was not found.", 
-                    request.vvolId[0]), "en"));
-                throw new FaultException<NotFound>(new NotFound(),faultReason);
+                if (!_vvolInfoList.ContainsKey(vvolId))
+                {
+                    var faultReason = new FaultReason(new FaultReasonText(String.Format("Virtual Volume with with vvolId={0} was not found.",
+                        vvolId), "en"));
+                    throw new FaultException<NotFound>(new NotFound(),faultReason);
+                }
+
+                var vvolInfo = _vvolInfoList[vvolId];
+                var vvolTypeStr = vvolInfo.getMetadataParameterValue("VMW_VVolType");
+                var vvolTypeEnum = (VirtualVolumeTypeEnum)Enum.Parse(typeof(VirtualVolumeTypeEnum), vvolTypeStr);
+                var deviceId = _miverelDeviceIdList[vvolTypeEnum][1];
+                long committedSpaceInMB;
+                long.TryParse(_miverelDeviceIdList[vvolTypeEnum][2], out committedSpaceInMB);
+
+                handleResults.Add(new BatchVirtualVolumeHandleResult
+                                      {
+                                          vvolHandle =
+                                                  new VirtualVolumeHandle
+                                                      {
+                                                          uniqueIdentifier = vvolInfo.vvolId,
+                                                          peInBandId =
+                                                                new ProtocolEndpointInbandId
+                                                                    {
+                                                                        lunId = _protocolEndpoint.uniqueIdentifier,
+                                                                        protocolEndpointType = ProtocolEndpointTypeEnum.SCSI.ToString()
+                                                                    },
+                                                          vvolSecondaryId = deviceId
+                                                      },
+                                          vvolId = vvolInfo.vvolId,
+                                          vvolLogicalSize = committedSpaceInMB
+                                      });
             }
 
-            var vvolInfo = _vvolInfoList[request.vvolId[0]];
-            var vvolTypeStr = vvolInfo.getMetadataParameterValue("VMW_VVolType");
-            var vvolTypeEnum = (VirtualVolumeTypeEnum)Enum.Parse(typeof(VirtualVolumeTypeEnum), vvolTypeStr);
-            var deviceId = _miverelDeviceIdList[vvolTypeEnum][1];
-            long committedSpaceInMB;
-            long.TryParse(_miverelDeviceIdList[vvolTypeEnum][2], out committedSpaceInMB);
-
-            var response =
-                new bindVirtualVolumeResponse(new[]
-                                                  {
-                                                      new BatchVirtualVolumeHandleResult
-                                                          {
-                                                              vvolHandle =
-                                                                      new VirtualVolumeHandle
-                                                                          {
-                                                                              uniqueIdentifier = vvolInfo.vvolId,
-                                                                              peInBandId = 
-                                                                                    new ProtocolEndpointInbandId
-                                                                                        {
-                                                                                            lunId = _protocolEndpoint.uniqueIdentifier,
-                                                                                            protocolEndpointType = ProtocolEndpointTypeEnum.SCSI.ToString()
-                                                                                        },
-                                                                              vvolSecondaryId = deviceId
-                                                                          },
-                                                              vvolId = vvolInfo.vvolId,
-                                                              vvolLogicalSize = committedSpaceInMB
-                                                          }
-                                                  });
+            var response = new bindVirtualVolumeResponse(handleResults.ToArray());
 
             return response;
         }
@@ -1788,7 +1791,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
             var newVolumeInfo = new VirtualVolumeInfo {metadata = request.metadata};
             var vvolTypeStr = newVolumeInfo.getMetadataParameterValue("VMW_VVolType");
             var vvolTypeEnum = (VirtualVolumeTypeEnum)Enum.Parse(typeof(VirtualVolumeTypeEnum),vvolTypeStr);
-            newVolumeInfo.uniqueIdentifier = _miverelDeviceIdList[vvolTypeEnum][0];
+            // The type's device id, made unique per volume
+            newVolumeInfo.uniqueIdentifier = String.Format("{0}_{1}", _miverelDeviceIdList[vvolTypeEnum][0],
+                                                           Guid.NewGuid().ToString());
             newVolumeInfo.vvolId = newVolumeInfo.uniqueIdentifier;
             // Store vvol metadata
              _vvolInfoList.Add(newVolumeInfo.vvolId, newVolumeInfo);

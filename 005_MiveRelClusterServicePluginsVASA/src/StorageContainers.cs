@@ -32,8 +32,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException for a Uid never passed to Add; Update does not touch this
-        /// store.
+        /// Throws KeyNotFoundException for a Uid never passed to Add or Update.
         /// </summary>
         public string[] GetStorageProfilesForStorageContainer(string storageContainerUid)
         {
@@ -51,6 +50,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public void Update(DtoDatastore datastore)
         {
             this[datastore.Uid.ToLower()] = StorageContainerMapper.DtoToStorageContainer(datastore);
+            _datastoreList[datastore.Uid.ToLower()] = datastore;
         }
     }
 }

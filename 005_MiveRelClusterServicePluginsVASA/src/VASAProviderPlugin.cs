@@ -440,11 +440,15 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 throw new ArgumentException("EventArg parameter of invalid type", "e");
             }
 
-            // The indexer requires the session to be registered here; CreateSessionContext
-            // registers every session it creates.
-            Logger.Info(string.Format("Session '{0}' EXPIRED for connection from IP: {1}", args.Session.Uid, _vasaSessions[args.Session.Uid].ClientAddress.ToString()));
+            // Raised on the session manager's timer thread, so the map is used under its lock.
+            lock (_vasaSessions)
+            {
+                // The indexer requires the session to be registered here; CreateSessionContext
+                // registers every session it creates.
+                Logger.Info(string.Format("Session '{0}' EXPIRED for connection from IP: {1}", args.Session.Uid, _vasaSessions[args.Session.Uid].ClientAddress.ToString()));
 
-            _vasaSessions.Remove(args.Session.Uid);
+                _vasaSessions.Remove(args.Session.Uid);
+            }
         }
 
         #endregion
@@ -564,7 +568,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             // Registered under the session's Uid so GetVasaSessionContext and OnSessionExpired can
             // find it. Dictionary.Add throws on a duplicate Uid.
-            _vasaSessions.Add(session.Uid, context);
+            lock (_vasaSessions)
+            {
+                _vasaSessions.Add(session.Uid, context);
+            }
 
             return context;
         }
@@ -580,12 +587,15 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 throw new ArgumentOutOfRangeException("sessionUid", string.Format("VASA Session with given sessionId ('{0}') expired or not exists.", sessionUid));
             }
 
-            if (!_vasaSessions.ContainsKey(sessionUid))
+            lock (_vasaSessions)
             {
-                throw new ArgumentOutOfRangeException("sessionUid", string.Format("VASA Session with given sessionId ('{0}') not exists.", sessionUid));
-            }
+                if (!_vasaSessions.ContainsKey(sessionUid))
+                {
+                    throw new ArgumentOutOfRangeException("sessionUid", string.Format("VASA Session with given sessionId ('{0}') not exists.", sessionUid));
+                }
 
-            return _vasaSessions[sessionUid];
+                return _vasaSessions[sessionUid];
+            }
         }
         
         #endregion

@@ -14,9 +14,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 throw new ArgumentNullException("certificate");
 
             X509Chain chain = new X509Chain();
+            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
             chain.Build(certificate);
 
-            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
             const X509ChainStatusFlags tolerated = X509ChainStatusFlags.RevocationStatusUnknown |
                 X509ChainStatusFlags.OfflineRevocation;
             if (chain.ChainStatus.Any(s => (s.Status & ~tolerated) != X509ChainStatusFlags.NoError))

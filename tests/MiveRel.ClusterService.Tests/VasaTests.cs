@@ -58,6 +58,8 @@ namespace MiveRel.ClusterService.Tests
                 Assert.Equal("InvalidSession", FaultDetail(Call("queryArrays")));
                 session = "unknown";
                 Assert.Equal("InvalidSession", FaultDetail(Call("queryArrays")));
+                Assert.Equal("InvalidSession", FaultDetail(Call("refreshCACertificatesAndCRLs", "<caRootCert>" + caCertificate + "</caRootCert>")));
+                Assert.Equal("InvalidSession", FaultDetail(Call("requestCSR")));
                 Session();
                 Assert.Equal(cluster.Uid.ToLower(), Value(Call("queryArrays"), "uniqueIdentifier"));
 
@@ -65,7 +67,12 @@ namespace MiveRel.ClusterService.Tests
                 File.WriteAllText(csrFilename, Value(Call("requestCSR"), "return"));
                 Assert.True(VASASslCertHelper.GenerateServerSSLCertificateFromCSR(csrFilename, signedFilename));
                 X509Certificate2 signed = new X509Certificate2(signedFilename, "secret");
-                Call("registerCASignedProviderCertificate", "<providerCert>" + Convert.ToBase64String(signed.RawData) + "&#13;&#10;</providerCert><forceApply>true</forceApply>");
+                string providerCertificate = "<providerCert>" + Convert.ToBase64String(signed.RawData) + "&#13;&#10;</providerCert><forceApply>true</forceApply>";
+                string opened = session;
+                session = null;
+                Assert.Equal("InvalidSession", FaultDetail(Call("registerCASignedProviderCertificate", providerCertificate)));
+                session = opened;
+                Call("registerCASignedProviderCertificate", providerCertificate);
                 Assert.Equal(signed.Thumbprint, VasaInfo()["serverCertificateHash"]);
 
                 // A minute after the registration the hosts restart and serve it (Mono's listener takes a
@@ -91,6 +98,8 @@ namespace MiveRel.ClusterService.Tests
         public void QueriesDescribeTheClusterAsAnArrayWithItsNodesDatastoresProfilesAndEndpoints()
         {
             string container = Datastore();
+            DtoCapabilityProfile cached = service.CreateCapabilityProfile("cached", "");
+            service.AddCapabilityToCapabilityProfile(cached.Uid, "cacheL1", new List<DtoParameter> { new DtoParameter { Name = "cacheL1Mode", Value = "WriteThrough" } });
             Session();
 
             Assert.Equal(cluster.Uid.ToLower(), Value(Call("queryArrays"), "uniqueIdentifier"));
@@ -98,9 +107,17 @@ namespace MiveRel.ClusterService.Tests
             Assert.Equal("127.0.0.1", Value(Call("queryStorageProcessors"), "spIdentifier"));
             Assert.Empty(Call("queryStoragePorts").Elements());
             Assert.Equal("datastore", Value(Call("queryStorageContainer", "<containerId>" + container + "</containerId>"), "name"));
+            Assert.Equal(container, Value(Call("queryStorageContainerForArray", null), "return"));
             Assert.Equal(VmwareThickProfile, Value(Call("queryCapabilityProfileForResource", "<resourceID>" + container + "</resourceID>"), "profileId"));
+            Assert.Equal(VmwareThickProfile, Value(Call("queryCapabilityProfileForResource", null), "profileId"));
             Assert.Equal(VmwareThickProfile, Value(Call("queryDefaultProfileForStorageContainer", "<containerId>" + container + "</containerId>"), "profileId"));
             Assert.Equal(container, Value(Call("spaceStatsForStorageContainer", "<containerId>" + container + "</containerId>"), "objectId"));
+
+            // The profile's capability and property ids are those of the capability metadata.
+            XElement metadata = Call("queryCapabilityMetadata");
+            Assert.Equal("v8:schema:com.miverel.vsan.vasaprovider.cap.schema.v1", Value(metadata, "schemaId"));
+            IEnumerable<string> ids = Values(Call("queryCapabilityProfile", "<profileId>" + cached.Uid.ToLower() + "</profileId>"), "id");
+            Assert.Equal(new[] { "cachel1", "cachel1mode" }, ids.Intersect(Values(metadata, "id")));
 
             string endpoint = Value(Call("queryProtocolEndpointForArray", "<arrayId>" + cluster.Uid.ToLower() + "</arrayId>"), "return");
             Assert.Matches("^eui\\.[0-9a-f]{16}$", endpoint);
@@ -130,6 +147,7 @@ namespace MiveRel.ClusterService.Tests
             Assert.Equal(vvol, Value(Call("unbindVirtualVolume", "<vvolHandle><uniqueIdentifier xmlns=\"" + Data + "\">" + vvol + "</uniqueIdentifier></vvolHandle><unbindContext>host</unbindContext>"), "uniqueId"));
 
             Call("deleteVirtualVolume", "<vvolId>" + vvol + "</vvolId>");
+            Assert.Equal("StorageFault", FaultDetail(Call("deleteVirtualVolume", "<vvolId>" + vvol + "</vvolId>")));
             Assert.Equal("Fault", Call("queryVirtualVolumeInfo", "<vvolId>" + vvol + "</vvolId>").Name.LocalName);
         }
 
@@ -211,7 +229,7 @@ namespace MiveRel.ClusterService.Tests
 
         /// <summary>
         /// Sends a SOAP 1.2 request to the provider, with the session cookie once there is a session; returns the
-        /// body's element: the operation's response or the fault.
+        /// body's element: the operation's response or the fault. Null parameters send the operation's element as an empty-element tag.
         /// </summary>
         private XElement Call(string operation, string parameters = "")
         {
@@ -222,7 +240,7 @@ namespace MiveRel.ClusterService.Tests
             {
                 request.Headers[HttpRequestHeader.Cookie] = Configuration.VASASessionIDCookieKey + "=" + session;
             }
-            byte[] body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"" + Soap + "\"><s:Body><" + operation + " xmlns=\"" + Vasa + "\">" + parameters + "</" + operation + "></s:Body></s:Envelope>");
+            byte[] body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"" + Soap + "\"><s:Body><" + operation + " xmlns=\"" + Vasa + (parameters == null ? "\"/>" : "\">" + parameters + "</" + operation + ">") + "</s:Body></s:Envelope>");
             using (Stream stream = request.GetRequestStream())
             {
                 stream.Write(body, 0, body.Length);

@@ -18,7 +18,8 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
         public static CapabilityMetadataPerCategory DtoToCapabilityMetadataPerCategory(
             DtoCapabilityDescriptor capabilityDescriptor)
         {
-            // Properties keep the order of the descriptor's property list.
+            // Properties keep the order of the descriptor's property list. Ids are lower-cased, as
+            // in the capability instances of the profiles.
             var propertyMetadataList = new List<PropertyMetadata>();
             foreach (var capabilityProperty in capabilityDescriptor.PropertyDescriptors)
             {
@@ -33,7 +34,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                              allowedValue = ParseAllowedValue(capabilityProperty.ConstraintType, capabilityProperty.AllowedValues),
                              defaultValue = ParseDefaultValue(capabilityProperty.ConstraintType, capabilityProperty.DefaultValue),
                              hint = capabilityProperty.Hint,
-                             id = capabilityProperty.Uid,
+                             id = capabilityProperty.Uid.ToLower(),
                              mandatory = capabilityProperty.IsManadatory,
                              requirementsTypeHint = ParseRequirementsTypeHint(capabilityProperty.ConstraintType),
                              summary = new ExtendedElementDescription
@@ -64,7 +65,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                                                                                      {
                                                                                                          id =
                                                                                                              capabilityDescriptor
-                                                                                                             .Uid,
+                                                                                                             .Uid.ToLower(),
                                                                                                          @namespace
                                                                                                              =
                                                                                                              "com.miverel.vsan.vasaprovider"

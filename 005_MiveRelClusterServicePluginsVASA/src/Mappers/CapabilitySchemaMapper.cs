@@ -49,7 +49,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
                                                (),
                                            namespaceInfo = SpbmNamespaceInfo,
                                            schemaId =
-                                               "v8:schema:" + SpbmNamespaceInfo + ".cap.schema.v1",
+                                               "v8:schema:" + SpbmNamespaceInfo.@namespace + ".cap.schema.v1",
                                            vendorInfo = SpbmVendorInfo
                                        };
 
