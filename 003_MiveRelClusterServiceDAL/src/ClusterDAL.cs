@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using ObjectGuardLib;
 using MiveRel.ClusterService.Common;
@@ -139,10 +140,12 @@ namespace MiveRel.ClusterService.DAL
 		/// <summary>
 		/// Reference-counted sharing. The first open creates the context with count 1, and each
 		/// later open returns the same context and adds 1. Every open needs exactly one matching
-		/// CloseDALContext, or the context is disposed early or never.
+		/// CloseDALContext, or the context is disposed early or never. An open holds _syncObj until
+		/// its matching close, so one thread at a time uses the shared context.
 		/// </summary>
 		public DALContext OpenDALContext()
 		{
+			Monitor.Enter(_syncObj);
 			if (_DALContext == null)
 			{
 				_DALContextReferenceCount = 1;
@@ -157,28 +160,34 @@ namespace MiveRel.ClusterService.DAL
 
 		public void CloseDALContext(bool forceClose = false)
 		{
-			// Disposes no matter how many holders remain. Any caller still holding the returned
-			// context is left with a disposed object.
-			if (forceClose)
+			lock (_syncObj)
 			{
-				_DALContext?.Dispose();
-				_DALContextReferenceCount = 0;
-				_DALContext = null;
-			}else
-			{
-				// A count of 0 or 1 disposes. So an extra close with no open context only resets
-				// the fields and does not go negative.
-				if (_DALContextReferenceCount < 2)
+				// Disposes no matter how many holders this thread has. Any of them still holding the
+				// returned context is left with a disposed object; other threads' holders are waited for.
+				if (forceClose)
 				{
 					_DALContext?.Dispose();
 					_DALContextReferenceCount = 0;
 					_DALContext = null;
-				}
-				else
+				}else
 				{
-					_DALContextReferenceCount--;
+					// A count of 0 or 1 disposes. So an extra close with no open context only resets
+					// the fields and does not go negative.
+					if (_DALContextReferenceCount < 2)
+					{
+						_DALContext?.Dispose();
+						_DALContextReferenceCount = 0;
+						_DALContext = null;
+					}
+					else
+					{
+						_DALContextReferenceCount--;
+					}
 				}
 			}
+			// Releases the hold taken by the matching OpenDALContext; a forced close matches none.
+			if (!forceClose && Monitor.IsEntered(_syncObj))
+				Monitor.Exit(_syncObj);
 		}
 
 		public void DropDatabase(bool dontInitDatabaseWithPredefinedData = false)
@@ -343,8 +352,12 @@ namespace MiveRel.ClusterService.DAL
 		}
 
 
-		public void SaveState(String filename = null)
+		public void SaveState(String filename)
 		{
+			// A call without a file is refused before the dump is built, as the WMI task refuses it.
+			if (string.IsNullOrEmpty(filename))
+				throw new ArgumentException("Name of the file with cluster state was not provided", "filename");
+
 			DALContext dalCtx = OpenDALContext();
 			using (ScopeGuard onExit = new ScopeGuard())
 			{
@@ -438,14 +451,50 @@ namespace MiveRel.ClusterService.DAL
 				}
 				 
 
-				// A null filename is the parameter's default, but XDocument.Save does not accept a
-				// null path, so callers must pass one.
 				doc.Save(filename);
 			}
 		}
 
 		public void  LoadState(String filename)
 		{
+			// The dump is read and checked, and its revisions parsed, before the database is
+			// dropped, so a missing or malformed file leaves the stored data as it was.
+			XDocument doc;
+			XmlReaderSettings readerSettings = new XmlReaderSettings
+			{
+				DtdProcessing = DtdProcessing.Prohibit,
+				XmlResolver = null,
+				IgnoreWhitespace = true
+			};
+			using (XmlReader reader = XmlReader.Create(filename, readerSettings))
+			{
+				doc = XDocument.Load(reader);
+			}
+			XElement xmlState = doc.Root;
+			List<DtoDataRevision> revisions = new List<DtoDataRevision>();
+
+			if (xmlState != null)
+			{
+				if (!xmlState.Name.ToString().Equals(XmlNodeName_DalState))
+				{
+				throw new ArgumentException("Bad file format of DAL State Dump", "filename");
+				}
+
+				XElement xmlObjects = xmlState.Element(XmlNodeName_Objects);
+				XElement xmlRevisions = xmlState.Element(XmlNodeName_Revisions);
+
+				if ((xmlObjects == null) || (xmlRevisions == null))
+				{
+					throw new ArgumentException("Bad file format of DAL State Dump", "filename");
+				}
+
+				/// Revisions
+				foreach (XElement xmlRevision in xmlRevisions.Elements(XmlNodeName_DtoDataRevision))
+				{
+					revisions.Add(ObjectSerializer<DtoDataRevision>.FromXElement(xmlRevision));
+				}
+			}
+
 			// Passes true so the predefined profiles are not seeded. The dump is expected to
 			// contain them already, and seeding would duplicate them before the dump's revisions
 			// are replayed.
@@ -458,40 +507,10 @@ namespace MiveRel.ClusterService.DAL
 				CloseDALContext();
 				return 0;
 			}));
-				
-				XDocument doc;
-				XmlReaderSettings readerSettings = new XmlReaderSettings
+
+				foreach (DtoDataRevision revision in revisions)
 				{
-					DtdProcessing = DtdProcessing.Prohibit,
-					XmlResolver = null,
-					IgnoreWhitespace = true
-				};
-				using (XmlReader reader = XmlReader.Create(filename, readerSettings))
-				{
-					doc = XDocument.Load(reader);
-				}
-				XElement xmlState = doc.Root;
-
-				if (xmlState != null)
-				{
-					if (!xmlState.Name.ToString().Equals(XmlNodeName_DalState))
-					{
-					throw new ArgumentException("Bad file format of DAL State Dump", "filename");
-					}
-
-					XElement xmlObjects = xmlState.Element(XmlNodeName_Objects);
-					XElement xmlRevisions = xmlState.Element(XmlNodeName_Revisions);
-
-					if ((xmlObjects == null) || (xmlRevisions == null))
-					{
-						throw new ArgumentException("Bad file format of DAL State Dump", "filename");
-					}
-
-					/// Revisions
-					foreach (XElement xmlRevision in xmlRevisions.Elements(XmlNodeName_DtoDataRevision))
-					{
-						ClusterService.DAL.Mappers.DataRevision.Add(ObjectSerializer<DtoDataRevision>.FromXElement(xmlRevision));
-					}
+					ClusterService.DAL.Mappers.DataRevision.Add(revision);
 				}
 			}
 

@@ -967,7 +967,15 @@ namespace MiveRel.ClusterService.Plugins.WMI
             VASAUrl = null;
             serverCertificateHash = null;
 
-            List<DtoParameter> resultData = WMIProviderPlugin.Instance.ClusterService.GetVasaInfo();
+            List<DtoParameter> resultData;
+            try
+            {
+                resultData = WMIProviderPlugin.Instance.ClusterService.GetVasaInfo();
+            }
+            catch (MiveRelClusterException e)
+            {
+                return DtoStatus.FormatStatusMessage(e.Status);
+            }
 
             if (resultData == null)
                 return "Failed: General error.";

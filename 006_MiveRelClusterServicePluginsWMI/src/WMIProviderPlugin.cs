@@ -187,6 +187,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
             // here, although InitLocalObjectCache would accept it through "as".
             if (objectAddedEventArgs.AddedObject.GetType() == typeof(SwClusterData))
             {
+                this._wmiCluster?.Dispose();
                 this._wmiCluster = new MIVEREL_Cluster((SwClusterData)objectAddedEventArgs.AddedObject);
             }
             if (objectAddedEventArgs.AddedObject.GetType() == typeof(SwClusterNodeData))
@@ -564,8 +565,9 @@ namespace MiveRel.ClusterService.Plugins.WMI
 
         /// <summary>
         /// Clearing _instance makes the next Instance access build a new, uninitialized plugin.
-        /// Only the singleton reference is released here; the WMI objects and event subscriptions
-        /// stay as they are. The _disposed flag makes repeat calls do nothing.
+        /// The WMI objects and the cluster service instance are revoked first, while their logger
+        /// is still reachable; the event subscriptions stay, as the cluster service offers no way
+        /// to cancel them. The _disposed flag makes repeat calls do nothing.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -575,6 +577,8 @@ namespace MiveRel.ClusterService.Plugins.WMI
             }
             if (disposing)
             {
+                this.DeleteAllWmiObjects();
+                this._wmiClusterService?.Dispose();
                 WMIProviderPlugin._instance = null;
             }
             this._disposed = true;

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Xml;
 using System.Xml.Linq;
 using MiveRel.ClusterService.Common.ChangeTracker;
 using MiveRel.ClusterService.DAL;
@@ -135,6 +137,8 @@ namespace MiveRel.ClusterService.Tests
             Assert.Empty(_dal.Datastore.SelectAll());
             Assert.Equal(datastore.Uid, Assert.Single(_removed).Uid);
             Assert.Throws<SwClusterServiceException_EntityNotFound>(() => _dal.Datastore.Update(datastore));
+            Assert.Throws<SwClusterServiceException_EntityNotFound>(() => _dal.Datastore.Remove(datastore.Uid));
+            Assert.Equal(0, _dal.Datastore.Count);
         }
 
         [Fact]
@@ -195,6 +199,9 @@ namespace MiveRel.ClusterService.Tests
             List<string> saved = Snapshot();
             string file = Path.GetTempFileName();
 
+            Assert.Throws<XmlException>(() => _dal.LoadState(file));
+            Assert.Equal(saved, Snapshot());
+            Assert.Equal("filename", Assert.Throws<ArgumentException>(() => _dal.SaveState(null)).ParamName);
             _dal.SaveState(file);
             _dal.DropDatabase();
             _dal.LoadState(file);
@@ -205,6 +212,26 @@ namespace MiveRel.ClusterService.Tests
             Assert.Equal(8, state.Element("Objects").Elements("Object").Count());
             Assert.Equal(saved, Snapshot());
             Assert.Equal(saved.OrderBy(xml => xml), _dal.GetClusterObjects().Select(Xml).OrderBy(xml => xml));
+        }
+
+        [Fact]
+        public void TwoThreadsQueryAtTheSameTime()
+        {
+            DtoDatastore datastore = NewDatastore();
+            _dal.Datastore.Add(datastore);
+            List<string> uids = new List<string> { datastore.Uid };
+            Exception failure = null;
+            ThreadStart query = () =>
+            {
+                try { for (int i = 0; i < 100; i++) Assert.Equal(uids, _dal.FilterObjectUidsByType<DtoDatastore>(uids)); }
+                catch (Exception e) { failure = e; }
+            };
+            Thread other = new Thread(query);
+
+            other.Start();
+            query();
+            other.Join();
+            Assert.Null(failure);
         }
 
         [Fact]

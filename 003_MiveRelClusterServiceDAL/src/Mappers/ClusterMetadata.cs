@@ -111,8 +111,6 @@ namespace MiveRel.ClusterService.DAL.Mappers {
         /// matches any value of that name.
         /// </summary>
         public virtual List<string> LoadObjectUidsByMetadataConstraints(List<DtoParameter> constraints) {
-            var context = ClusterDAL.Instance.OpenDALContext();
-
             // Name and value are joined into one string so the database query can test the pair
             // with a single Contains.
             List<string> constraintStrings =
@@ -123,6 +121,8 @@ namespace MiveRel.ClusterService.DAL.Mappers {
 
             var retVal = new List<string>();
             List<string> removedObjects = new List<string>();
+            // Opened once the constraints are read, so that no failure leaves it without its close.
+            var context = ClusterDAL.Instance.OpenDALContext();
 
             using (ScopeGuard scopeGuard = new ScopeGuard()) {
                 scopeGuard.Add(ObjectGuardFactory<int>.Make(() => {

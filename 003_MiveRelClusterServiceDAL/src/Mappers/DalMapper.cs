@@ -29,7 +29,9 @@ namespace MiveRel.ClusterService.DAL.Mappers
                         return 0;
                     }));
                     
-                    return context.sw_revisions_base.OfType<TU>().Count();
+                    // Live objects only: one per object, none with a Remove revision.
+                    List<long> removedObjects = RemovedObjects();
+                    return context.sw_revisions_base.OfType<TU>().Select(revision => revision.Object.Id).Distinct().Count(id => !removedObjects.Contains(id));
                 }
             }
         }
@@ -65,6 +67,8 @@ namespace MiveRel.ClusterService.DAL.Mappers
         {
             DtoBase dataObject;
             dataObject = (DtoBase) SelectByUid(entityDataUid);
+            if (dataObject == null)
+                throw new SwClusterServiceException_EntityNotFound(string.Format("Object with such GUID ('{0}') not found.", entityDataUid));
             Remove(dataObject);
         }
 
