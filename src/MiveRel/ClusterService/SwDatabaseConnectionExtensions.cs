@@ -14,7 +14,7 @@ namespace MiveRel.ClusterService
 			string dataSource = "",
 			string userId = "",
 			string password = "",
-			bool integratedSecuity = true,
+			bool integratedSecurity = true,
 			string configConnectionStringName = "")
 		{
 			try
@@ -50,7 +50,7 @@ namespace MiveRel.ClusterService
 
 				// Always applied, even when credentials are passed, so callers supplying a user
 				// and password must also pass false here.
-				sqlBuilder.IntegratedSecurity = integratedSecuity;
+				sqlBuilder.IntegratedSecurity = integratedSecurity;
 
 				source.Database.Connection.ConnectionString = sqlBuilder.ConnectionString;
 			}
