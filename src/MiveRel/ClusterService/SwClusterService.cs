@@ -21,6 +21,7 @@ using MiveRel.DTO.Server;
 using MiveRel.ClusterService.Common.PersistStorage;
 using MiveRel.VirtualVolumes.Security.Authentication;
 using MiveRel.VirtualVolumes.Capabilities;
+using MiveRel.VirtualVolumes.Common;
 
 namespace MiveRel.ClusterService
 {
@@ -687,7 +688,7 @@ namespace MiveRel.ClusterService
         public static bool IsMiveRelLocallyAvailable()
         {
             TcpClient swTCPClient = new TcpClient();
-            IPEndPoint swIPEndPoint = new IPEndPoint(IPAddress.Parse("127.0.0.1"), 3261);
+            IPEndPoint swIPEndPoint = new IPEndPoint(IPAddress.Parse("127.0.0.1"), StorageService.DefaultCtrlPortNumber);
             try
             {
                 swTCPClient.Connect(swIPEndPoint);
