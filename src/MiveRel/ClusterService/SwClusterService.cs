@@ -188,7 +188,6 @@ namespace MiveRel.ClusterService
         private bool IsWeMaster(string masterNodeAddress)
         {
             bool isWeMaster = false;
-            List<IPAddress> locals = new List<IPAddress>();
             foreach (IPAddress ipAddress in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
             {
                 if (ipAddress.AddressFamily == AddressFamily.InterNetwork)
@@ -670,7 +669,6 @@ namespace MiveRel.ClusterService
         public static bool IsItLocalIPAddress(string address)
         {
             bool isItLocal = false;
-            List<IPAddress> locals = new List<IPAddress>();
             foreach (IPAddress ipAddress in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
             {
                 if (ipAddress.AddressFamily == AddressFamily.InterNetwork)
