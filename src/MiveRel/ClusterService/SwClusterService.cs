@@ -475,7 +475,7 @@ namespace MiveRel.ClusterService
             DtoBase obj = ClusterDAL.Instance.PersistStorage.LoadObject(objectUid);
             string className = obj.GetType().Name;
 
-            info.Add(                new DtoParameter{Name = "type", Value = obj.GetType().Name}            );
+            info.Add(new DtoParameter { Name = "type", Value = obj.GetType().Name });
 
             if (className == typeof(SwClusterData).Name)
             {
