@@ -81,7 +81,7 @@ namespace MiveRel.ClusterService.Common
             {
                 // A refused enqueue returns an Error status without waiting, and the task is
                 // disposed after its status is read.
-                return (_taskQueue.Enqueue(taskHSHA)) ? taskHSHA.GetStatus(-1) : new DtoStatus(DtoStatus.EStatus.Error);
+                return (_taskQueue.Enqueue(taskHSHA)) ? taskHSHA.GetStatus(Timeout.Infinite) : new DtoStatus(DtoStatus.EStatus.Error);
             }
         }
     }
