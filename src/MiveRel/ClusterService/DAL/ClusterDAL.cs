@@ -335,7 +335,7 @@ namespace MiveRel.ClusterService.DAL
 			return sw_objects.EObjectType.Undefined;
 		}
 
-		public static Type ParseObjectTypeReverese(sw_objects.EObjectType objectType)
+		public static Type ParseObjectTypeReverse(sw_objects.EObjectType objectType)
 		{
 			if (objectType == sw_objects.EObjectType.SwCluster) { return (typeof(SwClusterData)); }
 			if (objectType == sw_objects.EObjectType.SwClusterNode) { return (typeof(SwClusterNodeData)); }

@@ -20,7 +20,7 @@ namespace MiveRel.ClusterService.DAL.Mappers {
         /// learn the type from it.
         /// </summary>
         public override DtoBase MapToDataObject(sw_revisions_base entityObject) {
-            DtoBase dataObject = (DtoBase) System.Activator.CreateInstance(ClusterDAL.ParseObjectTypeReverese(entityObject.Object.ObjectType) ?? typeof(DtoBase));
+            DtoBase dataObject = (DtoBase) System.Activator.CreateInstance(ClusterDAL.ParseObjectTypeReverse(entityObject.Object.ObjectType) ?? typeof(DtoBase));
             dataObject.Uid = entityObject.Object.Guid;
             return dataObject;
         }
