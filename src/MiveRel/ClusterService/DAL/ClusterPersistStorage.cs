@@ -20,7 +20,7 @@ namespace MiveRel.ClusterService.DAL
             var dal = ClusterDAL.Instance;
             // The existence check runs before dispatch so AddOrUpdate knows whether to insert or
             // update; the flag is taken once, before any write.
-            bool isObjectExists = MapperBase.IsObjectsExists(dtoObject.Uid, dtoObject.GetType());
+            bool isObjectExists = MapperBase.IsObjectExists(dtoObject.Uid, dtoObject.GetType());
             switch (ClusterDAL.ParseObjectType(dtoObject.GetType()))
             {
                 case EObjectType.SwClusterStorageNode:

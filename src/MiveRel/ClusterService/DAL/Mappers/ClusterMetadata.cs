@@ -20,7 +20,7 @@ namespace MiveRel.ClusterService.DAL.Mappers {
         /// metadata can bind to any kind of cluster object.
         /// </summary>
         public override void Add(DtoMetadata entityData) {
-            if (!IsObjectsExists(entityData.BindedObjectUid, null)) {
+            if (!IsObjectExists(entityData.BindedObjectUid, null)) {
                 throw new ArgumentException("Can't bind metadata to not existing cluster object.", "entityData");
             }
 

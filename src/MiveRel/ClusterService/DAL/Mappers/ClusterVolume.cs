@@ -17,7 +17,7 @@ namespace MiveRel.ClusterService.DAL.Mappers {
         /// against the DtoDatastore type.
         /// </summary>
         public override void Add(DtoVirtualVolume entityData) {
-            if (!IsObjectsExists(entityData.DatastoreUid, typeof(DtoDatastore))) {
+            if (!IsObjectExists(entityData.DatastoreUid, typeof(DtoDatastore))) {
                 throw new ArgumentException("Supplied object references to not existing datastore.", "entityData");
             }
 

@@ -16,7 +16,7 @@ namespace MiveRel.ClusterService.DAL.Mappers
         /// </summary>
         /// <param name="id">GUID of object to check</param>
         /// <param name="objectType">Optional object type to check</param>
-        public static bool IsObjectsExists(string id, Type objectType = null)
+        public static bool IsObjectExists(string id, Type objectType = null)
         {
             var context = ClusterDAL.Instance.OpenDALContext();
 
