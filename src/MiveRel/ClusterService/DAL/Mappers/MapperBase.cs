@@ -58,8 +58,6 @@ namespace MiveRel.ClusterService.DAL.Mappers
                     return 0;
                 }));
 
-                int count = context.sw_revisions_base.Count();
-                
                 return context.sw_revisions_base
                     .OrderByDescending(entry => entry.Id)
                     .Select(entry => entry.Id)
