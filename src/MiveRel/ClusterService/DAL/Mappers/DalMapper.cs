@@ -65,8 +65,7 @@ namespace MiveRel.ClusterService.DAL.Mappers
         /// <param name="entityDataUid">Id of data object for operation</param>
         public virtual void Remove(string entityDataUid)
         {
-            DtoBase dataObject;
-            dataObject = (DtoBase) SelectByUid(entityDataUid);
+            DtoBase dataObject = SelectByUid(entityDataUid);
             if (dataObject == null)
                 throw new SwClusterServiceException_EntityNotFound(string.Format("Object with such GUID ('{0}') not found.", entityDataUid));
             Remove(dataObject);
