@@ -510,7 +510,7 @@ namespace MiveRel.ClusterService.DAL
 
 				foreach (DtoDataRevision revision in revisions)
 				{
-					ClusterService.DAL.Mappers.DataRevision.Add(revision);
+					DataRevision.Add(revision);
 				}
 			}
 
