@@ -174,7 +174,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 ep.Behaviors.Add(b);
             }
 
-            _hostServiceVASA20 = new ServiceHost(typeof(ServiceVASA20MiveRel_SemiFunc2), _uri_ServiceVASA20_list.ToArray());
+            _hostServiceVASA20 = new ServiceHost(typeof(ServiceVASA20), _uri_ServiceVASA20_list.ToArray());
 
             {
                 CustomBinding cb = new CustomBinding();

@@ -24,7 +24,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 {
     [ServiceBehavior(Namespace = "http://com.vmware.vim.vasa/2.0/xsd")]
     [XmlInclude(typeof(Types20.Exception))]
-    public class ServiceVASA20MiveRel_SemiFunc2 : IServiceVASA20
+    public class ServiceVASA20 : IServiceVASA20
     {
         private static Object thisLock = new Object();
         private static bool bInitialized = false;
@@ -116,7 +116,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             }
         };
 
-        ServiceVASA20MiveRel_SemiFunc2()
+        ServiceVASA20()
         {
              lock (thisLock)
              {
