@@ -22,7 +22,7 @@ namespace MiveRel.ClusterService.Tests
         [Fact]
         public void RegeneratedHostCertificateReplacesTheStoredAndBoundOne()
         {
-            string previous = VASASslCertHelper.CurrentServerSertificateHash;
+            string previous = VASASslCertHelper.CurrentServerCertificateHash;
             Assert.NotEmpty(StoredCertificates(previous));
 
             // As the plug-in's ResetVasa does: certificates reset while the provider is stopped, made anew as it starts.
@@ -33,7 +33,7 @@ namespace MiveRel.ClusterService.Tests
                 Configuration.StartVASA();
             });
 
-            string certificate = VASASslCertHelper.CurrentServerSertificateHash;
+            string certificate = VASASslCertHelper.CurrentServerCertificateHash;
             Assert.NotEqual(previous, certificate);
             Assert.Empty(StoredCertificates(previous));
             Assert.NotEmpty(StoredCertificates(certificate));

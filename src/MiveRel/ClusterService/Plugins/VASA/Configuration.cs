@@ -65,9 +65,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
             return url.ToLower();
         }
 
-        public static string CurrentServerSertificateHash
+        public static string CurrentServerCertificateHash
         {
-            get { return VASASslCertHelper.CurrentServerSertificateHash; }
+            get { return VASASslCertHelper.CurrentServerCertificateHash; }
         }
 
         /// <summary>

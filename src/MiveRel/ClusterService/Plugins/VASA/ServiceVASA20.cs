@@ -315,7 +315,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         {
             Logger.Debug("Entered registerCASignedProviderCertificate(providerCert = {0}, forceApply = {1})", providerCert, forceApply);
             GetVasaSessionContext();
-            VASASslCertHelper.InstallCertificateVCenterSignedCertificate(providerCert);
+            VASASslCertHelper.InstallVCenterSignedCertificate(providerCert);
             Logger.Info("New vCenter CA Signed Certificate successfully registered.");
 
         }

@@ -203,7 +203,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                     {
                         Name = ParameterNameCertificateHash,
                         Value =
-                            Configuration.CurrentServerSertificateHash,
+                            Configuration.CurrentServerCertificateHash,
                     });
 
                     return new DtoStatus();

@@ -16,9 +16,9 @@ namespace MiveRel.ClusterService.Plugins.VASA
     {
         public static string VASAProtocol { get { return "https"; } }
         private static string _executingAssemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-        public static string ExecutingAssemblyLocation { get { return _executingAssemblyLocation; ; } }
-        private static string _currentServerSertificateHash;
-        public static string CurrentServerSertificateHash { get { return _currentServerSertificateHash; } }
+        public static string ExecutingAssemblyLocation { get { return _executingAssemblyLocation; } }
+        private static string _currentServerCertificateHash;
+        public static string CurrentServerCertificateHash { get { return _currentServerCertificateHash; } }
         private static bool _httpTransportRequireClientCertificate = false;
         public static bool HttpTransportRequireClientCertificate { get { return _httpTransportRequireClientCertificate; } }
         public static string CaCertificateFilename { get { return Path.Combine(_executingAssemblyLocation, "LocalCA.pfx"); } }
@@ -148,10 +148,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
             OpenSSL.Crypto.RSA rsa = new OpenSSL.Crypto.RSA();
             BigNumber bn = 65537;
             rsa.GenerateKeys(2048, bn, null, null);
-            var CAKeyPair = new CryptoKey(rsa);
+            var hostKeyPair = new CryptoKey(rsa);
             using (var bio = OpenSSL.Core.BIO.File(Path.Combine(_executingAssemblyLocation, "host.key"), "w"))
             {
-                CAKeyPair.WritePrivateKey(bio, Cipher.AES_128_CBC, "secret");
+                hostKeyPair.WritePrivateKey(bio, Cipher.AES_128_CBC, "secret");
                 bio.SetClose(BIO.CloseOption.Close);
             }
 
@@ -182,10 +182,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 });
             }
 
-            var certRequest = new OpenSSL.X509.X509Request(0, subjectName, CAKeyPair, certExtensions);
-            certRequest.Sign(CAKeyPair, MessageDigest.SHA1);
+            var certRequest = new OpenSSL.X509.X509Request(0, subjectName, hostKeyPair, certExtensions);
+            certRequest.Sign(hostKeyPair, MessageDigest.SHA1);
 
-            if (!certRequest.Verify(CAKeyPair))
+            if (!certRequest.Verify(hostKeyPair))
             {
                 return false;
             }
@@ -466,7 +466,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                     }
                 }
             }
-            _currentServerSertificateHash = serverCertificate.Thumbprint;
+            _currentServerCertificateHash = serverCertificate.Thumbprint;
         }
         private static void UnbindServerCertificate(IEnumerable<string> ipList)
         {
@@ -486,7 +486,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             return System.IO.File.ReadAllText(csrFilename);
         }
 
-        public static void InstallCertificateVCenterSignedCertificate(string certificateInPEMstripped)
+        public static void InstallVCenterSignedCertificate(string certificateInPEMstripped)
         {
             SaveServerSSLCertificateFromVCenter(certificateInPEMstripped, 
                 HostVCenterSignedCertificateFilename);
@@ -555,7 +555,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public static void ResetCertificates()
         {
 
-            _currentServerSertificateHash = "";
+            _currentServerCertificateHash = "";
 
             var ipList = MiveRel.ClusterService.Plugins.VASA.Configuration.GetAllHostIP();
 
