@@ -92,7 +92,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         private static string _device1_InternalName = "ImageFile1";
         private static string _device1_InternalId = "249";
 
-        private static StorageLun _torageLun1 = new StorageLun
+        private static StorageLun _storageLun1 = new StorageLun
         {
             uniqueIdentifier = (VASAProviderPlugin.Instance.StorageArray?.uniqueIdentifier ?? "NULL") + ":vv:" + _device1_EUI64,
             alternateIdentifier = new string[]
@@ -148,18 +148,18 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             string[] cookieKeyValuePairArray = cookie.Split(';');
             string cookieValue = string.Empty;
-            var foundedFlag = false;
+            var found = false;
             foreach (string p in cookieKeyValuePairArray)
             {
                 string[] cookieKeyValuePair = p.Trim().Split('=');
                 if (cookieKeyValuePair[0] == cookieKey)
                 {
                     cookieValue = cookieKeyValuePair[1];
-                    foundedFlag = true;
+                    found = true;
                     break;
                 }
             }
-            if (!foundedFlag)
+            if (!found)
                 throw new KeyNotFoundException( string.Format("Unable to find cookie value for cookie key '{0}'",cookieKey) );
             
             return cookieValue;
@@ -328,10 +328,10 @@ namespace MiveRel.ClusterService.Plugins.VASA
             var providerInfo = _providerInfo.Clone();
             providerInfo.sessionId = VASAProviderPlugin.Instance.CreateSessionContext((int)providerInfo.defaultSessionTimeoutInSeconds, GetClientIpAddress()).Session.Uid;
 
-            var newCookie = string.Format("{0}={1}", "VASASESSIONID", providerInfo.sessionId);
+            var newCookie = string.Format("{0}={1}", Configuration.VASASessionIDCookieKey, providerInfo.sessionId);
             SetCookie(newCookie);
 
-            Logger.Info(string.Format("New session successfully registered. cookie = '{0}=***'", "VASASESSIONID"));
+            Logger.Info(string.Format("New session successfully registered. cookie = '{0}=***'", Configuration.VASASessionIDCookieKey));
 
             return providerInfo;
         }
@@ -604,7 +604,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
 
             return new queryUniqueIdentifiersForLunsResponse(new[]
             {
-                _torageLun1.uniqueIdentifier
+                _storageLun1.uniqueIdentifier
             });
 
         }
@@ -617,7 +617,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             GetVasaSessionContext();
             return new queryStorageLunsResponse(new[]
             {
-                _torageLun1
+                _storageLun1
             });
         }
 
@@ -632,7 +632,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
                 new VasaAssociationObject
                 {
                     associatedId = new[] {new BaseStorageEntity("ThickProvisionedNoRep")},
-                    entityId = new[] {new BaseStorageEntity(_torageLun1.uniqueIdentifier)}
+                    entityId = new[] {new BaseStorageEntity(_storageLun1.uniqueIdentifier)}
                 }
             });
         }
