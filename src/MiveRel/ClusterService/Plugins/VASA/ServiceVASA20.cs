@@ -767,7 +767,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
             }
 
             var storageProfileId = VASAProviderPlugin.Instance.StorageContainers.GetStorageProfilesForStorageContainer(request.containerId).First();
-            var defaultProfile = DefaultStorageProfileMapper.StorageProfileToDafaultStorageProfile( VASAProviderPlugin.Instance.StorageProfiles[storageProfileId]);
+            var defaultProfile = DefaultStorageProfileMapper.StorageProfileToDefaultStorageProfile( VASAProviderPlugin.Instance.StorageProfiles[storageProfileId]);
 
             return new queryDefaultProfileForStorageContainerResponse(new DefaultProfile[] { defaultProfile });
         }

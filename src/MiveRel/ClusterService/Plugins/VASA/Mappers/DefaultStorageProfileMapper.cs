@@ -59,7 +59,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
         /// Copies a storage profile into a default profile and applies it to config, data and swap
         /// volumes. The constraints object is assigned by reference, not rebuilt.
         /// </summary>
-        public static DefaultProfile StorageProfileToDafaultStorageProfile(StorageProfile storageCapabilityProfile)
+        public static DefaultProfile StorageProfileToDefaultStorageProfile(StorageProfile storageCapabilityProfile)
         {
             var storageProfile = new DefaultProfile
             {

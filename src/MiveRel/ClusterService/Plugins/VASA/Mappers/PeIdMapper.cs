@@ -17,7 +17,7 @@ namespace MiveRel.ClusterService.Plugins.VASA.Mappers
         public static string PeIdToUid(string peId)
         {
             // The prefix check is case-sensitive. Ids shorter than four characters throw.
-            if(!peId.Substring(0,4).Equals(PeIdPrefix))
+            if(!peId.Substring(0,PeIdPrefix.Length).Equals(PeIdPrefix))
             {
                 VASAProviderPlugin.Instance.Logger.Warning(string.Format("Ignoring mapping of unknown peId format ('{0}').",peId));
                 // An id without the prefix is logged and returned lower-cased as it is.
