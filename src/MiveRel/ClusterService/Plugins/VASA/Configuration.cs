@@ -246,7 +246,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         {
             // A thread of its own, not a pool thread: on Mono the thread that opens the hosts
             // keeps a transaction scope that breaks its database access once they are closed.
-            int processResult = await Task.Factory.StartNew(() => RestartVASA(), TaskCreationOptions.LongRunning);
+            await Task.Factory.StartNew(() => RestartVASA(), TaskCreationOptions.LongRunning);
         }
 
 
@@ -340,7 +340,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         /// </summary>
         const int PROTOCOL_TCP = 6;
 
-        static NetFwTypeLib.INetFwMgr GetFireWallManager()
+        static NetFwTypeLib.INetFwMgr GetFirewallManager()
         {
             Type objectType = HNetCfg.ComActivation.GetTypeFromCLSID(new Guid(CLSID_FIREWALL_MANAGER));
             return Activator.CreateInstance(objectType) as NetFwTypeLib.INetFwMgr;
@@ -349,7 +349,7 @@ namespace MiveRel.ClusterService.Plugins.VASA
         public static bool IsFirewallEnabled()
         {
             // Reports only the currently active firewall profile.
-            return GetFireWallManager().LocalPolicy.CurrentProfile.FirewallEnabled;
+            return GetFirewallManager().LocalPolicy.CurrentProfile.FirewallEnabled;
         }
 
         public bool IsRuleExists(string name)
