@@ -29,8 +29,8 @@ namespace MiveRel.ClusterService.Plugins.WMI
         }
 
         [ManagementProbe()]
-        public string Name => ((SwClusterData)this.entityData).Name;
+        public string Name => this.entityData.Name;
         [ManagementProbe()]
-        public string Description => ((SwClusterData)this.entityData).Description;
+        public string Description => this.entityData.Description;
     }
 }

@@ -29,9 +29,9 @@ namespace MiveRel.ClusterService.Plugins.WMI
         }
 
         [ManagementProbe()]
-        public string Name => ((DtoCapabilityProfile)this.entityData).Name;
+        public string Name => this.entityData.Name;
         [ManagementProbe()]
-        public string Description => ((DtoCapabilityProfile)this.entityData).Description;
+        public string Description => this.entityData.Description;
 
         /// <summary>
         /// Flattens capability, constraint and property nesting into one "Name = Value" entry per
@@ -44,7 +44,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
             {
                 List<string> CapabiltityNames = new List<string>();
 
-                foreach (DtoCapability capability in ((DtoCapabilityProfile)this.entityData).Capabilities)
+                foreach (DtoCapability capability in this.entityData.Capabilities)
                 {
                     foreach (DtoCapabilityConstraint capabilityConstraint in capability.CapabilityConstraints)
                     {

@@ -29,6 +29,6 @@ namespace MiveRel.ClusterService.Plugins.WMI
         /// The WMI property is named Address but returns the DTO's Name.
         /// </summary>
         [ManagementProbe()]
-        public string Address => ((DtoMetadata)this.entityData).Name;
+        public string Address => this.entityData.Name;
     }
 }

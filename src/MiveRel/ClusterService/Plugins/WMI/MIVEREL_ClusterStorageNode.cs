@@ -31,10 +31,10 @@ namespace MiveRel.ClusterService.Plugins.WMI
         /// Address maps to the DTO's IpAddress field.
         /// </summary>
         [ManagementProbe()]
-        public string Address => ((DtoStorageNode)this.entityData).IpAddress;
+        public string Address => this.entityData.IpAddress;
         [ManagementProbe()]
-        public string Name => ((DtoStorageNode)this.entityData).Name;
+        public string Name => this.entityData.Name;
         [ManagementProbe()]
-        public string Description => ((DtoStorageNode)this.entityData).Description;
+        public string Description => this.entityData.Description;
     }
 }

@@ -29,21 +29,21 @@ namespace MiveRel.ClusterService.Plugins.WMI
         }
 
         [ManagementProbe()]
-        public string NodeUid => ((DtoStorageNodeProfile)this.entityData).NodeUid;
+        public string NodeUid => this.entityData.NodeUid;
         [ManagementProbe()]
-        public string Name => ((DtoStorageNodeProfile)this.entityData).Name;
+        public string Name => this.entityData.Name;
         [ManagementProbe()]
-        public string Description => ((DtoStorageNodeProfile)this.entityData).Description;
+        public string Description => this.entityData.Description;
 
         /// <summary>
         /// ToArray copies the list on each read, so WMI clients get a fixed snapshot of the list.
         /// </summary>
         [ManagementProbe()]
-        public string[] ProtocolEndpoints => ((DtoStorageNodeProfile)this.entityData).ProtocolEndpoints.ToArray();
+        public string[] ProtocolEndpoints => this.entityData.ProtocolEndpoints.ToArray();
         [ManagementProbe()]
-        public string[] StorageSpaces => ((DtoStorageNodeProfile)this.entityData).StorageSpaces.ToArray();
+        public string[] StorageSpaces => this.entityData.StorageSpaces.ToArray();
 
         [ManagementProbe()]
-        public string[] Capabilities => ((DtoStorageNodeProfile)this.entityData).InterfaceProfiles.Select(element => element.NetAddress + ":" + element.PortNumber + ":" + element.InterfaceUsagePurpose).ToArray();
+        public string[] Capabilities => this.entityData.InterfaceProfiles.Select(element => element.NetAddress + ":" + element.PortNumber + ":" + element.InterfaceUsagePurpose).ToArray();
     }
 }

@@ -27,23 +27,23 @@ namespace MiveRel.ClusterService.Plugins.WMI
         }
 
         [ManagementProbe()]
-        public string Name => ((DtoDatastore)this.entityData).Name;
+        public string Name => this.entityData.Name;
         [ManagementProbe()]
-        public string Description => ((DtoDatastore)this.entityData).Description;
+        public string Description => this.entityData.Description;
 
         /// <summary>
         /// Passes the DTO's Size through as a 64-bit value, with no unit conversion.
         /// </summary>
         [ManagementProbe()]
-        public long Size => ((DtoDatastore)this.entityData).Size;
+        public long Size => this.entityData.Size;
 
         /// <summary>
         /// The profile lists are copied to arrays on each read; their entries are strings as held
         /// in the DTO.
         /// </summary>
         [ManagementProbe()]
-        public string[] CapabilityProfiles => ((DtoDatastore)this.entityData).CapabilityProfiles.ToArray();
+        public string[] CapabilityProfiles => this.entityData.CapabilityProfiles.ToArray();
         [ManagementProbe()]
-        public string[] StorageNodeProfiles => ((DtoDatastore)this.entityData).StorageNodeProfiles.ToArray();
+        public string[] StorageNodeProfiles => this.entityData.StorageNodeProfiles.ToArray();
     }
 }
