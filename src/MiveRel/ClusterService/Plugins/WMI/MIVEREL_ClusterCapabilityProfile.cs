@@ -42,7 +42,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
         {
             get
             {
-                List<string> CapabiltityNames = new List<string>();
+                List<string> capabilityNames = new List<string>();
 
                 foreach (DtoCapability capability in this.entityData.Capabilities)
                 {
@@ -50,13 +50,13 @@ namespace MiveRel.ClusterService.Plugins.WMI
                     {
                         foreach (DtoCapabilityProperty capabilityProperty in capabilityConstraint.CapabilityProperties)
                         {
-                            CapabiltityNames.Add(capabilityProperty.Name + " = " + capabilityProperty.Value);
+                            capabilityNames.Add(capabilityProperty.Name + " = " + capabilityProperty.Value);
                         }
                     }
                 }
                 // Each read rebuilds the array from the current DTO, so it reflects the latest
                 // data.
-                return CapabiltityNames.ToArray();
+                return capabilityNames.ToArray();
             }
     }
     }
