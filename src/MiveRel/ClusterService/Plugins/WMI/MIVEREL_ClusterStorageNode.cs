@@ -6,8 +6,7 @@ using MiveRel.DTO.VirtualVolume;
 namespace MiveRel.ClusterService.Plugins.WMI
 {
     /// <summary>
-    /// Published under the WMI class name MIVEREL_ClusterStorageNode, which differs from the file
-    /// name.
+    /// Published under the WMI class name MIVEREL_ClusterStorageNode.
     /// </summary>
     [ManagementEntity(Name = "MIVEREL_ClusterStorageNode")]
     public class MIVEREL_ClusterStorageNode : WMI_MIVEREL_GenericObject<DtoStorageNode>
