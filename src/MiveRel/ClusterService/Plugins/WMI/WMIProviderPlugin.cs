@@ -26,8 +26,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
                 // fully built object.
                 if (WMIProviderPlugin._instance == null)
                 {
-                    object syncRoot = WMIProviderPlugin.syncRoot;
-                    lock (syncRoot)
+                    lock (WMIProviderPlugin.syncRoot)
                     {
                         if (WMIProviderPlugin._instance == null)
                         {
