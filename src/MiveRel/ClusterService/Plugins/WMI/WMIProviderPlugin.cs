@@ -88,20 +88,13 @@ namespace MiveRel.ClusterService.Plugins.WMI
             this._logger = this._clusterService.LoggerHSHA;
             // Each WMI type is built and disposed once before any real instance exists. Base
             // Dispose revokes only what the constructor actually published.
-            MIVEREL_Cluster miverel_Cluster = new MIVEREL_Cluster();
-            miverel_Cluster.Dispose();
-            MIVEREL_ClusterNode miverel_ClusterNode = new MIVEREL_ClusterNode();
-            miverel_ClusterNode.Dispose();
-            MIVEREL_ClusterStorageNode miverel_ClusterStorageNode = new MIVEREL_ClusterStorageNode();
-            miverel_ClusterStorageNode.Dispose();
-            MIVEREL_ClusterCapabilityProfile miverel_ClusterCapabilityProfile = new MIVEREL_ClusterCapabilityProfile();
-            miverel_ClusterCapabilityProfile.Dispose();
-            MIVEREL_ClusterStorageNodeProfile miverel_ClusterStorageNodeProfile = new MIVEREL_ClusterStorageNodeProfile();
-            miverel_ClusterStorageNodeProfile.Dispose();
-            MIVEREL_Datastore miverel_Datastore = new MIVEREL_Datastore();
-            miverel_Datastore.Dispose();
-            MIVEREL_VirtualVolume miverel_VirtualVolume = new MIVEREL_VirtualVolume();
-            miverel_VirtualVolume.Dispose();
+            new MIVEREL_Cluster().Dispose();
+            new MIVEREL_ClusterNode().Dispose();
+            new MIVEREL_ClusterStorageNode().Dispose();
+            new MIVEREL_ClusterCapabilityProfile().Dispose();
+            new MIVEREL_ClusterStorageNodeProfile().Dispose();
+            new MIVEREL_Datastore().Dispose();
+            new MIVEREL_VirtualVolume().Dispose();
             // Until _initialized is set below, the add, remove and reset handlers throw instead of
             // touching the caches.
             this._clusterService.SubscribeToObjectDatabaseResetEvent(new EventHandler(this.OnObjectDatabaseReset));
