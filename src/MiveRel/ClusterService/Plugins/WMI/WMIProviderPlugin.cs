@@ -528,29 +528,29 @@ namespace MiveRel.ClusterService.Plugins.WMI
                 keyValuePair.Value.Dispose();
             }
             this._wmiClusterNodesList.Clear();
-            foreach (KeyValuePair<string, MIVEREL_ClusterStorageNode> keyValuePair2 in this._wmiClusterStorageNodesList)
+            foreach (KeyValuePair<string, MIVEREL_ClusterStorageNode> keyValuePair in this._wmiClusterStorageNodesList)
             {
-                keyValuePair2.Value.Dispose();
+                keyValuePair.Value.Dispose();
             }
             this._wmiClusterStorageNodesList.Clear();
-            foreach (KeyValuePair<string, MIVEREL_ClusterStorageNodeProfile> keyValuePair3 in this._wmiClusterStorageNodeProfilesList)
+            foreach (KeyValuePair<string, MIVEREL_ClusterStorageNodeProfile> keyValuePair in this._wmiClusterStorageNodeProfilesList)
             {
-                keyValuePair3.Value.Dispose();
+                keyValuePair.Value.Dispose();
             }
             this._wmiClusterStorageNodeProfilesList.Clear();
-            foreach (KeyValuePair<string, MIVEREL_ClusterCapabilityProfile> keyValuePair4 in this._wmiClusterCapabilityProfilesList)
+            foreach (KeyValuePair<string, MIVEREL_ClusterCapabilityProfile> keyValuePair in this._wmiClusterCapabilityProfilesList)
             {
-                keyValuePair4.Value.Dispose();
+                keyValuePair.Value.Dispose();
             }
             this._wmiClusterCapabilityProfilesList.Clear();
-            foreach (KeyValuePair<string, MIVEREL_Datastore> keyValuePair5 in this._wmiClusterDatastoresList)
+            foreach (KeyValuePair<string, MIVEREL_Datastore> keyValuePair in this._wmiClusterDatastoresList)
             {
-                keyValuePair5.Value.Dispose();
+                keyValuePair.Value.Dispose();
             }
             this._wmiClusterDatastoresList.Clear();
-            foreach (KeyValuePair<string, MIVEREL_VirtualVolume> keyValuePair6 in this._wmiClusterVolumesList)
+            foreach (KeyValuePair<string, MIVEREL_VirtualVolume> keyValuePair in this._wmiClusterVolumesList)
             {
-                keyValuePair6.Value.Dispose();
+                keyValuePair.Value.Dispose();
             }
             this._wmiClusterVolumesList.Clear();
         }
