@@ -447,7 +447,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
             this._wmiCluster = null;
             // ToList iterates a copy of the values, so the dictionary may change during disposal
             // without breaking the enumeration.
-            foreach (MIVEREL_ClusterStorageNode miverel_ClusterStorageNode in this._wmiClusterStorageNodesList.Values.ToList<MIVEREL_ClusterStorageNode>())
+            foreach (MIVEREL_ClusterStorageNode miverel_ClusterStorageNode in this._wmiClusterStorageNodesList.Values.ToList())
             {
                 miverel_ClusterStorageNode.Dispose();
             }
