@@ -47,7 +47,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
                 // Instances whose InstanceID is "{tmp}" are published without a log line.
                 if (!this.InstanceID.Equals("{tmp}"))
                 {
-                    this.Logger.Info(string.Format("Instance of class was registered in WMI: {0}.InstanceID = {1}", base.GetType().Name, this.InstanceID));
+                    this.Logger.Info(string.Format("Instance of class was registered in WMI: {0}.InstanceID = {1}", this.GetType().Name, this.InstanceID));
                 }
                 // This is set only after Publish returns, so Unpublish never revokes an object
                 // that was never published.
@@ -77,7 +77,7 @@ namespace MiveRel.ClusterService.Plugins.WMI
                 InstrumentationManager.Revoke(this);
                 if (!this.InstanceID.Equals("{tmp}"))
                 {
-                    this.Logger.Info(string.Format("Instance of class was unregistered from WMI: {0}.InstanceID = {1}", base.GetType().Name, this.InstanceID));
+                    this.Logger.Info(string.Format("Instance of class was unregistered from WMI: {0}.InstanceID = {1}", this.GetType().Name, this.InstanceID));
                 }
             }
         }
