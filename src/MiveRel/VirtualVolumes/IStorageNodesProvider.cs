@@ -27,10 +27,4 @@ namespace MiveRel.VirtualVolumes
         /// </summary>
         List<StorageNodeProfile> RequestStorageNodes(int nodesCount, ICapabilityProfile profile);
     }
-
-    public interface IStorageNodeProfiles : System.Collections.IEnumerable
-    {
-        int Count { get; }
-    }
-
 }

@@ -1,0 +1,7 @@
+namespace MiveRel.VirtualVolumes
+{
+    public interface IStorageNodeProfiles : System.Collections.IEnumerable
+    {
+        int Count { get; }
+    }
+}
