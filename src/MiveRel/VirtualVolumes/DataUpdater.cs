@@ -30,7 +30,7 @@ namespace MiveRel.VirtualVolumes
             _logger.Debug("DataUpdater Timer started");
         }
 
-        private void OnUpdate(DataUpdater updataer, object source, ElapsedEventArgs e)
+        private void OnUpdate(DataUpdater updater, object source, ElapsedEventArgs e)
         {
             _logger.Debug("DataUpdater: The OnUpdate event was raised at {0:HH:mm:ss.fff}", e.SignalTime);
 

@@ -497,7 +497,7 @@ namespace MiveRel.VirtualVolumes
                     }
 
                     state = EvVolObjectState.Degraded;
-                    error = ErrorMessages.ErrNotEnoughtNodesForReplication;
+                    error = ErrorMessages.ErrNotEnoughNodesForReplication;
                     break;
                 }
             }
@@ -599,7 +599,7 @@ namespace MiveRel.VirtualVolumes
         {
             public const string ErrNoStorageNodesFound = "";
             public const string ErrNoCapabilityProfilesFound = "";
-            public const string ErrNotEnoughtNodesForReplication = "Datastore hasn't enough storage nodes for creating virtual volumes with replication!";
+            public const string ErrNotEnoughNodesForReplication = "Datastore hasn't enough storage nodes for creating virtual volumes with replication!";
         }
     }
 }

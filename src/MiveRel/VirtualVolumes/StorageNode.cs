@@ -547,7 +547,7 @@ namespace MiveRel.VirtualVolumes
                 // When no endpoints are known yet, the new list is published right after the
                 // target scan so the device scan and later steps can look endpoints up; otherwise
                 // the old list stays in place until the end of the rescan.
-                bool addProtocolEndpoitns = ((_protocolEndpoints == null) || (_protocolEndpoints.Count == 0));
+                bool addProtocolEndpoints = ((_protocolEndpoints == null) || (_protocolEndpoints.Count == 0));
 
                 foreach (var iterTargetHash in _xObjects.GetTargetsHash())
                 {
@@ -570,7 +570,7 @@ namespace MiveRel.VirtualVolumes
                     }
                 }
 
-                if (addProtocolEndpoitns)
+                if (addProtocolEndpoints)
                 {
                     _protocolEndpoints = protocolEndpoints;
                 }
@@ -615,7 +615,7 @@ namespace MiveRel.VirtualVolumes
                         _networkInterfaces.Add(new NetworkInterface(networkInterface, this));
                 }
 
-                if (!addProtocolEndpoitns)
+                if (!addProtocolEndpoints)
                 {
                     _protocolEndpoints = protocolEndpoints;
                 }

@@ -101,7 +101,7 @@ namespace MiveRel.VirtualVolumes
 
             // The capability profile decides the device settings, and settings.DeviceType selects
             // the creator that builds the devices.
-            DeviceSettings settings = DeviceSettingsFactory.CreateSettigs(profile);
+            DeviceSettings settings = DeviceSettingsFactory.CreateSettings(profile);
             settings.VolumeSize = size;
             settings.VolumeName = name;
 
@@ -288,8 +288,8 @@ namespace MiveRel.VirtualVolumes
                     {
                         foreach (var device in _devices)
                         {
-                            VirtualVolumeHandle hanlde = VirtualVolumeHandle.CreateInstance(this, device);
-                            _handles.Add(hanlde);
+                            VirtualVolumeHandle handle = VirtualVolumeHandle.CreateInstance(this, device);
+                            _handles.Add(handle);
                         }
                     }
                 }

@@ -248,10 +248,10 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 			var targets = new List<IProtocolEndpoint>(nodeProfiles.Count) { Capacity = nodeProfiles.Count };
 			// Prefers a VirtualVolumes endpoint and falls back to the node's first endpoint. A
 			// node with no endpoints throws.
-			targets.AddRange(nodeProfiles.Select(npodeProfile =>
-				npodeProfile.ProtocolEndpoints.FirstOrDefault(
+			targets.AddRange(nodeProfiles.Select(nodeProfile =>
+				nodeProfile.ProtocolEndpoints.FirstOrDefault(
 					target => target.ProtocolEndpointType == EProtocolEndpointType.VirtualVolumes)
-				?? npodeProfile.ProtocolEndpoints[0]));
+				?? nodeProfile.ProtocolEndpoints[0]));
 
 			int freeLun = SelectTargetsFreeLun(targets);
 

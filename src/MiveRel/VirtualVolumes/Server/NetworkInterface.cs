@@ -35,7 +35,7 @@ namespace MiveRel.VirtualVolumes.Server
 			_iInterface = iInterface;
 		}
 
-		#region IVvNetworkInterface members
+		#region INetworkInterface members
 
 		/// <summary>
 		/// TCP/IP Address

@@ -92,16 +92,16 @@ namespace MiveRel.VirtualVolumes.Services
 				foreach (ITarget xTarget in _xServer.Targets)
 				{
 					// Add throws ArgumentException if two targets share a name.
-					targetsTmp.Add(GetTargeteHash(xTarget), xTarget);
+					targetsTmp.Add(GetTargetHash(xTarget), xTarget);
 
 					if (xTarget.Devices != null)
 					{
-						foreach (IDevice xDevicee in xTarget.Devices)
+						foreach (IDevice xTargetDevice in xTarget.Devices)
 						{
 							// The indexer overwrites any entry with the same hash from the
 							// top-level pass. Devices attached to a target are cached even when
 							// they have a parent or no Eui64Id (then keyed by name).
-							devicesTmp[GetDeviceHash(xDevicee)] = xDevicee;
+							devicesTmp[GetDeviceHash(xTargetDevice)] = xTargetDevice;
 						}
 					}
 				}
@@ -237,7 +237,7 @@ namespace MiveRel.VirtualVolumes.Services
 			return string.IsNullOrEmpty(eui64Id) ? device.Name : eui64Id;
 		}
 
-		private static string GetTargeteHash(ITarget target)
+		private static string GetTargetHash(ITarget target)
 		{
 			return target.Name;
 		}
@@ -265,7 +265,7 @@ namespace MiveRel.VirtualVolumes.Services
 		/// <summary>
 		/// This is the fallback for dynamic dispatch when no typed overload matches.
 		/// </summary>
-		private void UpdateObject(object unknowObject)
+		private void UpdateObject(object unknownObject)
 		{
 			throw new VirtualVolumeException("Incompatible object passed");
 		}

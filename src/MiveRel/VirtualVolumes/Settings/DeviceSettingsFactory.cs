@@ -14,7 +14,7 @@ namespace MiveRel.VirtualVolumes.Settings
 		/// </summary>
 		/// <param name="profile">The profile is used to determine actual creation strategy. Profile parameter is mandatory and cannot be null.</param>
 		/// <returns>Method returns a new instance of appropriate DeviceSettings object.</returns>
-		public static DeviceSettings CreateSettigs(ICapabilityProfile profile)
+		public static DeviceSettings CreateSettings(ICapabilityProfile profile)
 		{
 			// Only HA settings are loaded from the profile here. Image and LSFS settings return
 			// with their defaults.

@@ -28,32 +28,32 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties
 
         private readonly string _description;
 
-        private readonly ECapabilityPropertyConstraintType _contstraintType;
+        private readonly ECapabilityPropertyConstraintType _constraintType;
 
         private readonly List<ICapabilityPropertyConstraint> _allowedValues;
         #endregion  //private parameters
 
 
-        public CapabilityPropertyDescriptor( CapabilityUid uid, string name, string description, bool hint , bool isManadatory ,
+        public CapabilityPropertyDescriptor( CapabilityUid uid, string name, string description, bool hint , bool isMandatory ,
             TValueType defaultValue, string requirementsTypeHint = "", List<ICapabilityPropertyConstraint> allowedValues = null)
         {
             _uid = uid;
             _hint = hint;
-            _isMandatory = isManadatory;
+            _isMandatory = isMandatory;
             _requirementsTypeHint = requirementsTypeHint;
             _defaultValue = defaultValue;
             _name = name;
             _description = description;
 
             // Stays Undefined when allowedValues is null or empty.
-            _contstraintType = ECapabilityPropertyConstraintType.Undefined;
+            _constraintType = ECapabilityPropertyConstraintType.Undefined;
             _allowedValues = allowedValues;
 
             // The constraint type comes only from the first entry, so all entries are taken to be
             // of that kind.
             if ((_allowedValues != null) && (_allowedValues.Count > 0))
             {
-                _contstraintType = _allowedValues[0].ConstraintType;
+                _constraintType = _allowedValues[0].ConstraintType;
             }
         }
 
@@ -65,12 +65,12 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties
         /// </summary>
         public Type ValueType { get { return typeof(TValueType); } }
 
-        public ECapabilityPropertyConstraintType ConstraintType { get {return _contstraintType;} }
+        public ECapabilityPropertyConstraintType ConstraintType { get {return _constraintType;} }
 
         public ObjectUid Uid { get { return _uid; } }
 
 
-        public bool IsManadatory { get { return _isMandatory; } }
+        public bool IsMandatory { get { return _isMandatory; } }
 
         /// <summary>
         /// Null when the descriptor was built without allowed values; GetDtoObject then sends null
@@ -97,7 +97,7 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties
                 ConstraintType = ConstraintType,
                 Name = Name,
                 Description = Description,
-                IsManadatory = IsManadatory,
+                IsManadatory = IsMandatory,
                 AllowedValues = AllowedValues?.Select(entry => entry.GetDtoObject()).ToList(),
                 DefaultValue = DefaultValue
             };

@@ -16,7 +16,7 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties
         ECapabilityPropertyConstraintType ConstraintType { get; }
         ObjectUid Uid { get; }
         string Name { get; }
-        bool IsManadatory { get; }
+        bool IsMandatory { get; }
 
         IReadOnlyList<ICapabilityPropertyConstraint> AllowedValues { get; }
 

@@ -12,7 +12,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
         /// <summary>
         /// Same string as Devices.DevicePropEui64Id.
         /// </summary>
-        public const string TargretPropEui64Id = "Eui64Id";
+        public const string TargetPropEui64Id = "Eui64Id";
 
         // service properties
         public const string ServiceUpdateCopyId = "UpdateCopyId";
@@ -136,7 +136,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
                 /// <summary>
                 /// The spelling is part of the property name and has to stay as it is.
                 /// </summary>
-                public const string DefferedCreation = "DefferedCreation";
+                public const string DeferredCreation = "DefferedCreation";
                 public const string SupportDeletion = "SupportDeletion";
                 public const string SnapshotsDisabled = "SnapshotsDisabled";
                 public const string DeduplicationEnabled = "DeduplicationEnabled";
@@ -186,10 +186,7 @@ namespace MiveRel.VirtualVolumes.Common.Component
 
                 public const string DeleteStoredData = "deleteStoredData";
                 public const string DeleteServiceData = "deleteServiceData";
-                /// <summary>
-                /// The constant name differs in spelling, but the string sent is "deleteTarget".
-                /// </summary>
-                public const string DeleteTargret = "deleteTarget";
+                public const string DeleteTarget = "deleteTarget";
                 public const string DeleteDevices = "deleteDevices";
 
                 public const string TargetName = "TargetName";

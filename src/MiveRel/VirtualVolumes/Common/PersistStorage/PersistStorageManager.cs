@@ -49,7 +49,7 @@ namespace MiveRel.VirtualVolumes.Common.PersistStorage
 
 		#endregion
 
-		#region Public propertirs
+		#region Public properties
 
 		public static PersistStorageManager Instance
         {

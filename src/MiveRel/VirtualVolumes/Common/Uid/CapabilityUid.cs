@@ -13,7 +13,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 		public CapabilityUid(string capabilityName)
 		{
 			if (string.IsNullOrEmpty(capabilityName))
-				throw new ArgumentNullException("capabilityName", VirtualVolumeExceptionConstants.MsgParameterIsManadatory);
+				throw new ArgumentNullException("capabilityName", VirtualVolumeExceptionConstants.MsgParameterIsMandatory);
 
 			_capabilityName = capabilityName;
 		}

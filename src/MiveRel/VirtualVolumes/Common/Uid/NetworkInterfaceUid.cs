@@ -7,7 +7,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 {
 	class NetworkInterfaceUid : ObjectUid
 	{
-		private const char UidDelemiter = ':';
+		private const char UidDelimiter = ':';
 
 		private readonly IPEndPoint _ipInterface;
 
@@ -25,16 +25,16 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 			_ipInterface = new IPEndPoint(ipAddress, portNumber);
 		}
 
-		public NetworkInterfaceUid(string netInterfaceuid)
+		public NetworkInterfaceUid(string netInterfaceUid)
 		{
-			_ipInterface = ParseUid(netInterfaceuid);
+			_ipInterface = ParseUid(netInterfaceUid);
 		}
 
 		public override string ToString()
 		{
 			// Builds the same "address:port" text the string constructor parses.
 			var builder = new StringBuilder(_ipInterface.Address.ToString());
-			builder.Append(UidDelemiter);
+			builder.Append(UidDelimiter);
 			builder.Append(_ipInterface.Port);
 			return builder.ToString();
 		}
@@ -45,7 +45,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 				throw new ArgumentNullException("netInterfaceUid");
 
 			// The port follows the last delimiter, as an IPv6 address holds delimiters of its own.
-			var portIndex = netInterfaceUid.LastIndexOf(UidDelemiter);
+			var portIndex = netInterfaceUid.LastIndexOf(UidDelimiter);
 			if (portIndex < 0)
 				throw new InvalidDataException("Network interface uid has invalid format");
 

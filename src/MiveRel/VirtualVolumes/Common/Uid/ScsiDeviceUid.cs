@@ -8,7 +8,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 	/// </summary>
 	class ScsiDeviceUid : ObjectUid
 	{
-		private const char DefUidDelemiter = ':';
+		private const char DefUidDelimiter = ':';
 
 		private readonly MiveRelServiceUid _serviceUid;
 		private readonly string _deviceName;
@@ -20,9 +20,9 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 		public ScsiDeviceUid(MiveRelServiceUid serviceUid, string deviceName)
 		{
 			if (serviceUid == null)
-				throw new ArgumentNullException("serviceUid", VirtualVolumeExceptionConstants.MsgParameterIsManadatory);
+				throw new ArgumentNullException("serviceUid", VirtualVolumeExceptionConstants.MsgParameterIsMandatory);
 			if (string.IsNullOrEmpty(deviceName))
-				throw new ArgumentNullException("deviceName", VirtualVolumeExceptionConstants.MsgParameterIsManadatory);
+				throw new ArgumentNullException("deviceName", VirtualVolumeExceptionConstants.MsgParameterIsMandatory);
 
 			_serviceUid = serviceUid;
 			_deviceName = deviceName;
@@ -41,7 +41,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 
 		public override string ToString()
 		{
-			return _serviceUid.ToString() + DefUidDelemiter + _deviceName;
+			return _serviceUid.ToString() + DefUidDelimiter + _deviceName;
 		}
 
 		public MiveRelServiceUid ServiceUid
@@ -56,7 +56,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 
 		private static bool SplitUid(string deviceUid, out MiveRelServiceUid serviceUid, out string deviceName)
 		{
-			var parts = deviceUid.Split(DefUidDelemiter);
+			var parts = deviceUid.Split(DefUidDelimiter);
 			// With more than two parts, only the first two are used and the rest of the name is
 			// dropped. For example, "g:a:b" gives device name "a".
 			if (parts.Length < 2)

@@ -11,7 +11,7 @@ namespace MiveRel.VirtualVolumes.Common.Uid
 		public VirtualVolumeUid(IScsiDevice device)
 		{
 			if (device == null)
-				throw new ArgumentNullException("device", VirtualVolumeExceptionConstants.MsgParameterIsManadatory);
+				throw new ArgumentNullException("device", VirtualVolumeExceptionConstants.MsgParameterIsMandatory);
 
 			// The volume is identified by the device's EUI-64 id.
 			_uid = device.Eui64Id;

@@ -107,7 +107,7 @@ namespace MiveRel.VirtualVolumes.Security.Authentication
 
 		#endregion
 
-		#region IAutheticationData Members
+		#region IAuthenticationData Members
 
 		/// <summary>
 		/// Login for BuiltInVmwareChap authentication type
@@ -187,7 +187,7 @@ namespace MiveRel.VirtualVolumes.Security.Authentication
 		}
 		#endregion
 
-		#region Internal depenedees
+		#region Internal dependees
 
 		internal DtoAuthenticationData GetDtoObject()
 		{
