@@ -294,15 +294,15 @@ namespace MiveRel.VirtualVolumes
             {
                 try
                 {
-                    var wszParams = MiveRelControllerManager.Instance.GetController().CreateNewParameters();
+                    var parameters = MiveRelControllerManager.Instance.GetController().CreateNewParameters();
 
                     // Asks the server to remove both the stored data and the service data together
                     // with the device.
-                    wszParams.AppendParam("deleteStoredData", "yes");
-                    wszParams.AppendParam("deleteServiceData", "yes");
+                    parameters.AppendParam("deleteStoredData", "yes");
+                    parameters.AppendParam("deleteServiceData", "yes");
 
                     _logger.Error(string.Format("MiveRelServer.RemoveDeviceEx id: {0} force: {1}", device.DeviceId, forceDelete));
-                    _server.RemoveDeviceEx(device.DeviceId, forceDelete, wszParams);
+                    _server.RemoveDeviceEx(device.DeviceId, forceDelete, parameters);
                     UnregisterDevice(device);
                     OnDeviceDeleted(device);
                     
@@ -326,16 +326,16 @@ namespace MiveRel.VirtualVolumes
             {
                 try
                 {
-                    var wszParams = MiveRelControllerManager.Instance.GetController().CreateNewParameters();
+                    var parameters = MiveRelControllerManager.Instance.GetController().CreateNewParameters();
 
-                    wszParams.AppendParam("deviceID", device.DeviceId);
+                    parameters.AppendParam("deviceID", device.DeviceId);
                     // The target is kept while partner devices and their data are deleted.
-                    wszParams.AppendParam("deleteTarget", "0");
-                    wszParams.AppendParam("deleteDevices", "1");
-                    wszParams.AppendParam("deleteStoredData", "1");
-                    wszParams.AppendParam("deleteServiceData", "1");
+                    parameters.AppendParam("deleteTarget", "0");
+                    parameters.AppendParam("deleteDevices", "1");
+                    parameters.AppendParam("deleteStoredData", "1");
+                    parameters.AppendParam("deleteServiceData", "1");
 
-                    _server.ExecuteCommand(MIVEREL_COMMAND_TYPE.MIVEREL_COMMAND, "removeHAPartners", wszParams);
+                    _server.ExecuteCommand(MIVEREL_COMMAND_TYPE.MIVEREL_COMMAND, "removeHAPartners", parameters);
                     OnDeviceDeleted(device);
                 }
                 finally
@@ -412,9 +412,9 @@ namespace MiveRel.VirtualVolumes
             return new StorageSpaces(_storageSpaces.Where(space => uidsSpaces.Any(spaceuid => spaceuid == space.GetDtoRefObject())).ToList());
         }
 
-        public IProtocolEndpoint GetProtocolEndpoint(ObjectUid uidsProtocolEndpoint)
+        public IProtocolEndpoint GetProtocolEndpoint(ObjectUid protocolEndpointUid)
         {
-            return _protocolEndpoints.FirstOrDefault(protocol => protocol.Uid.Equals(uidsProtocolEndpoint));
+            return _protocolEndpoints.FirstOrDefault(protocol => protocol.Uid.Equals(protocolEndpointUid));
         }
 
         public IProtocolEndpoint GetProtocolEndpoint(string targetName)
@@ -558,15 +558,15 @@ namespace MiveRel.VirtualVolumes
                     }
                     // Existing endpoint objects are reused by target name so references held
                     // elsewhere stay valid across rescans; only unseen targets get new objects.
-                    var newProtocolEndpoint = _protocolEndpoints?.GetProtocolEndpoint(targetComObject.Name);
+                    var existingProtocolEndpoint = _protocolEndpoints?.GetProtocolEndpoint(targetComObject.Name);
 
-                    if (newProtocolEndpoint == null)
+                    if (existingProtocolEndpoint == null)
                     {
                         protocolEndpoints.Add(CreateProtocolEndpoint(targetComObject, iterTargetHash));
                     }
                     else
                     {
-                        protocolEndpoints.Add(newProtocolEndpoint);
+                        protocolEndpoints.Add(existingProtocolEndpoint);
                     }
                 }
 
@@ -587,15 +587,15 @@ namespace MiveRel.VirtualVolumes
 
                     // Existing device objects are reused by device id for the same reason as
                     // endpoints.
-                    var newDevice = _scsiDevices?.GetDeviceById(deviceComObject.DeviceId);
+                    var existingDevice = _scsiDevices?.GetDeviceById(deviceComObject.DeviceId);
 
-                    if (newDevice == null)
+                    if (existingDevice == null)
                     {
                         scsiDevices.Add(new ScsiDevice(deviceComObject, iterDeviceHash, this));
                     }
                     else
                     {
-                        scsiDevices.Add(newDevice);
+                        scsiDevices.Add(existingDevice);
                     }
                 }
 

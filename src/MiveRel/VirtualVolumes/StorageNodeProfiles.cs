@@ -20,7 +20,7 @@ namespace MiveRel.VirtualVolumes
         }
 
 
-        public StorageNodeProfiles(List<StorageNodeProfile> profilesUid) : base(profilesUid)
+        public StorageNodeProfiles(List<StorageNodeProfile> profiles) : base(profiles)
         {
         }
 

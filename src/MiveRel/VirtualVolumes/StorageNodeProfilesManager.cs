@@ -70,15 +70,15 @@ namespace MiveRel.VirtualVolumes
         /// Result keeps registry order rather than the order of the given uids; unknown uids are
         /// skipped.
         /// </summary>
-        public List<StorageNodeProfile> GetProfiles(List<string> profiles)
+        public List<StorageNodeProfile> GetProfiles(List<string> profileUids)
         {
-            return _storageNodeProfiles.Where(profile => profiles.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
+            return _storageNodeProfiles.Where(profile => profileUids.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
         }
 
 
-        public List<StorageNodeProfile> GetProfiles(List<ObjectUid> profiles)
+        public List<StorageNodeProfile> GetProfiles(List<ObjectUid> profileUids)
         {
-            return _storageNodeProfiles.Where(profile => profiles.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
+            return _storageNodeProfiles.Where(profile => profileUids.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
         }
 
 

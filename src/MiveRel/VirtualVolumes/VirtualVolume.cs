@@ -301,9 +301,9 @@ namespace MiveRel.VirtualVolumes
 
             if ((_nodeProfiles == null) || (_nodeProfiles.Count <= 0))
             {
-                foreach(var sNodeProfileUid in dto.StorageNodeProfiles)
+                foreach(var nodeProfileUid in dto.StorageNodeProfiles)
                 {
-                    var profile = StorageNodeProfilesManager.Instance.GetProfile(sNodeProfileUid);
+                    var profile = StorageNodeProfilesManager.Instance.GetProfile(nodeProfileUid);
                     if (profile != null)
                     {
                         RegisterStorageNodeProfile(profile);

@@ -22,8 +22,8 @@ namespace MiveRel.VirtualVolumes.Capabilities
         /// <summary>
         /// Creates new instance of CapabilityProfiles
         /// </summary>
-        public CapabilityProfiles(List<CapabilityProfile> profilesUid)
-            :base(profilesUid)
+        public CapabilityProfiles(List<CapabilityProfile> profiles)
+            :base(profiles)
         {
         }
 

@@ -99,13 +99,13 @@ namespace MiveRel.VirtualVolumes.Capabilities
         /// <summary>
         /// Returns list of profiles to which belongs volume
         /// </summary>
-        /// <param name="profiles">List of profile uids</param>
+        /// <param name="profileUids">List of profile uids</param>
         /// <returns></returns>
-        public List<CapabilityProfile> GetProfiles(List<String> profiles)
+        public List<CapabilityProfile> GetProfiles(List<String> profileUids)
         {
             // Keeps the manager's order and returns only the profiles whose uid appears in the
             // given list. Uids with no match are dropped silently.
-            return _capabilityProfiles.Where(profile => profiles.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
+            return _capabilityProfiles.Where(profile => profileUids.Any(profileUid => profile.Uid.Equals(profileUid))).ToList();
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
         public void LoadInternalProfiles()
         {
             //Thick provision two-ways replication
-            var acd8ForMySqlCapabilityProfile = new CapabilityProfile("Thick provision two-ways replication", new VVolObjectUid("791F413B-A89D-4954-ADBA-B8D99BE046C1"), true);
+            var twoWayReplicationProfile = new CapabilityProfile("Thick provision two-ways replication", new VVolObjectUid("791F413B-A89D-4954-ADBA-B8D99BE046C1"), true);
             var spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
                     new List<Constraints.CapabilityConstraint>
@@ -235,10 +235,10 @@ namespace MiveRel.VirtualVolumes.Capabilities
 
             // The capability values above go into a profile only from here on. Registration
             // happens once they have all been added.
-            acd8ForMySqlCapabilityProfile.AddCapability(cacheL1Capability);
-            acd8ForMySqlCapabilityProfile.AddCapability(spaceEfficiencyCapability);
-            acd8ForMySqlCapabilityProfile.AddCapability(replicationCapability);
-            RegisterProfile(acd8ForMySqlCapabilityProfile);
+            twoWayReplicationProfile.AddCapability(cacheL1Capability);
+            twoWayReplicationProfile.AddCapability(spaceEfficiencyCapability);
+            twoWayReplicationProfile.AddCapability(replicationCapability);
+            RegisterProfile(twoWayReplicationProfile);
 
             //Swap profile
             var swapProfile = new CapabilityProfile("Swap", new VVolObjectUid("976F8696-CF0C-4D25-B894-4714849C9580"), true);

@@ -40,9 +40,9 @@ namespace MiveRel.VirtualVolumes.DeviceCreation
 			fileImageParameters.AppendParam("DefferedCreation", "no");
 			fileImageParameters.AppendParam("BlockSize", "0");
 			// Compression follows the dedup flag, so the two are always both on or both off.
-			var splWestAttr = (lsfsDeviceSettings.DeduplicationEnabled) ? "yes" : "no";
-			fileImageParameters.AppendParam("Compressed", splWestAttr);
-			fileImageParameters.AppendParam("DeduplicationEnabled", splWestAttr);
+			var deduplicationValue = (lsfsDeviceSettings.DeduplicationEnabled) ? "yes" : "no";
+			fileImageParameters.AppendParam("Compressed", deduplicationValue);
+			fileImageParameters.AppendParam("DeduplicationEnabled", deduplicationValue);
 
 			var fileName = GenDeviceFileName(deviceSettings);
 

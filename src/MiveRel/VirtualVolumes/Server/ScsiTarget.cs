@@ -111,13 +111,13 @@ namespace MiveRel.VirtualVolumes.Server
 		}
 
 		/// <summary>
-		/// Device type
+		/// Target type
 		/// </summary>
 		public virtual EScsiTargetType TargetType
 		{
 			get
 			{
-				return ParseDeviceType(MiveRelXTarget.type);
+				return ParseTargetType(MiveRelXTarget.type);
 			}
 		}
 
@@ -231,7 +231,7 @@ namespace MiveRel.VirtualVolumes.Server
 			get { return _storageNode.GetMiveRelXTarget(_xTargetHash); }
 		}
 
-		public static EScsiTargetType ParseDeviceType(string type)
+		public static EScsiTargetType ParseTargetType(string type)
 		{
 			if (type.Equals(ScsiTargetTypeVmWare, StringComparison.OrdinalIgnoreCase))
 			{

@@ -172,7 +172,7 @@ namespace MiveRel.VirtualVolumes.Services
 		/// <summary>
 		/// Called when [device deleted].
 		/// </summary>
-		public void OnDeviceDeleted(IDevice newDevice)
+		public void OnDeviceDeleted(IDevice deletedDevice)
 		{
 		}
 

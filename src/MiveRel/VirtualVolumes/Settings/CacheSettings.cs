@@ -62,24 +62,24 @@ namespace MiveRel.VirtualVolumes.Settings
 			}
 
 			// Evaluate cache settings
-			var level1CacheCapability = profile.GetCapability(ECapabilityType.PerformanceRead) as CapabilityCache;
-			if (level1CacheCapability != null)
+			var cacheCapability = profile.GetCapability(ECapabilityType.PerformanceRead) as CapabilityCache;
+			if (cacheCapability != null)
 			{
-				_l1CacheMode = level1CacheCapability.CacheMode;
+				_l1CacheMode = cacheCapability.CacheMode;
 				if (_l1CacheMode != ECacheMode.Disabled)
 				{
-					_l1CacheSize = level1CacheCapability.CacheSize;
+					_l1CacheSize = cacheCapability.CacheSize;
 				}
 			}
 
 			// The redundant read capability fills the second-level fields.
-			level1CacheCapability = profile.GetCapability(ECapabilityType.PerformanceReadRedundant) as CapabilityCache;
-			if (level1CacheCapability != null)
+			cacheCapability = profile.GetCapability(ECapabilityType.PerformanceReadRedundant) as CapabilityCache;
+			if (cacheCapability != null)
 			{
-				_l2CacheMode = level1CacheCapability.CacheMode;
+				_l2CacheMode = cacheCapability.CacheMode;
 				if (_l2CacheMode != ECacheMode.Disabled)
 				{
-					_l2CacheSize = level1CacheCapability.CacheSize;
+					_l2CacheSize = cacheCapability.CacheSize;
 				}
 			}
 		}
