@@ -651,8 +651,6 @@ namespace MiveRel.VirtualVolumes
         {
             server.AuthentificationInfo.Login = authSettings.Login;
             server.AuthentificationInfo.Password = authSettings.Password;
-
-            EAuthenticationType authDaType = authSettings.AuthenticationType;
         }
 
 

@@ -117,7 +117,7 @@ namespace MiveRel.VirtualVolumes
             AuthenticationData authData, string name = "", string description = "")
         {
             // The third argument is a fixed port of 3260 passed alongside the given port.
-            StorageNode node = new StorageNode(new MiveRel.VirtualVolumes.Common.StorageService(address, portNumber, 3260), authData);
+            StorageNode node = new StorageNode(new StorageService(address, portNumber, StorageService.DefaultIscsiPortNumber), authData);
 
             node.SetName(name);
             node.SetDescription(description);

@@ -395,7 +395,7 @@ namespace MiveRel.VirtualVolumes
             var profile = _nodeProfiles.First(
                     profile1 => profile1.StorageNode.Uid.Equals(forDevice.StorageNode.Uid));
 
-            if (profile.ProtocolEndpoints.Count == 0 && profile.ProtocolEndpoints.Count == 0)
+            if (profile.ProtocolEndpoints.Count == 0)
             {
                 throw new VirtualVolumeException("No appropriate protocol endpoints found");
             }

@@ -195,7 +195,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
         public void LoadInternalProfiles()
         {
             //Thick provision two-ways replication
-            var twoWayReplicationProfile = new CapabilityProfile("Thick provision two-ways replication", new VVolObjectUid("791F413B-A89D-4954-ADBA-B8D99BE046C1"), true);
+            var twoWayReplicationProfile = new CapabilityProfile(CapabilityProfile.ThickProvisionTwoWaySyncReplicationProfileName, new VVolObjectUid(CapabilityProfile.ThickProvisionTwoWaySyncReplicationProfileUid), true);
             var spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
                     new List<Constraints.CapabilityConstraint>
@@ -241,7 +241,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
             RegisterProfile(twoWayReplicationProfile);
 
             //Swap profile
-            var swapProfile = new CapabilityProfile("Swap", new VVolObjectUid("976F8696-CF0C-4D25-B894-4714849C9580"), true);
+            var swapProfile = new CapabilityProfile(VmWareCapabilityProfilesConstants.VmWareSwapCapabilityProfileName, new VVolObjectUid(VmWareCapabilityProfilesConstants.VmWareSwapCapabilityProfileUid), true);
             spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
                     new List<Constraints.CapabilityConstraint>
@@ -255,7 +255,7 @@ namespace MiveRel.VirtualVolumes.Capabilities
             RegisterProfile(swapProfile);
 
             //Dump profile
-            var dumpProfile = new CapabilityProfile("Dump", new VVolObjectUid("D29E0A46-52A4-41F0-8576-27C874D69848"), true);
+            var dumpProfile = new CapabilityProfile(VmWareCapabilityProfilesConstants.VmWareDumpCapabilityProfileName, new VVolObjectUid(VmWareCapabilityProfilesConstants.VmWareDumpCapabilityProfileUid), true);
             spaceEfficiencyCapability =
                 Capability.CreateInstance(ECapabilityType.SpaceEfficiency,
                     new List<Constraints.CapabilityConstraint>

@@ -244,7 +244,6 @@ namespace MiveRel.VirtualVolumes.Services
 
 		private void UpdateObject(ITarget target)
 		{
-			IDeviceCollection devices = target.Devices;
 			// Entries are only added or overwritten here, never removed. Devices that left the
 			// target stay cached.
 			target.Refresh();
