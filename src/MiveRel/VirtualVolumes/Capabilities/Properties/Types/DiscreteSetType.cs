@@ -62,9 +62,9 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties.Types
             return new DiscreteSetType(Enum.GetValues(enumType.GetType()).Cast<object>().ToList());
         }
 
-        public static DiscreteSetType CreateDiscreteSetInstance(List<object> enumType)
+        public static DiscreteSetType CreateDiscreteSetInstance(List<object> values)
         {
-            return new DiscreteSetType(enumType);
+            return new DiscreteSetType(values);
         }
     }
 }

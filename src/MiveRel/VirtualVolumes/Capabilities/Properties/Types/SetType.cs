@@ -56,9 +56,9 @@ namespace MiveRel.VirtualVolumes.Capabilities.Properties.Types
             return new SetType(Enum.GetValues(enumType.GetType()).Cast<object>().ToList());
         }
 
-        public static SetType CreateSetInstance(List<object> enumType)
+        public static SetType CreateSetInstance(List<object> values)
         {
-            return new SetType(enumType);
+            return new SetType(values);
         }
     }
 }
